@@ -1,0 +1,40 @@
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace CommonBase
+{
+    public static class PubMathMethod
+    {
+        /// <summary>
+        /// The folder the add-in is installed in, ending with a separator; the family folders it
+        /// ships lie under it.
+        /// </summary>
+        public static string GetBIMIPath(ExternalCommandData commandData)
+        {
+            return Path.GetDirectoryName(typeof(PubMathMethod).Assembly.Location) + Path.DirectorySeparatorChar;
+        }
+
+        /// <summary>
+        /// The symbol <paramref name="symbolName"/> of the family <paramref name="familyName"/>,
+        /// loading the family from <paramref name="familyPath"/> when the document does not hold it
+        /// yet, activated for placing. An empty family name means the family the file holds, an
+        /// empty symbol name its first symbol. Null when neither the document nor the file has it.
+        /// Must run inside an open transaction.
+        /// </summary>
+        public static FamilySymbol LoadFamilySym(Document doc, string familyPath, string familyName, string symbolName)
+        {
+            if (string.IsNullOrEmpty(familyName))
+                familyName = Path.GetFileNameWithoutExtension(familyPath.Replace('\\', '/'));
+            Family family = new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().FirstOrDefault(f => f.Name == familyName);
+            if (family == null && !doc.LoadFamily(familyPath, out family))
+                return null;
+            FamilySymbol symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .FirstOrDefault(s => s.Family.Id == family.Id && (string.IsNullOrEmpty(symbolName) || s.Name == symbolName));
+            if (symbol != null && !symbol.IsActive)
+                symbol.Activate();
+            return symbol;
+        }
+    }
+}

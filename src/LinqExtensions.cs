@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace WallDesign
+{
+    /// <summary>Sequence helpers the add-in's files share.</summary>
+    public static class LinqExtensions
+    {
+        /// <summary>The first item, or null when the sequence is empty.</summary>
+        public static T FirstOrNull<T>(this IEnumerable<T> source) where T : class
+        {
+            return source.FirstOrDefault();
+        }
+    }
+}

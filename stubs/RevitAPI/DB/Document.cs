@@ -1,0 +1,145 @@
+// Stand-in for Revit's Document: an in-memory set of elements read from and saved to the stand-in's
+// own XML model file (root <RevitModel activeView="id">, one child per element, tag = class name,
+// coordinates in feet). Transactions snapshot it and roll back to the snapshot.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public enum ElementTypeGroup { FilledRegionType }
+
+    public class Document
+    {
+        private static readonly Dictionary<string, Type> ElementClasses = typeof(Element).Assembly.GetTypes()
+            .Where(t => typeof(Element).IsAssignableFrom(t)).ToDictionary(t => t.Name);
+
+        private Dictionary<int, Element> elements = new Dictionary<int, Element>();
+        private XElement root;
+        private Snapshot open;
+
+        internal Document(string path, ApplicationServices.Application application)
+        {
+            PathName = path;
+            Application = application;
+            root = XElement.Load(path);
+            foreach (var x in root.Elements().ToList())
+            {
+                if (!ElementClasses.ContainsKey(x.Name.LocalName))
+                    throw new Exceptions.ArgumentException(path + ": no element class " + x.Name.LocalName);
+                x.Remove();
+                Attach(x);
+            }
+        }
+
+        public ApplicationServices.Application Application { get; }
+
+        public string PathName { get; private set; }
+
+        public string Title => Path.GetFileNameWithoutExtension(PathName);
+
+        public Creation.Document Create => new Creation.Document(this);
+
+        public bool IsModifiable => open != null;
+
+        /// <summary>The view the model file marks active; UIDocument.ActiveView changes it.</summary>
+        public View ActiveView
+        {
+            get => GetElement(new ElementId((int?)root.Attribute("activeView") ?? -1)) as View;
+            internal set => root.SetAttributeValue("activeView", value.Id.IntegerValue);
+        }
+
+        internal IEnumerable<Element> Elements => elements.Values.OrderBy(e => e.Id.IntegerValue);
+
+        public Element GetElement(ElementId id) => id != null && elements.TryGetValue(id.IntegerValue, out var e) ? e : null;
+
+        public ElementId GetDefaultElementTypeId(ElementTypeGroup group) =>
+            new ElementId((int?)root.Attribute("default" + group) ?? -1);
+
+        public void SetDefaultElementTypeId(ElementTypeGroup group, ElementId id)
+        {
+            CheckModifiable();
+            root.SetAttributeValue("default" + group, id.IntegerValue);
+        }
+
+        /// <summary>Loads a family: the stand-in reads the file's name only, and the family holds one
+        /// symbol of that name. False when the file is missing or the family is already loaded.</summary>
+        public bool LoadFamily(string filename, out Family family)
+        {
+            family = null;
+            if (string.IsNullOrEmpty(filename)) throw new Exceptions.ArgumentException("filename is empty");
+            CheckModifiable();
+            string file = filename.Replace('\\', Path.DirectorySeparatorChar);
+            string name = Path.GetFileNameWithoutExtension(file);
+            if (!File.Exists(file) || elements.Values.Any(e => e is Family && e.Name == name)) return false;
+            family = (Family)Add(new XElement("Family", new XAttribute("name", name)));
+            Add(new XElement("FamilySymbol", new XAttribute("name", name), new XAttribute("family", family.Id)));
+            return true;
+        }
+
+        public void Save()
+        {
+            var file = new XElement(root);
+            file.Add(Elements.Select(e => e.X));
+            file.Save(PathName);
+        }
+
+        /// <summary>Adds an element from its state, giving it the next free id.</summary>
+        internal Element Add(XElement x)
+        {
+            CheckModifiable();
+            int id = elements.Count == 0 ? 1 : elements.Keys.Max() + 1;
+            x.ReplaceAttributes(new object[] { new XAttribute("id", id) }.Concat(x.Attributes().Where(a => a.Name != "id")).ToList());
+            return Attach(x);
+        }
+
+        private Element Attach(XElement x)
+        {
+            var e = (Element)Activator.CreateInstance(ElementClasses[x.Name.LocalName], true);
+            e.X = x;
+            e.Document = this;
+            elements[e.Id.IntegerValue] = e;
+            return e;
+        }
+
+        internal void CheckModifiable()
+        {
+            if (!IsModifiable)
+                throw new Exceptions.ModificationOutsideTransactionException("Attempt to modify the model outside of a transaction.");
+        }
+
+        internal void Begin()
+        {
+            if (open != null) throw new Exceptions.InvalidOperationException("A transaction is already open.");
+            open = new Snapshot(this);
+        }
+
+        internal void End(bool commit)
+        {
+            if (!commit) open.Restore(this);
+            open = null;
+        }
+
+        /// <summary>The whole document as it stood when a transaction started.</summary>
+        private class Snapshot
+        {
+            private readonly XElement root;
+            private readonly List<(Element element, XElement state)> states;
+
+            public Snapshot(Document doc)
+            {
+                root = new XElement(doc.root);
+                states = doc.elements.Values.Select(e => (e, new XElement(e.X))).ToList();
+            }
+
+            public void Restore(Document doc)
+            {
+                doc.root = root;
+                doc.elements = states.ToDictionary(s => s.element.Id.IntegerValue, s => s.element);
+                foreach (var (element, state) in states) element.X = state;
+            }
+        }
+    }
+}

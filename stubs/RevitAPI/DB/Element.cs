@@ -1,0 +1,95 @@
+// Stand-in for Revit's element model (Autodesk.Revit.DB): ids, elements and element types.
+// An element's whole state is one XML element of the model file (tag = class name), so saving,
+// loading and a transaction's rollback all work on the same data.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class ElementId : IEquatable<ElementId>, IComparable<ElementId>
+    {
+        public static readonly ElementId InvalidElementId = new ElementId(-1);
+
+        public ElementId(int id) { IntegerValue = id; }
+
+        public int IntegerValue { get; }
+
+        public bool Equals(ElementId other) => !(other is null) && other.IntegerValue == IntegerValue;
+        public override bool Equals(object obj) => Equals(obj as ElementId);
+        public override int GetHashCode() => IntegerValue;
+        public int CompareTo(ElementId other) => IntegerValue.CompareTo(other.IntegerValue);
+        public override string ToString() => IntegerValue.ToString(CultureInfo.InvariantCulture);
+        public static bool operator ==(ElementId a, ElementId b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(ElementId a, ElementId b) => !(a == b);
+    }
+
+    public class Element
+    {
+        /// <summary>The element's state: what the model file holds for it.</summary>
+        internal XElement X;
+
+        public Document Document { get; internal set; }
+
+        public ElementId Id => new ElementId((int)X.Attribute("id"));
+
+        public virtual string Name
+        {
+            get => (string)X.Attribute("name") ?? "";
+            set => Set("name", value);
+        }
+
+        public ElementId OwnerViewId => GetId("view");
+
+        public ElementId GetTypeId() => GetId("type");
+
+        /// <summary>Where the element stands: a point for the elements the model file places by one.</summary>
+        public Location Location => X.Attribute("point") == null ? null : new LocationPoint(GetPoint("point"));
+
+        internal ElementId GetId(string attribute)
+        {
+            var a = X.Attribute(attribute);
+            return a == null ? ElementId.InvalidElementId : new ElementId((int)a);
+        }
+
+        /// <summary>Changes the element's state; like Revit, only inside an open transaction.</summary>
+        internal void Set(string attribute, object value)
+        {
+            Document?.CheckModifiable();
+            X.SetAttributeValue(attribute, value is XYZ p ? p.Format() : value is ElementId id ? id.ToString() : value);
+        }
+
+        internal XYZ GetPoint(string attribute) => XYZ.Parse((string)X.Attribute(attribute));
+    }
+
+    public class ElementType : Element
+    {
+        public bool CanBeCopied => (bool?)X.Attribute("canBeCopied") ?? true;
+
+        /// <summary>A copy of this type under a new name; Revit refuses a name already used by a type of the same class.</summary>
+        public ElementType Duplicate(string name)
+        {
+            if (string.IsNullOrEmpty(name) || Document.Elements.Any(e => e.GetType() == GetType() && e.Name == name))
+                throw new Exceptions.ArgumentException("The name " + name + " is already in use.");
+            var copy = new XElement(X);
+            copy.SetAttributeValue("name", name);
+            copy.SetAttributeValue("canBeCopied", null);
+            return (ElementType)Document.Add(copy);
+        }
+    }
+
+    public class ElementSet : IEnumerable
+    {
+        private readonly List<Element> items = new List<Element>();
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+
+    public class Level : Element { }
+
+    public class WallType : ElementType { }
+
+    public class Wall : Element { }
+}
