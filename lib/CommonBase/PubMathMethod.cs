@@ -17,6 +17,24 @@ namespace CommonBase
         }
 
         /// <summary>
+        /// Deletes, in a transaction of its own, the revision clouds the add-in tagged with
+        /// <paramref name="cloudName"/> (the tag is the cloud's comments), in every view.
+        /// </summary>
+        public static void DeleteColud(Document doc, string cloudName)
+        {
+            using (Transaction tran = new Transaction(doc, "删除云线"))
+            {
+                tran.Start();
+                foreach (Element cloud in new FilteredElementCollector(doc).OfClass(typeof(RevisionCloud)).ToList())
+                {
+                    if (cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).AsString() == cloudName)
+                        doc.Delete(cloud.Id);
+                }
+                tran.Commit();
+            }
+        }
+
+        /// <summary>
         /// The symbol <paramref name="symbolName"/> of the family <paramref name="familyName"/>,
         /// loading the family from <paramref name="familyPath"/> when the document does not hold it
         /// yet, activated for placing. An empty family name means the family the file holds, an

@@ -38,12 +38,15 @@ namespace WallDesign.Tests
             return run;
         }
 
-        public static string NewModel()
+        /// <summary>A copy of the example model in a folder of its own, with the given elements (the
+        /// stand-in's model-file XML) added.</summary>
+        public static string NewModel(string elements = "")
         {
             string folder = Path.Combine(Path.GetTempPath(), "walldesign-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string model = Path.Combine(folder, "model.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wall-model.xml"), model);
+            string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wall-model.xml"));
+            File.WriteAllText(model, text.Replace("</RevitModel>", elements + "</RevitModel>"));
             return model;
         }
 

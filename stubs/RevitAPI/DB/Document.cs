@@ -79,6 +79,26 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
+        /// <summary>Deletes the element and, as Revit does, what depends on it: the elements it
+        /// owns, hosts or types, and a family's symbols. Returns every id deleted.</summary>
+        public ICollection<ElementId> Delete(ElementId elementId)
+        {
+            CheckModifiable();
+            var deleted = new List<ElementId>();
+            var pending = new Queue<ElementId>(new[] { elementId });
+            while (pending.Count > 0)
+            {
+                var id = pending.Dequeue();
+                if (!elements.Remove(id.IntegerValue)) continue;
+                deleted.Add(id);
+                foreach (var e in elements.Values.Where(e => Dependents.Any(a => (int?)e.X.Attribute(a) == id.IntegerValue)))
+                    pending.Enqueue(e.Id);
+            }
+            return deleted;
+        }
+
+        private static readonly string[] Dependents = { "view", "host", "type", "symbol", "family" };
+
         public void Save()
         {
             var file = new XElement(root);

@@ -49,6 +49,18 @@ namespace Autodesk.Revit.DB
         /// <summary>Where the element stands: a point for the elements the model file places by one.</summary>
         public Location Location => X.Attribute("point") == null ? null : new LocationPoint(GetPoint("point"));
 
+        /// <summary>Family instances and symbols answer every parameter name; other elements those they hold.</summary>
+        internal virtual bool AnswersEveryParameter => false;
+
+        public Parameter LookupParameter(string name) =>
+            AnswersEveryParameter || X.Elements("P").Any(p => (string)p.Attribute("n") == name) ? new Parameter(this, name) : null;
+
+        public IList<Parameter> GetParameters(string name) =>
+            LookupParameter(name) is Parameter p ? new List<Parameter> { p } : new List<Parameter>();
+
+        /// <summary>The built-in parameters the add-in uses are answered by every element.</summary>
+        public Parameter get_Parameter(BuiltInParameter parameterId) => new Parameter(this, parameterId.ToString());
+
         internal ElementId GetId(string attribute)
         {
             var a = X.Attribute(attribute);

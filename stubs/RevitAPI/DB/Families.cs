@@ -16,11 +16,15 @@ namespace Autodesk.Revit.DB
         public bool IsActive => (bool?)X.Attribute("active") ?? false;
 
         public void Activate() => Set("active", true);
+
+        internal override bool AnswersEveryParameter => true;
     }
 
     public class FamilyInstance : Element
     {
         public FamilySymbol Symbol => Document.GetElement(GetId("symbol")) as FamilySymbol;
+
+        internal override bool AnswersEveryParameter => true;
     }
 
     public class Location { }

@@ -1,4 +1,5 @@
-// Stand-in for Revit's FilteredElementCollector: selects from the document's elements.
+// Stand-in for Revit's FilteredElementCollector and element filters: selects from the document's
+// elements, or from those a view shows (the elements it owns and the model elements on its level).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,14 +13,42 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector(Document document) { selection = document.Elements; }
 
-        /// <summary>Elements of the class or a class derived from it.</summary>
-        public FilteredElementCollector OfClass(Type type)
+        public FilteredElementCollector(Document document, ElementId viewId)
         {
-            selection = selection.Where(type.IsInstanceOfType);
+            var view = document.GetElement(viewId);
+            string level = (string)view.X.Attribute("level");
+            selection = document.Elements.Where(e => e.OwnerViewId == viewId
+                || (level != null && !(e is View) && !(e is ElementType) && (string)e.X.Attribute("level") == level));
+        }
+
+        /// <summary>Elements of the class or a class derived from it.</summary>
+        public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
+
+        public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
+
+        public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.Passes);
+
+        private FilteredElementCollector Where(Func<Element, bool> test)
+        {
+            selection = selection.Where(test);
             return this;
         }
 
         public IEnumerator<Element> GetEnumerator() => selection.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public abstract class ElementFilter
+    {
+        internal abstract bool Passes(Element element);
+    }
+
+    public class FamilyInstanceFilter : ElementFilter
+    {
+        private readonly ElementId symbolId;
+
+        public FamilyInstanceFilter(Document document, ElementId familySymbolId) { symbolId = familySymbolId; }
+
+        internal override bool Passes(Element element) => element is FamilyInstance i && i.GetId("symbol") == symbolId;
     }
 }

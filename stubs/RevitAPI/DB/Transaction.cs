@@ -21,6 +21,10 @@ namespace Autodesk.Revit.DB
 
         public TransactionStatus GetStatus() => status;
 
+        public bool HasStarted() => status != TransactionStatus.Uninitialized;
+
+        public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
+
         public TransactionStatus Start()
         {
             document.Begin();
