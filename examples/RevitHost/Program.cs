@@ -98,6 +98,7 @@ namespace RevitHost
             var host = Run(args[0], type, picks, points, answers);
             Console.WriteLine("Result: " + host.Result);
             if (host.Message.Length > 0) Console.WriteLine("Message: " + host.Message);
+            foreach (var shown in HostInput.Dialogs) Console.WriteLine("TaskDialog: " + shown);
             foreach (var posted in host.UIApplication.PostedCommands) Console.WriteLine("Posted: " + posted.Name);
             var document = host.UIApplication.ActiveUIDocument.Document;
             Console.WriteLine("Saved: " + document.PathName);

@@ -16,6 +16,13 @@ namespace CommonBase
             return Path.GetDirectoryName(typeof(PubMathMethod).Assembly.Location) + Path.DirectorySeparatorChar;
         }
 
+        /// <summary>The screen rectangle of a view's window.</summary>
+        public static Rectangle_Structure GetWindowRectangle(UIView view)
+        {
+            Rectangle rect = view.GetWindowRectangle();
+            return new Rectangle_Structure { Left = rect.Left, Top = rect.Top, Right = rect.Right, Bottom = rect.Bottom };
+        }
+
         /// <summary>
         /// Deletes, in a transaction of its own, the revision clouds the add-in tagged with
         /// <paramref name="cloudName"/> (the tag is the cloud's comments), in every view.
@@ -35,21 +42,23 @@ namespace CommonBase
         }
 
         /// <summary>
-        /// The symbol <paramref name="symbolName"/> of the family <paramref name="familyName"/>,
-        /// loading the family from <paramref name="familyPath"/> when the document does not hold it
-        /// yet, activated for placing. An empty family name means the family the file holds, an
-        /// empty symbol name its first symbol. Null when neither the document nor the file has it.
-        /// Must run inside an open transaction.
+        /// The symbol <paramref name="symbolName"/> of the family <paramref name="familyName"/>
+        /// (or of the family the file <paramref name="familyPath"/> holds), loading it from the
+        /// file when the document does not hold it yet, activated for placing. An empty family
+        /// name means the family the file holds; an empty symbol name, its first symbol. Null
+        /// when neither the document nor the file has it. Must run inside an open transaction.
         /// </summary>
         public static FamilySymbol LoadFamilySym(Document doc, string familyPath, string familyName, string symbolName)
         {
+            string fileFamily = Path.GetFileNameWithoutExtension(familyPath.Replace('\\', '/'));
             if (string.IsNullOrEmpty(familyName))
-                familyName = Path.GetFileNameWithoutExtension(familyPath.Replace('\\', '/'));
-            Family family = new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().FirstOrDefault(f => f.Name == familyName);
-            if (family == null && !doc.LoadFamily(familyPath, out family))
-                return null;
+                familyName = fileFamily;
             FamilySymbol symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                .FirstOrDefault(s => s.Family.Id == family.Id && (string.IsNullOrEmpty(symbolName) || s.Name == symbolName));
+                .FirstOrDefault(s => (s.FamilyName == familyName || s.FamilyName == fileFamily) && (string.IsNullOrEmpty(symbolName) || s.Name == symbolName));
+            if (symbol == null && string.IsNullOrEmpty(symbolName) && doc.LoadFamily(familyPath, out Family family))
+                symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().First(s => s.Family.Id == family.Id);
+            else if (symbol == null && !string.IsNullOrEmpty(symbolName))
+                doc.LoadFamilySymbol(familyPath, symbolName, out symbol);
             if (symbol != null && !symbol.IsActive)
                 symbol.Activate();
             return symbol;

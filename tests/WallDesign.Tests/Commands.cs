@@ -22,7 +22,7 @@ namespace WallDesign.Tests
         public List<string> Messages = new List<string>();
 
         public static CommandRun Start(string command, XYZ[] pointsInMillimetres = null, string activeView = null,
-            RevitApplication application = null, string model = null)
+            RevitApplication application = null, string model = null, int[] picks = null)
         {
             model = model ?? NewModel();
             if (activeView != null)
@@ -33,7 +33,7 @@ namespace WallDesign.Tests
             }
             var type = Host.FindCommand(command, out _);
             var run = new CommandRun();
-            run.Messages = CaptureMessageBoxes(() => run.Host = Host.Run(model, type, new int[0], pointsInMillimetres ?? new XYZ[0], new string[0], application));
+            run.Messages = CaptureMessageBoxes(() => run.Host = Host.Run(model, type, picks ?? new int[0], pointsInMillimetres ?? new XYZ[0], new string[0], application));
             run.Saved = new RevitApplication().OpenDocumentFile(model);
             return run;
         }

@@ -53,6 +53,8 @@ namespace Autodesk.Revit.DB
 
         internal IEnumerable<Element> Elements => elements.Values.OrderBy(e => e.Id.IntegerValue);
 
+        public Element GetElement(Reference reference) => GetElement(reference.ElementId);
+
         public Element GetElement(ElementId id) => id != null && elements.TryGetValue(id.IntegerValue, out var e) ? e : null;
 
         public ElementId GetDefaultElementTypeId(ElementTypeGroup group) =>
@@ -98,6 +100,22 @@ namespace Autodesk.Revit.DB
         }
 
         private static readonly string[] Dependents = { "view", "host", "type", "symbol", "family" };
+
+        /// <summary>Loads one symbol of a family file: the family takes the file's name, the symbol the
+        /// name asked for. False when the file is missing or the symbol is already loaded.</summary>
+        public bool LoadFamilySymbol(string filename, string name, out FamilySymbol symbol)
+        {
+            symbol = null;
+            CheckModifiable();
+            string file = filename.Replace('\\', Path.DirectorySeparatorChar);
+            string familyName = Path.GetFileNameWithoutExtension(file);
+            if (!File.Exists(file)) return false;
+            var family = elements.Values.OfType<Family>().FirstOrDefault(f => f.Name == familyName)
+                ?? (Family)Add(new XElement("Family", new XAttribute("name", familyName)));
+            if (elements.Values.OfType<FamilySymbol>().Any(s => s.Family == family && s.Name == name)) return false;
+            symbol = (FamilySymbol)Add(new XElement("FamilySymbol", new XAttribute("name", name), new XAttribute("family", family.Id)));
+            return true;
+        }
 
         public void Save()
         {

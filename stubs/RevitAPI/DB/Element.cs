@@ -47,7 +47,7 @@ namespace Autodesk.Revit.DB
         public ElementId GetTypeId() => GetId("type");
 
         /// <summary>Where the element stands: a point for the elements the model file places by one.</summary>
-        public Location Location => X.Attribute("point") == null ? null : new LocationPoint(GetPoint("point"));
+        public Location Location => X.Attribute("point") == null ? null : new LocationPoint(this);
 
         /// <summary>Family instances and symbols answer every parameter name; other elements those they hold.</summary>
         internal virtual bool AnswersEveryParameter => false;
@@ -57,6 +57,9 @@ namespace Autodesk.Revit.DB
 
         public IList<Parameter> GetParameters(string name) =>
             LookupParameter(name) is Parameter p ? new List<Parameter> { p } : new List<Parameter>();
+
+        /// <summary>The parameters the element holds.</summary>
+        public ParameterSet Parameters => new ParameterSet(X.Elements("P").Select(p => new Parameter(this, (string)p.Attribute("n"))));
 
         /// <summary>The built-in parameters the add-in uses are answered by every element.</summary>
         public Parameter get_Parameter(BuiltInParameter parameterId) => new Parameter(this, parameterId.ToString());
@@ -93,13 +96,32 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>A reference to an element, or to one end of an element's curve.</summary>
+    public class Reference
+    {
+        internal readonly int EndIndex;
+
+        public Reference(Element element) : this(element.Id, -1) { }
+
+        internal Reference(ElementId id, int endIndex)
+        {
+            ElementId = id;
+            EndIndex = endIndex;
+        }
+
+        public ElementId ElementId { get; }
+    }
+
     public class ElementSet : IEnumerable
     {
         private readonly List<Element> items = new List<Element>();
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 
-    public class Level : Element { }
+    public class Level : Element
+    {
+        public double Elevation => (double?)X.Attribute("elevation") ?? 0;
+    }
 
     public class WallType : ElementType { }
 

@@ -1,5 +1,6 @@
 // Stand-in for Revit's families: a loaded family holds one symbol of its own name; instances
 // keep their symbol, owner view and location point.
+using System;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -24,15 +25,42 @@ namespace Autodesk.Revit.DB
     {
         public FamilySymbol Symbol => Document.GetElement(GetId("symbol")) as FamilySymbol;
 
+        /// <summary>An instance goes by its symbol's name.</summary>
+        public override string Name
+        {
+            get => Symbol?.Name ?? "";
+            set => throw new Exceptions.InvalidOperationException("An instance is named by its symbol.");
+        }
+
         internal override bool AnswersEveryParameter => true;
     }
 
     public class Location { }
 
+    /// <summary>An element's insertion point and its rotation about the Z axis, in radians.</summary>
     public class LocationPoint : Location
     {
-        internal LocationPoint(XYZ point) { Point = point; }
-        public XYZ Point { get; }
+        private readonly Element element;
+
+        internal LocationPoint(Element element) { this.element = element; }
+
+        public XYZ Point => element.GetPoint("point");
+
+        public double Rotation => (double?)element.X.Attribute("rotation") ?? 0;
+
+        /// <summary>Rotates the element about a vertical axis: the point turns about the axis and the
+        /// rotation grows by the angle (counter-clockwise seen from above for an axis pointing up).</summary>
+        public bool Rotate(Line axis, double angle)
+        {
+            XYZ origin = axis.GetEndPoint(0), end = axis.GetEndPoint(1);
+            if (Math.Abs(origin.X - end.X) > Curve.VertexTolerance || Math.Abs(origin.Y - end.Y) > Curve.VertexTolerance)
+                throw new Exceptions.ArgumentException("The stand-in rotates about vertical axes only.");
+            if (end.Z < origin.Z) angle = -angle;
+            double dx = Point.X - origin.X, dy = Point.Y - origin.Y, cos = Math.Cos(angle), sin = Math.Sin(angle);
+            element.Set("point", new XYZ(origin.X + dx * cos - dy * sin, origin.Y + dx * sin + dy * cos, Point.Z));
+            element.Set("rotation", Rotation + angle);
+            return true;
+        }
     }
 }
 
@@ -41,7 +69,7 @@ namespace Autodesk.Revit.Creation
     using Autodesk.Revit.DB;
 
     /// <summary>Stand-in for Revit's creation document (Document.Create).</summary>
-    public class Document
+    public partial class Document
     {
         private readonly DB.Document document;
 
@@ -49,7 +77,7 @@ namespace Autodesk.Revit.Creation
 
         /// <summary>A view-specific instance of the symbol at the point, owned by the view.</summary>
         public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView) =>
-            (FamilyInstance)document.Add(new XElement("FamilyInstance", new XAttribute("name", symbol.Name),
+            (FamilyInstance)document.Add(new XElement("FamilyInstance",
                 new XAttribute("symbol", symbol.Id), new XAttribute("view", specView.Id), new XAttribute("point", origin.Format())));
     }
 }

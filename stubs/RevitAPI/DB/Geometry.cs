@@ -16,6 +16,8 @@ namespace Autodesk.Revit.DB
         public double Y { get; }
         public double Z { get; }
 
+        public static XYZ operator +(XYZ a, XYZ b) => new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+
         public double DistanceTo(XYZ p) => Math.Sqrt((X - p.X) * (X - p.X) + (Y - p.Y) * (Y - p.Y) + (Z - p.Z) * (Z - p.Z));
 
         public override string ToString() => "(" + Format() + ")";
@@ -35,6 +37,9 @@ namespace Autodesk.Revit.DB
         internal const double ShortCurveTolerance = 0.00256;
         /// <summary>Revit's tolerance for two vertices being the same point, in feet.</summary>
         internal const double VertexTolerance = 0.0005233;
+
+        /// <summary>The element whose geometry this curve is, for references to its ends.</summary>
+        internal Element Owner;
 
         public abstract XYZ GetEndPoint(int index);
 
@@ -84,5 +89,16 @@ namespace Autodesk.Revit.DB
         internal XElement ToX() => new XElement("Loop", curves.Select(c => c.ToX()));
 
         internal static CurveLoop FromX(XElement x) => new CurveLoop(x.Elements().Select(Curve.FromX).ToList());
+    }
+
+    /// <summary>A rectangle in screen pixels.</summary>
+    public class Rectangle
+    {
+        public Rectangle(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+
+        public int Left { get; }
+        public int Top { get; }
+        public int Right { get; }
+        public int Bottom { get; }
     }
 }

@@ -3,6 +3,8 @@
 // created on first use and typed by the first value set. Built-in parameters are stored under
 // their enum name.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
@@ -12,6 +14,15 @@ namespace Autodesk.Revit.DB
     public enum StorageType { None, Integer, Double, String, ElementId }
 
     public enum BuiltInParameter { ALL_MODEL_INSTANCE_COMMENTS }
+
+    public class ParameterSet : IEnumerable
+    {
+        private readonly List<Parameter> parameters;
+
+        internal ParameterSet(IEnumerable<Parameter> parameters) { this.parameters = parameters.ToList(); }
+
+        public IEnumerator GetEnumerator() => parameters.GetEnumerator();
+    }
 
     public class Definition
     {

@@ -1,6 +1,8 @@
 // Stand-in for Revit's UI (Autodesk.Revit.UI): commands, the application and its documents,
 // posted commands (recorded, not run) and the input a user would give (queued by the host).
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
@@ -51,12 +53,47 @@ namespace Autodesk.Revit.UI
 
         public UIApplication Application { get; }
 
-        public Selection.Selection Selection { get; } = new Selection.Selection();
+        public Selection.Selection Selection => new Selection.Selection(Document);
 
         public View ActiveView
         {
             get => Document.ActiveView;
             set => Document.ActiveView = value;
+        }
+
+        /// <summary>The view windows open in the UI: the stand-in shows the active view only.</summary>
+        public IList<UIView> GetOpenUIViews() => new List<UIView> { new UIView(ActiveView) };
+    }
+
+    /// <summary>The window of an open view. The stand-in's view window fills the screen rectangle
+    /// (0,0)-(1280,800); the model area it shows is kept on the view, (-20,-10)-(60,40) ft until zoomed.</summary>
+    public class UIView
+    {
+        private readonly View view;
+
+        internal UIView(View view) { this.view = view; }
+
+        public ElementId ViewId => view.Id;
+
+        public Rectangle GetWindowRectangle() => new Rectangle(0, 0, 1280, 800);
+
+        public IList<XYZ> GetZoomCorners() =>
+            ((string)view.X.Attribute("zoom") ?? "-20,-10,0;60,40,0").Split(';').Select(XYZ.Parse).ToList();
+    }
+
+    public enum TaskDialogResult { None, Ok, Cancel, Retry, Yes, No, Close, CommandLink1, CommandLink2, CommandLink3, CommandLink4 }
+
+    /// <summary>Revit's task dialog: the stand-in records what it shows and answers with the next queued
+    /// answer, else Close.</summary>
+    public class TaskDialog
+    {
+        public static TaskDialogResult Show(string title, string mainInstruction) => Answer(title + ": " + mainInstruction);
+
+        private static TaskDialogResult Answer(string shown)
+        {
+            HostInput.Dialogs.Add(shown);
+            return HostInput.Answers.Count == 0 ? TaskDialogResult.Close
+                : (TaskDialogResult)Enum.Parse(typeof(TaskDialogResult), HostInput.Answers.Dequeue());
         }
     }
 
@@ -78,12 +115,15 @@ namespace Autodesk.Revit.UI
         public static Queue<XYZ> Points { get; } = new Queue<XYZ>();
         public static Queue<ElementId> Picks { get; } = new Queue<ElementId>();
         public static Queue<string> Answers { get; } = new Queue<string>();
+        /// <summary>The task dialogs shown, as "title: text".</summary>
+        public static List<string> Dialogs { get; } = new List<string>();
 
         public static void Clear()
         {
             Points.Clear();
             Picks.Clear();
             Answers.Clear();
+            Dialogs.Clear();
         }
     }
 }
@@ -92,14 +132,45 @@ namespace Autodesk.Revit.UI.Selection
 {
     using Autodesk.Revit.DB;
 
+    public enum ObjectType { Element }
+
+    public interface ISelectionFilter
+    {
+        bool AllowElement(Element elem);
+        bool AllowReference(Reference reference, XYZ position);
+    }
+
+    /// <summary>Picks take the host's queued input; with nothing queued the pick is cancelled (Esc).</summary>
     public class Selection
     {
-        internal Selection() { }
+        private readonly Document document;
+
+        internal Selection(Document document) { this.document = document; }
 
         public XYZ PickPoint(string statusPrompt)
         {
             if (HostInput.Points.Count == 0) throw new Exceptions.OperationCanceledException(statusPrompt);
             return HostInput.Points.Dequeue();
+        }
+
+        public Reference PickObject(ObjectType objectType, string statusPrompt)
+        {
+            if (HostInput.Picks.Count == 0) throw new Exceptions.OperationCanceledException(statusPrompt);
+            var id = HostInput.Picks.Dequeue();
+            return new Reference(document.GetElement(id) ?? throw new Exceptions.ArgumentException("No element " + id + " to pick."));
+        }
+
+        /// <summary>Takes every queued pick; those the filter refuses can't be picked and are skipped.</summary>
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            if (HostInput.Picks.Count == 0) throw new Exceptions.OperationCanceledException(statusPrompt);
+            var picked = new List<Reference>();
+            while (HostInput.Picks.Count > 0)
+            {
+                var element = document.GetElement(HostInput.Picks.Dequeue());
+                if (element != null && selectionFilter.AllowElement(element)) picked.Add(new Reference(element));
+            }
+            return picked;
         }
     }
 }
@@ -108,4 +179,14 @@ namespace Autodesk.Revit.UI.Events
 {
     /// <summary>Revit's UI events namespace, which the add-in imports; it uses none of its members.</summary>
     public class DialogBoxShowingEventArgs { }
+}
+
+namespace Autodesk.Windows
+{
+    /// <summary>Revit's ribbon and window manager (AdWindows).</summary>
+    public static class ComponentManager
+    {
+        /// <summary>Revit's main window: the stand-in has none.</summary>
+        public static System.IntPtr ApplicationWindow => System.IntPtr.Zero;
+    }
 }
