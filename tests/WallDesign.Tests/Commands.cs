@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using RevitHost;
@@ -49,6 +50,10 @@ namespace WallDesign.Tests
             File.WriteAllText(model, text.Replace("</RevitModel>", elements + "</RevitModel>"));
             return model;
         }
+
+        /// <summary>What the saved model file holds for the element.</summary>
+        public XElement Xml(Element element) =>
+            XElement.Load(Saved.PathName).Elements().Single(x => (int)x.Attribute("id") == element.Id.IntegerValue);
 
         public List<T> All<T>() where T : Element => new FilteredElementCollector(Saved).OfClass(typeof(T)).Cast<T>().ToList();
 

@@ -1,5 +1,7 @@
 // Stand-in for Revit's view-specific annotation elements: detail lines with their line style
-// (a GraphicsStyle element) and revision clouds.
+// (a GraphicsStyle element), dimensions with the references they measure, and revision clouds.
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -17,7 +19,7 @@ namespace Autodesk.Revit.DB
         {
             get
             {
-                var curve = Curve.FromX(X.Elements().First(x => x.Name != "P"));
+                var curve = Curve.FromX(X.Elements().First(x => x.Name == "Line" || x.Name == "Arc"));
                 curve.Owner = this;
                 return curve;
             }
@@ -29,6 +31,37 @@ namespace Autodesk.Revit.DB
     public class DetailCurve : CurveElement { }
 
     public class DetailLine : DetailCurve { }
+
+    public class DimensionType : ElementType { }
+
+    /// <summary>A dimension along a line (an arc for an angular one) between the references it measures.</summary>
+    public class Dimension : Element
+    {
+        public DimensionType DimensionType
+        {
+            get => Document.GetElement(GetTypeId()) as DimensionType;
+            set => Set("type", value.Id);
+        }
+
+        internal static Dimension Add(Document document, string kind, View view, Curve curve, IEnumerable<Reference> references, DimensionType type) =>
+            (Dimension)document.Add(new XElement(kind, new XAttribute("view", view.Id), type == null ? null : new XAttribute("type", type.Id), curve.ToX(),
+                references.Select(r => new XElement("Ref", new XAttribute("id", r.ElementId), r.EndIndex < 0 ? null : new XAttribute("end", r.EndIndex)))));
+    }
+
+    public class AngularDimension : Dimension
+    {
+        public static AngularDimension Create(Document document, View dbView, Arc arc, IList<Reference> references, DimensionType dimensionStyle) =>
+            (AngularDimension)Add(document, "AngularDimension", dbView, arc, references, dimensionStyle);
+    }
+
+    public class ReferenceArray : IEnumerable
+    {
+        private readonly List<Reference> references = new List<Reference>();
+
+        public void Append(Reference reference) => references.Add(reference);
+
+        public IEnumerator GetEnumerator() => references.GetEnumerator();
+    }
 }
 
 namespace Autodesk.Revit.Creation
@@ -41,5 +74,9 @@ namespace Autodesk.Revit.Creation
         public DetailCurve NewDetailCurve(View view, Curve geometryCurve) =>
             (DetailCurve)document.Add(new XElement(geometryCurve is Line ? "DetailLine" : "DetailCurve",
                 new XAttribute("view", view.Id), geometryCurve.ToX()));
+
+        /// <summary>A linear dimension in the view along the line, measuring the references.</summary>
+        public Dimension NewDimension(View view, Line line, ReferenceArray references) =>
+            Dimension.Add(document, "Dimension", view, line, references.Cast<Reference>(), null);
     }
 }

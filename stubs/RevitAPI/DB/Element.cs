@@ -46,8 +46,9 @@ namespace Autodesk.Revit.DB
 
         public ElementId GetTypeId() => GetId("type");
 
-        /// <summary>Where the element stands: a point for the elements the model file places by one.</summary>
-        public Location Location => X.Attribute("point") == null ? null : new LocationPoint(this);
+        /// <summary>Where the element stands: a point, or the curve of a curve element.</summary>
+        public Location Location => X.Attribute("point") != null ? new LocationPoint(this)
+            : this is CurveElement c ? new LocationCurve(c.GeometryCurve) : null;
 
         /// <summary>Family instances and symbols answer every parameter name; other elements those they hold.</summary>
         internal virtual bool AnswersEveryParameter => false;

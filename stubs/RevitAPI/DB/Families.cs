@@ -37,6 +37,13 @@ namespace Autodesk.Revit.DB
 
     public class Location { }
 
+    public class LocationCurve : Location
+    {
+        internal LocationCurve(Curve curve) { Curve = curve; }
+
+        public Curve Curve { get; }
+    }
+
     /// <summary>An element's insertion point and its rotation about the Z axis, in radians.</summary>
     public class LocationPoint : Location
     {
