@@ -10,6 +10,11 @@ namespace Autodesk.Revit.DB
     /// <summary>A revision cloud drawn in a view; the add-in tags its own through the cloud's comments.</summary>
     public class RevisionCloud : Element { }
 
+    public class TextNote : Element
+    {
+        public string Text => (string)X.Attribute("text") ?? "";
+    }
+
     /// <summary>A line style.</summary>
     public class GraphicsStyle : Element { }
 

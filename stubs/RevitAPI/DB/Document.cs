@@ -99,6 +99,8 @@ namespace Autodesk.Revit.DB
             return deleted;
         }
 
+        public ICollection<ElementId> Delete(ICollection<ElementId> elementIds) => elementIds.SelectMany(Delete).ToList();
+
         private static readonly string[] Dependents = { "view", "host", "type", "symbol", "family" };
 
         /// <summary>Loads one symbol of a family file: the family takes the file's name, the symbol the

@@ -53,7 +53,9 @@ namespace Autodesk.Revit.UI
 
         public UIApplication Application { get; }
 
-        public Selection.Selection Selection => new Selection.Selection(Document);
+        private Selection.Selection selection;
+
+        public Selection.Selection Selection => selection ?? (selection = new Selection.Selection(Document));
 
         public View ActiveView
         {
@@ -79,6 +81,10 @@ namespace Autodesk.Revit.UI
 
         public IList<XYZ> GetZoomCorners() =>
             ((string)view.X.Attribute("zoom") ?? "-20,-10,0;60,40,0").Split(';').Select(XYZ.Parse).ToList();
+
+        /// <summary>Shows the model area between the corners (kept on the view: it is not a model change).</summary>
+        public void ZoomAndCenterRectangle(XYZ viewCorner1, XYZ viewCorner2) =>
+            view.X.SetAttributeValue("zoom", viewCorner1.Format() + ";" + viewCorner2.Format());
     }
 
     public enum TaskDialogResult { None, Ok, Cancel, Retry, Yes, No, Close, CommandLink1, CommandLink2, CommandLink3, CommandLink4 }
@@ -146,6 +152,11 @@ namespace Autodesk.Revit.UI.Selection
         private readonly Document document;
 
         internal Selection(Document document) { this.document = document; }
+
+        private ICollection<ElementId> selected = new List<ElementId>();
+
+        /// <summary>Selects the elements in the UI.</summary>
+        public void SetElementIds(ICollection<ElementId> elementIds) => selected = elementIds;
 
         public XYZ PickPoint(string statusPrompt)
         {
