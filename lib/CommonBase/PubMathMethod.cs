@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using CommonPackRevitObj;
 
 namespace CommonBase
 {
@@ -14,6 +15,13 @@ namespace CommonBase
         public static string GetBIMIPath(ExternalCommandData commandData)
         {
             return Path.GetDirectoryName(typeof(PubMathMethod).Assembly.Location) + Path.DirectorySeparatorChar;
+        }
+
+        /// <summary>The screen rectangle of the active view's window, where the user picks.</summary>
+        public static Rectangle_Structure GetWindowRectangle(ExternalCommandData commandData)
+        {
+            UIDocument uidoc = commandData.Application.ActiveUIDocument;
+            return GetWindowRectangle(uidoc.GetOpenUIViews().First(v => v.ViewId == uidoc.ActiveView.Id));
         }
 
         /// <summary>The screen rectangle of a view's window.</summary>

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using CommonBase;
+using CommonPackRevitObj;
 
 namespace PlugIn
 {
@@ -21,6 +21,13 @@ namespace PlugIn
             double x = rect.Left + (point.X - corner0.X) / (corner1.X - corner0.X) * (rect.Right - rect.Left);
             double y = rect.Bottom - (point.Y - corner0.Y) / (corner1.Y - corner0.Y) * (rect.Bottom - rect.Top);
             return new System.Drawing.Point((int)Math.Round(x), (int)Math.Round(y));
+        }
+
+        /// <summary>The model point a screen point shows: the inverse of RevitPointToScreenPoint.</summary>
+        public static XYZ ScreenPointToRevitPoint(int x, int y, Rectangle_Structure rect, XYZ corner0, XYZ corner1)
+        {
+            return new XYZ(corner0.X + (double)(x - rect.Left) / (rect.Right - rect.Left) * (corner1.X - corner0.X),
+                corner0.Y + (double)(rect.Bottom - y) / (rect.Bottom - rect.Top) * (corner1.Y - corner0.Y), corner0.Z);
         }
     }
 

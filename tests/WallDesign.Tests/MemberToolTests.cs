@@ -67,5 +67,31 @@ namespace WallDesign.Tests
             Assert.Equal(new[] { "9.1,9.6", "10.9,9.6", "10.9,10.4", "9.1,10.4" }, corners);
             Assert.All(run.All<DetailLine>(), l => Assert.Equal(3, l.OwnerViewId.IntegerValue));
         }
+
+        /// <summary>
+        /// WallMemberReinChange maps the click into the model through the view window and tests it
+        /// against the member's rebar zones (its window is WPF, so the command runs no further
+        /// here). A member at (1000, 2000) mm, H 400, BarSpc 100, Bar4Y 600: the first zone is the
+        /// strip X 700..1300, Y 1700..1800 under its lower face.
+        /// </summary>
+        [Fact]
+        public void WallMemberReinChange_finds_the_zone_under_the_click()
+        {
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+            uiApp.OpenAndActivateDocument(CommandRun.NewModel());
+            var commandData = new ExternalCommandData(uiApp);
+            var window = CommonBase.PubMathMethod.GetWindowRectangle(commandData);
+            var corners = uiApp.ActiveUIDocument.GetOpenUIViews()[0].GetZoomCorners();
+            var strip = new CommonBase.CMyRectangle(new CommonBase.CMyPoint(700, 1700, 0), new CommonBase.CMyPoint(1300, 1700, 0),
+                new CommonBase.CMyPoint(700, 1800, 0), new CommonBase.CMyPoint(1300, 1800, 0));
+            bool InStrip(int x, int y)
+            {
+                var p = PlugIn.PlugInCommonTool.ScreenPointToRevitPoint(x, y, window, corners[0], corners[1]);
+                return CommonBase.MathCal.IfIn(strip, new CommonBase.CMyPoint(p.X * 304.8, p.Y * 304.8, 0), 0.16404199475065617);
+            }
+            Assert.True(InStrip(372, 548));
+            Assert.False(InStrip(372, 530));
+            Assert.False(InStrip(400, 548));
+        }
     }
 }
