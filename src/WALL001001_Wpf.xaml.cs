@@ -4,8 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using CommonBase;
 using CommonWallAssembly;
-using CommonProjectAssembly;
-using UserFamilyAssembly;
 
 namespace WallDesign
 {

@@ -16,7 +16,6 @@ using Autodesk.Revit.UI;
 
 using CommonBase;
 using CommonWallAssembly;
-using CommonProjectAssembly;
 using CommonBaseAssembly;
 
 namespace WallDesign
@@ -93,7 +92,7 @@ namespace WallDesign
                 // The lowest level is labelled with a fixed name. Later rows count upward from 1.
                 if (F == 0)
                 {
-                    ChoiceFloorInfo ChoiceFloorInfo = new ChoiceFloorInfo
+                    ChoiceFloorInfo ChoiceFloorInfo = new CommonBaseAssembly.ChoiceFloorInfo
                     {
                         IfChoice = IfChoice,
                         FloorIndex = "顶板",
@@ -104,7 +103,7 @@ namespace WallDesign
                 }
                 else
                 {
-                    ChoiceFloorInfo ChoiceFloorInfo = new ChoiceFloorInfo
+                    ChoiceFloorInfo ChoiceFloorInfo = new CommonBaseAssembly.ChoiceFloorInfo
                     {
                         IfChoice = IfChoice,
                         FloorIndex = "第 " + F.ToString() + " 层",

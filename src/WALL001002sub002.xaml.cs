@@ -12,7 +12,6 @@ using Autodesk.Revit.UI;
 
 using CommonBase;
 using CommonWallAssembly;
-using CommonProjectAssembly;
 using CommonBaseAssembly;
 using CommonPlaneAssembly;
 

@@ -19,5 +19,8 @@ namespace CommonBase
     {
         /// <summary>The windows' icon: a blank placeholder.</summary>
         public static ImageSource HongYeIconWPF => BitmapSource.Create(16, 16, 96, 96, PixelFormats.Bgra32, null, new byte[16 * 16 * 4], 16 * 4);
+
+        /// <summary>The settings windows' icon: the same blank placeholder.</summary>
+        public static ImageSource WelviVioIconWPF => HongYeIconWPF;
     }
 }

@@ -1,33 +1,32 @@
-using System.IO;
-using Autodesk.Revit.DB;
+using System.Collections.Generic;
 using Autodesk.Revit.UI;
+using CommonBase;
 
 namespace CommonPlaneAssembly
 {
-    /// <summary>The model relations ("平法布置单元") kept beside the saved model.</summary>
-    public class PLANE001001
+    /// <summary>The model relations ("平法布置单元"): the calculation models this Revit model takes.</summary>
+    public class PLANE001001 : ModelSettings
     {
-        /// <summary>The folder of the saved model.</summary>
-        public string RevitModelPath { get; set; }
+        public List<CSimModelRelateInfo> ModelRelate { get; set; } = new List<CSimModelRelateInfo>();
 
-        /// <summary>The saved model's name.</summary>
-        public string RevitProName { get; set; }
-
-        /// <summary>
-        /// Finds the saved model's folder and name; false, with a notice when
-        /// <paramref name="showMessage"/>, when the model has not been saved.
-        /// </summary>
-        public bool GetRevitModelPath(Document doc, ExternalCommandData commandData, bool showMessage)
+        /// <summary>Reads the relations; false, with a notice when <paramref name="showMessage"/>,
+        /// when the model has none.</summary>
+        public bool LoadModelRelateData(bool showMessage)
         {
-            if (string.IsNullOrEmpty(doc.PathName))
-            {
-                if (showMessage)
-                    TaskDialog.Show("系统提示", "您当前文件未保存，请先保存");
-                return false;
-            }
-            RevitModelPath = Path.GetDirectoryName(doc.PathName);
-            RevitProName = doc.Title;
-            return true;
+            bool related = RevitModelPath != null && LoadData() && ModelRelate.Count > 0;
+            if (!related && showMessage)
+                TaskDialog.Show("系统提示", "您未配置平法布置单元");
+            return related;
         }
+    }
+
+    /// <summary>One related calculation model: its id and path, and whether it is chosen.</summary>
+    public class CSimModelRelateInfo : NotifyData
+    {
+        private bool ifChoice;
+
+        public int ModelId { get; set; }
+        public string ModelPath { get; set; }
+        public bool IfChoice { get => ifChoice; set => Set(ref ifChoice, value); }
     }
 }

@@ -8,7 +8,19 @@ using System.Xml.Linq;
 namespace Autodesk.Revit.DB
 {
     /// <summary>A revision cloud drawn in a view; the add-in tags its own through the cloud's comments.</summary>
-    public class RevisionCloud : Element { }
+    public class RevisionCloud : Element
+    {
+        /// <summary>A cloud of the revision along the curves, in the view.</summary>
+        public static RevisionCloud Create(Document document, View view, ElementId revisionId, IList<Curve> curves) =>
+            (RevisionCloud)document.Add(new XElement("RevisionCloud", new XAttribute("view", view.Id), new XAttribute("revision", revisionId),
+                curves.Select(c => c.ToX())));
+    }
+
+    /// <summary>A revision of the project, which clouds belong to.</summary>
+    public class Revision : Element
+    {
+        public static Revision Create(Document document) => (Revision)document.Add(new XElement("Revision"));
+    }
 
     public class TextNote : Element
     {

@@ -22,7 +22,7 @@ namespace Autodesk.Revit.DB
 
         internal Document(string path, ApplicationServices.Application application)
         {
-            PathName = path;
+            file = path;
             Application = application;
             root = XElement.Load(path);
             foreach (var x in root.Elements().ToList())
@@ -36,9 +36,12 @@ namespace Autodesk.Revit.DB
 
         public ApplicationServices.Application Application { get; }
 
-        public string PathName { get; private set; }
+        /// <summary>The saved model's file; empty for a project never saved (the model file says unsaved="true").</summary>
+        public string PathName => (bool?)root.Attribute("unsaved") == true ? "" : file;
 
-        public string Title => Path.GetFileNameWithoutExtension(PathName);
+        private readonly string file;
+
+        public string Title => Path.GetFileNameWithoutExtension(file);
 
         public Creation.Document Create => new Creation.Document(this);
 
@@ -121,9 +124,9 @@ namespace Autodesk.Revit.DB
 
         public void Save()
         {
-            var file = new XElement(root);
-            file.Add(Elements.Select(e => e.X));
-            file.Save(PathName);
+            var saved = new XElement(root);
+            saved.Add(Elements.Select(e => e.X));
+            saved.Save(file);
         }
 
         /// <summary>Adds an element from its state, giving it the next free id.</summary>

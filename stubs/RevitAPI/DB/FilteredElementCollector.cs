@@ -34,6 +34,8 @@ namespace Autodesk.Revit.DB
             return this;
         }
 
+        public IList<Element> ToElements() => selection.ToList();
+
         public IEnumerator<Element> GetEnumerator() => selection.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -89,10 +89,25 @@ namespace Autodesk.Revit.UI
 
     public enum TaskDialogResult { None, Ok, Cancel, Retry, Yes, No, Close, CommandLink1, CommandLink2, CommandLink3, CommandLink4 }
 
+    public enum TaskDialogCommandLinkId { CommandLink1, CommandLink2, CommandLink3, CommandLink4 }
+
     /// <summary>Revit's task dialog: the stand-in records what it shows and answers with the next queued
     /// answer, else Close.</summary>
     public class TaskDialog
     {
+        private readonly string title;
+        private readonly List<string> links = new List<string>();
+
+        public TaskDialog(string title) { this.title = title; }
+
+        public bool TitleAutoPrefix { get; set; } = true;
+
+        public string MainContent { get; set; }
+
+        public void AddCommandLink(TaskDialogCommandLinkId id, string mainContent) => links.Add(id + " " + mainContent);
+
+        public TaskDialogResult Show() => Answer(title + ": " + MainContent + (links.Count > 0 ? " [" + string.Join(" | ", links) + "]" : ""));
+
         public static TaskDialogResult Show(string title, string mainInstruction) => Answer(title + ": " + mainInstruction);
 
         private static TaskDialogResult Answer(string shown)

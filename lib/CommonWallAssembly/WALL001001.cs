@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using CommonBase;
+
+namespace CommonWallAssembly
+{
+    /// <summary>
+    /// The wall-member plan rules (T1001): the bar diameters (list_Num0/1/3/5) and spacings
+    /// (list_Num2/4/6) to choose from, each also as its comma-joined text (str_Num0..6), and the
+    /// option pairs boo_Num3/4, 5/6 and 10/11.
+    /// </summary>
+    public class WALL001001 : ModelSettings
+    {
+        private bool b3, b4, b5, b6, b10, b11;
+        private string s0, s1, s2, s3, s4, s5, s6;
+
+        public bool boo_Num3 { get => b3; set => Set(ref b3, value); }
+        public bool boo_Num4 { get => b4; set => Set(ref b4, value); }
+        public bool boo_Num5 { get => b5; set => Set(ref b5, value); }
+        public bool boo_Num6 { get => b6; set => Set(ref b6, value); }
+        public bool boo_Num10 { get => b10; set => Set(ref b10, value); }
+        public bool boo_Num11 { get => b11; set => Set(ref b11, value); }
+
+        public List<int> list_Num0 { get; set; } = new List<int>();
+        public List<int> list_Num1 { get; set; } = new List<int>();
+        public List<int> list_Num2 { get; set; } = new List<int>();
+        public List<int> list_Num3 { get; set; } = new List<int>();
+        public List<int> list_Num4 { get; set; } = new List<int>();
+        public List<int> list_Num5 { get; set; } = new List<int>();
+        public List<int> list_Num6 { get; set; } = new List<int>();
+
+        public string str_Num0 { get => s0; set => Set(ref s0, value); }
+        public string str_Num1 { get => s1; set => Set(ref s1, value); }
+        public string str_Num2 { get => s2; set => Set(ref s2, value); }
+        public string str_Num3 { get => s3; set => Set(ref s3, value); }
+        public string str_Num4 { get => s4; set => Set(ref s4, value); }
+        public string str_Num5 { get => s5; set => Set(ref s5, value); }
+        public string str_Num6 { get => s6; set => Set(ref s6, value); }
+    }
+}
