@@ -17,6 +17,12 @@ namespace CommonBase
             return Path.GetDirectoryName(typeof(PubMathMethod).Assembly.Location) + Path.DirectorySeparatorChar;
         }
 
+        /// <summary>The BIM family folder the add-in ships.</summary>
+        public static string GetBIMFamily_RevPath(Document doc)
+        {
+            return Path.Combine(GetBIMIPath(null), "BIMI", "Family");
+        }
+
         /// <summary>The screen rectangle of the active view's window, where the user picks.</summary>
         public static Rectangle_Structure GetWindowRectangle(ExternalCommandData commandData)
         {
@@ -33,7 +39,8 @@ namespace CommonBase
 
         /// <summary>
         /// Deletes, in a transaction of its own, the revision clouds the add-in tagged with
-        /// <paramref name="cloudName"/> (the tag is the cloud's comments), in every view.
+        /// <paramref name="cloudName"/> (CommonVersionConflict.PubMathMethod2.CreateCheckErrorCloud's
+        /// flag, kept in COMMENTS_ELEM), in every view.
         /// </summary>
         public static void DeleteColud(Document doc, string cloudName)
         {
@@ -42,7 +49,7 @@ namespace CommonBase
                 tran.Start();
                 foreach (Element cloud in new FilteredElementCollector(doc).OfClass(typeof(RevisionCloud)).ToList())
                 {
-                    if (cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).AsString() == cloudName)
+                    if (cloud.get_Parameter(BuiltInParameter.COMMENTS_ELEM).AsString() == cloudName)
                         doc.Delete(cloud.Id);
                 }
                 tran.Commit();

@@ -10,7 +10,12 @@ namespace HYRGeometry
 
         public static bool IsEqual(double a, double b)
         {
-            return Math.Abs(a - b) < Tolerance;
+            return IsEqual(a, b, Tolerance);
+        }
+
+        public static bool IsEqual(double a, double b, double tolerance)
+        {
+            return Math.Abs(a - b) < tolerance;
         }
 
         public static bool IsEqual(XYZ a, XYZ b)

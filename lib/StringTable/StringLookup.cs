@@ -11,5 +11,10 @@ namespace StringTable
         {
             return "STR_" + id;
         }
+
+        public static string GetString(int id)
+        {
+            return SWmYZkA9lr(id);
+        }
     }
 }

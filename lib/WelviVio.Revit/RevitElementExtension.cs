@@ -10,5 +10,10 @@ namespace WelviVio.Revit
         {
             return elem.LookupParameter(name);
         }
+
+        public static Parameter GetParameter(this Element elem, BuiltInParameter parameterId)
+        {
+            return elem.get_Parameter(parameterId);
+        }
     }
 }

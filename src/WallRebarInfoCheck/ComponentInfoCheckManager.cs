@@ -8,7 +8,6 @@ using WelviVio.Revit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static UserFamily.EnumHelper;
 
 namespace WallDesign.WallRebarInfoCheck
 {

@@ -60,8 +60,8 @@ namespace WallDesign.WallRebarInfoCheck
         {
             // The shared type-name prefix is removed before comparing, so a name with or without
             // it compares the same. The comparison is ordinal and case-sensitive.
-            string strOrignalTypeName = this.DetailViewTypeName.Replace(@"结施-钢筋布置详图 ", "");
-            string strCopyTypeName = comViewLayoutInfo.DetailViewTypeName.Replace(@"结施-钢筋布置详图 ", "");
+            string strOrignalTypeName = this.DetailViewTypeName.Replace(@"结施-钢筋布置详图 ", "").Replace("DYX_墙构件类型", "");
+            string strCopyTypeName = comViewLayoutInfo.DetailViewTypeName.Replace(@"结施-钢筋布置详图 ", "").Replace("DYX_墙详图", "");
 
             if (!strOrignalTypeName.Equals(strCopyTypeName))
             {
@@ -184,7 +184,7 @@ namespace WallDesign.WallRebarInfoCheck
             {
                 return false;
             }
-            if (!IsEqualParameterValue(lstOrignalParam, lstCopyParam, "水平筋数据", "拉筋排数"))
+            if (!IsEqualParameterValue(lstOrignalParam, lstCopyParam, "水平筋数据", "水平筋数据"))
             {
                 return false;
             }

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using CommonBase;
 using CommonBase.PubConstVal.B_BimFamily.WallRebarFamily;
 using CommonBase.PubConstVal.B_BimFamily.WallRebarFamily.RebarNames;
-using CommonBase.PubConstVal.B_BimFamily.WallRebarFamily.RebarNames.YuJinDian;
+using static CommonBase.PubConstVal.B_BimFamily.WallRebarFamily.RebarNames.YuJinDian;
 using CommonProjectAssembly;
 using WelviVio.Revit;
 using HYCodeBase.Math;

@@ -37,6 +37,8 @@ namespace WallDesign.WallShapeChange
 
         EnumZTypeWall,
 
+        EnumRaftShearWall,
+
         /// <summary>
         /// 未知墙类型
         /// </summary>

@@ -9,7 +9,7 @@ namespace WallDesign.Tests
     public class AnnotationCommandTests
     {
         private static string Cloud(int id, int view, string tag) =>
-            $"<RevisionCloud id=\"{id}\" view=\"{view}\"><P n=\"ALL_MODEL_INSTANCE_COMMENTS\" t=\"String\" v=\"{tag}\" /></RevisionCloud>";
+            $"<RevisionCloud id=\"{id}\" view=\"{view}\"><P n=\"COMMENTS_ELEM\" t=\"String\" v=\"{tag}\" /></RevisionCloud>";
 
         [Fact]
         public void TagClear_deletes_the_clouds_tagged_with_the_common_names_in_every_view()

@@ -10,6 +10,11 @@ namespace Autodesk.Revit.DB
     /// <summary>A revision cloud drawn in a view; the add-in tags its own through the cloud's comments.</summary>
     public class RevisionCloud : Element
     {
+        /// <summary>The cloud's revision description is its revision's.</summary>
+        public override Parameter get_Parameter(BuiltInParameter parameterId) =>
+            parameterId == BuiltInParameter.REVISION_CLOUD_REVISION_DESCRIPTION && Document.GetElement(GetId("revision")) is Revision revision
+                ? new Parameter(revision, "REVISION_DESCRIPTION") : base.get_Parameter(parameterId);
+
         /// <summary>A cloud of the revision along the curves, in the view.</summary>
         public static RevisionCloud Create(Document document, View view, ElementId revisionId, IList<Curve> curves) =>
             (RevisionCloud)document.Add(new XElement("RevisionCloud", new XAttribute("view", view.Id), new XAttribute("revision", revisionId),
@@ -20,11 +25,24 @@ namespace Autodesk.Revit.DB
     public class Revision : Element
     {
         public static Revision Create(Document document) => (Revision)document.Add(new XElement("Revision"));
+
+        public string Description
+        {
+            get => new Parameter(this, "REVISION_DESCRIPTION").AsString();
+            set => new Parameter(this, "REVISION_DESCRIPTION").Set(value);
+        }
     }
+
+    public class TextNoteType : ElementType { }
 
     public class TextNote : Element
     {
         public string Text => (string)X.Attribute("text") ?? "";
+
+        /// <summary>A text note of the type at the point in the view.</summary>
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId) =>
+            (TextNote)document.Add(new XElement("TextNote", new XAttribute("view", viewId), new XAttribute("type", typeId),
+                new XAttribute("point", position.Format()), new XAttribute("text", text)));
     }
 
     /// <summary>A line style.</summary>

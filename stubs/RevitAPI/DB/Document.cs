@@ -58,6 +58,9 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(Reference reference) => GetElement(reference.ElementId);
 
+        public Element GetElement(string uniqueId) =>
+            uniqueId != null && uniqueId.StartsWith("uid-") && int.TryParse(uniqueId.Substring(4), out int id) ? GetElement(new ElementId(id)) : null;
+
         public Element GetElement(ElementId id) => id != null && elements.TryGetValue(id.IntegerValue, out var e) ? e : null;
 
         public ElementId GetDefaultElementTypeId(ElementTypeGroup group) =>

@@ -62,8 +62,17 @@ namespace Autodesk.Revit.DB
         /// <summary>The parameters the element holds.</summary>
         public ParameterSet Parameters => new ParameterSet(X.Elements("P").Select(p => new Parameter(this, (string)p.Attribute("n"))));
 
+        /// <summary>The parameters in the order they were given.</summary>
+        public IList<Parameter> GetOrderedParameters() => Parameters.Cast<Parameter>().ToList();
+
         /// <summary>The built-in parameters the add-in uses are answered by every element.</summary>
-        public Parameter get_Parameter(BuiltInParameter parameterId) => new Parameter(this, parameterId.ToString());
+        public virtual Parameter get_Parameter(BuiltInParameter parameterId) => new Parameter(this, parameterId.ToString());
+
+        /// <summary>A stable name of the element: "uid-" and its id.</summary>
+        public string UniqueId => "uid-" + Id;
+
+        /// <summary>The element's category: its own, or for an instance its family's.</summary>
+        internal virtual string CategoryName => (string)X.Attribute("category");
 
         internal ElementId GetId(string attribute)
         {
@@ -83,6 +92,8 @@ namespace Autodesk.Revit.DB
 
     public class ElementType : Element
     {
+        public string FamilyName => this is FamilySymbol symbol ? symbol.Family?.Name ?? "" : (string)X.Attribute("familyName") ?? "";
+
         public bool CanBeCopied => (bool?)X.Attribute("canBeCopied") ?? true;
 
         /// <summary>A copy of this type under a new name; Revit refuses a name already used by a type of the same class.</summary>

@@ -12,8 +12,6 @@ namespace Autodesk.Revit.DB
     {
         public Family Family => Document.GetElement(GetId("family")) as Family;
 
-        public string FamilyName => Family?.Name ?? "";
-
         public bool IsActive => (bool?)X.Attribute("active") ?? false;
 
         public void Activate() => Set("active", true);
@@ -33,6 +31,8 @@ namespace Autodesk.Revit.DB
         }
 
         internal override bool AnswersEveryParameter => true;
+
+        internal override string CategoryName => base.CategoryName ?? Symbol?.Family?.CategoryName;
     }
 
     public class Location { }
@@ -68,6 +68,16 @@ namespace Autodesk.Revit.DB
             element.Set("rotation", Rotation + angle);
             return true;
         }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public static class ElementTransformUtils
+    {
+        /// <summary>Rotates an element placed by a point about a vertical axis.</summary>
+        public static void RotateElement(Document document, ElementId elementId, Line axis, double angle) =>
+            ((LocationPoint)document.GetElement(elementId).Location).Rotate(axis, angle);
     }
 }
 

@@ -7,6 +7,9 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
+    /// <summary>The categories the add-in selects by; the model file gives an element's (or a family's) category.</summary>
+    public enum BuiltInCategory { OST_DetailComponents }
+
     public class FilteredElementCollector : IEnumerable<Element>
     {
         private IEnumerable<Element> selection;
@@ -24,6 +27,8 @@ namespace Autodesk.Revit.DB
         /// <summary>Elements of the class or a class derived from it.</summary>
         public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
 
+        public FilteredElementCollector OfCategory(BuiltInCategory category) => Where(e => e.CategoryName == category.ToString());
+
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
 
         public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.Passes);
@@ -35,6 +40,8 @@ namespace Autodesk.Revit.DB
         }
 
         public IList<Element> ToElements() => selection.ToList();
+
+        public ElementId FirstElementId() => selection.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
 
         public IEnumerator<Element> GetEnumerator() => selection.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

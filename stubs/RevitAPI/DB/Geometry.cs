@@ -10,6 +10,8 @@ namespace Autodesk.Revit.DB
 {
     public class XYZ
     {
+        public XYZ() : this(0, 0, 0) { }
+
         public XYZ(double x, double y, double z) { X = x; Y = y; Z = z; }
 
         public static XYZ Zero => new XYZ(0, 0, 0);
@@ -27,6 +29,8 @@ namespace Autodesk.Revit.DB
         public static XYZ operator *(XYZ a, double d) => new XYZ(a.X * d, a.Y * d, a.Z * d);
         public static XYZ operator *(double d, XYZ a) => a * d;
         public static XYZ operator /(XYZ a, double d) => new XYZ(a.X / d, a.Y / d, a.Z / d);
+
+        public XYZ Negate() => -this;
 
         public double GetLength() => Math.Sqrt(DotProduct(this));
 
@@ -216,6 +220,22 @@ namespace Autodesk.Revit.DB
         internal XElement ToX() => new XElement("Loop", curves.Select(c => c.ToX()));
 
         internal static CurveLoop FromX(XElement x) => new CurveLoop(x.Elements().Select(Curve.FromX).ToList());
+    }
+
+    /// <summary>An axis-aligned box between two corners.</summary>
+    public class Outline
+    {
+        private readonly XYZ min, max;
+
+        public Outline(XYZ minimumPoint, XYZ maximumPoint)
+        {
+            min = new XYZ(Math.Min(minimumPoint.X, maximumPoint.X), Math.Min(minimumPoint.Y, maximumPoint.Y), Math.Min(minimumPoint.Z, maximumPoint.Z));
+            max = new XYZ(Math.Max(minimumPoint.X, maximumPoint.X), Math.Max(minimumPoint.Y, maximumPoint.Y), Math.Max(minimumPoint.Z, maximumPoint.Z));
+        }
+
+        public bool Contains(XYZ point, double tolerance) =>
+            point.X >= min.X - tolerance && point.X <= max.X + tolerance && point.Y >= min.Y - tolerance && point.Y <= max.Y + tolerance
+            && point.Z >= min.Z - tolerance && point.Z <= max.Z + tolerance;
     }
 
     /// <summary>A rectangle in screen pixels.</summary>

@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB
 {
     public enum StorageType { None, Integer, Double, String, ElementId }
 
-    public enum BuiltInParameter { ALL_MODEL_INSTANCE_COMMENTS }
+    public enum BuiltInParameter { ALL_MODEL_INSTANCE_COMMENTS, ALL_MODEL_MARK, COMMENTS_ELEM, REVISION_CLOUD_REVISION_DESCRIPTION }
 
     public class ParameterSet : IEnumerable
     {

@@ -155,6 +155,8 @@ namespace Autodesk.Revit.UI.Selection
 
     public enum ObjectType { Element }
 
+    public enum ObjectSnapTypes { Centers }
+
     public interface ISelectionFilter
     {
         bool AllowElement(Element elem);
@@ -172,6 +174,8 @@ namespace Autodesk.Revit.UI.Selection
 
         /// <summary>Selects the elements in the UI.</summary>
         public void SetElementIds(ICollection<ElementId> elementIds) => selected = elementIds;
+
+        public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt) => PickPoint(statusPrompt);
 
         public XYZ PickPoint(string statusPrompt)
         {
