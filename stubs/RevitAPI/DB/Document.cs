@@ -132,11 +132,13 @@ namespace Autodesk.Revit.DB
             saved.Save(file);
         }
 
-        /// <summary>Adds an element from its state, giving it the next free id.</summary>
+        /// <summary>Adds an element from its state, giving it the next id; as in Revit, the id of a
+        /// deleted element is never given again (the model file keeps the next one).</summary>
         internal Element Add(XElement x)
         {
             CheckModifiable();
-            int id = elements.Count == 0 ? 1 : elements.Keys.Max() + 1;
+            int id = Math.Max((int?)root.Attribute("nextId") ?? 1, elements.Count == 0 ? 1 : elements.Keys.Max() + 1);
+            root.SetAttributeValue("nextId", id + 1);
             x.ReplaceAttributes(new object[] { new XAttribute("id", id) }.Concat(x.Attributes().Where(a => a.Name != "id")).ToList());
             return Attach(x);
         }

@@ -19,11 +19,7 @@ namespace Autodesk.Revit.DB
 
         public string Name { get; }
 
-        public TransactionStatus GetStatus() => status;
-
         public bool HasStarted() => status != TransactionStatus.Uninitialized;
-
-        public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
 
         public TransactionStatus Start()
         {
