@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -84,9 +83,8 @@ namespace CommonMethod
                     double halfH = member.LookupParameter("高度").AsDouble() / 2 - cover;
                     if (halfB <= 0 || halfH <= 0)
                         continue;
-                    double cos = Math.Cos(location.Rotation), sin = Math.Sin(location.Rotation);
                     XYZ[] corners = new[] { (-halfB, -halfH), (halfB, -halfH), (halfB, halfH), (-halfB, halfH) }
-                        .Select(c => new XYZ(location.Point.X + c.Item1 * cos - c.Item2 * sin, location.Point.Y + c.Item1 * sin + c.Item2 * cos, location.Point.Z))
+                        .Select(c => location.Point + XYZUtils.RotateVect(location.Rotation, new XYZ(c.Item1, c.Item2, 0)))
                         .ToArray();
                     for (int i = 0; i < 4; i++)
                         doc.Create.NewDetailCurve(doc.ActiveView, Line.CreateBound(corners[i], corners[(i + 1) % 4]));

@@ -63,8 +63,8 @@ namespace Autodesk.Revit.DB
             if (Math.Abs(origin.X - end.X) > Curve.VertexTolerance || Math.Abs(origin.Y - end.Y) > Curve.VertexTolerance)
                 throw new Exceptions.ArgumentException("The stand-in rotates about vertical axes only.");
             if (end.Z < origin.Z) angle = -angle;
-            double dx = Point.X - origin.X, dy = Point.Y - origin.Y, cos = Math.Cos(angle), sin = Math.Sin(angle);
-            element.Set("point", new XYZ(origin.X + dx * cos - dy * sin, origin.Y + dx * sin + dy * cos, Point.Z));
+            XYZ turned = Transform.CreateRotationAtPoint(XYZ.BasisZ, angle, origin).OfVector(Point - origin);
+            element.Set("point", new XYZ(origin.X + turned.X, origin.Y + turned.Y, Point.Z));
             element.Set("rotation", Rotation + angle);
             return true;
         }
