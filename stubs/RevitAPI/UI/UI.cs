@@ -170,10 +170,8 @@ namespace Autodesk.Revit.UI.Selection
 
         internal Selection(Document document) { this.document = document; }
 
-        private ICollection<ElementId> selected = new List<ElementId>();
-
-        /// <summary>Selects the elements in the UI.</summary>
-        public void SetElementIds(ICollection<ElementId> elementIds) => selected = elementIds;
+        /// <summary>Selects the elements in the UI; the stand-in has no UI to show the selection in.</summary>
+        public void SetElementIds(ICollection<ElementId> elementIds) { }
 
         public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt) => PickPoint(statusPrompt);
 
