@@ -12,7 +12,7 @@ namespace WallDesign
     /// insertion point, rotation, leg sizes, link flags and edge indices on the pier. Floors and
     /// piers are indexed from 1, so slot 0 of each collection is never read here.
     /// </summary>
-    public class CSimWallProject : CommonProjectAssembly.ProjectAssembly
+    public partial class CSimWallProject : CommonProjectAssembly.ProjectAssembly
     {
         /// <summary>
         /// Revit获取墙肢类型

@@ -212,10 +212,10 @@ namespace WallDesign
                                 // The fields used by position are 0, 1, 2, 3, 4, 7, 9 and 10. A
                                 // wall without a value is still counted in the bounding box but
                                 // gives no reinforcement.
-                                string ReinfParaString = element.GetParameters(CTestMethod.WallDesignLanguage_24).First().AsString();
+                                string ReinfParaString = element.GetParameters(ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein).First().AsString();
                                 if (ReinfParaString != null)
                                 {
-                                    string[] ReinParaArray = ReinfParaString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                    string[] ReinParaArray = ReinfParaString.Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
 
                                     for (int i = 1; i <= Floor_Rev[1].WallMemberNum_Rev; i++)
                                     {
@@ -369,10 +369,10 @@ namespace WallDesign
                                                     // the parallel test.
                                                     theCSimColumn.GetOutline();
 
-                                                    string ReinfParaString = element.GetParameters(CTestMethod.WallDesignLanguage_24).First().AsString();
+                                                    string ReinfParaString = element.GetParameters(ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein).First().AsString();
                                                     if (ReinfParaString != null)
                                                     {
-                                                        string[] ReinParaArray = ReinfParaString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                                        string[] ReinParaArray = ReinfParaString.Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
                                                         // When the column axis runs along the member's
                                                         // column axis, fields 9 and 10 map to BAs and HAs
                                                         // directly. Otherwise the column is turned across
@@ -426,10 +426,10 @@ namespace WallDesign
 
                                                 theCSimColumn.GetOutline();
 
-                                                string ReinfParaString = element.GetParameters(CTestMethod.WallDesignLanguage_24).First().AsString();
+                                                string ReinfParaString = element.GetParameters(ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein).First().AsString();
                                                 if (ReinfParaString != null)
                                                 {
-                                                    string[] ReinParaArray = ReinfParaString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                                    string[] ReinParaArray = ReinfParaString.Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
                                                     if (MathCal.IfParallel(theCSimColumn.Line1, Floor_Rev[1].WallMember_Rev[i].MemRein[m].ColumnEle1.XCenL, 0.1))
                                                     {
                                                         Floor_Rev[1].WallMember_Rev[i].MemRein[m].ColumnEle1.Nfw = Convert.ToInt32(ReinParaArray[0]);

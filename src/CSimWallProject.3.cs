@@ -25,7 +25,7 @@ namespace WallDesign
 				FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
 				MyFailuresPreProcessor failuresPreprocessor = new MyFailuresPreProcessor();
 				failureHandlingOptions.SetFailuresPreprocessor(failuresPreprocessor);
-				failureHandlingOptions.SetClearAfterRollback(newValue: true);
+				failureHandlingOptions.SetClearAfterRollback(true);
 				transaction.SetFailureHandlingOptions(failureHandlingOptions);
 				// The transaction must be started before any instance is created. Everything below
 				// is committed together once, at the end.

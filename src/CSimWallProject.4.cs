@@ -15,7 +15,7 @@ namespace WallDesign
 	/// Places one member-name tag per wall edge member on every floor's plan view. The tag
 	/// position, rotation and leader end are worked out from the member's shape type (TypeCode).
 	/// </summary>
-	public class CSimWallProject : ProjectAssembly
+	public partial class CSimWallProject : ProjectAssembly
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void CreatMemberNum_Rev(Document Doc, WALL001001 wall_001001)
@@ -27,7 +27,7 @@ namespace WallDesign
 			// pending failure records behind.
 			MyFailuresPreProcessor failuresPreprocessor = new MyFailuresPreProcessor();
 			failureHandlingOptions.SetFailuresPreprocessor(failuresPreprocessor);
-			failureHandlingOptions.SetClearAfterRollback(value: true);
+			failureHandlingOptions.SetClearAfterRollback(true);
 			transaction.SetFailureHandlingOptions(failureHandlingOptions);
 			transaction.Start();
 			// Floors, members, junctions (EJd) and wall modules (EWallModule) are all indexed from

@@ -4,7 +4,6 @@ using CommonPackRevitObj;
 using CommonWallAssembly;
 using CommonVersionConflict;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.DB.Structure;
 using Form = System.Windows.Forms.Form;
 using System;

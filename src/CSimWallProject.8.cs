@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
-using HYControls;
 using CommonMethod;
 using CommonDataInterface;
 using PlaneDesign;
@@ -319,11 +318,11 @@ namespace WallDesign
                                     {
                                         HalfMatchExp++;
                                         //纵筋
-                                        string spcBH = tmpWall.GetParameters("构件属性").First<Parameter>().AsString();
+                                        string spcBH = tmpWall.GetParameters(ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein).First<Parameter>().AsString();
                                         if (spcBH != null)
                                         {
                                             //Uc
-                                            string[] sdfz = spcBH.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                            string[] sdfz = spcBH.Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
                                             // Across levels, OverUc keeps the largest axial ratio
                                             // and OverNfw the lowest grade number. Later group
                                             // checks depend on this max/min direction.

@@ -16,7 +16,7 @@ using UserFamilyAssembly;
 
 namespace WallDesign
 {
-    public class CSimWallProject : ProjectAssembly
+    public partial class CSimWallProject : ProjectAssembly
     {
         /// <summary>
         /// NoInlining stops the JIT from inlining this method into its caller, so it always keeps

@@ -352,7 +352,7 @@ namespace WallDesign
                                     bool flag4 = PlateLine.IsParallel(plateLine, plateLine2, 0.99) && PlateLine.GetOverLapLine(plateLine, plateLine2, 0.05, 1.1482939632545932, 0.999) != null && PlateLine.GetOverLapLine(plateLine, plateLine2, 0.05, 1.1482939632545932, 0.999).Length > Math.Min(0.9842519685039369, plateLine.Length);
                                     if (flag4)
                                     {
-                                        string text = wall.GetParameters(StringTable.StringLookup.SWmYZkA9lr(4862)).First<Parameter>().AsString();
+                                        string text = wall.GetParameters(ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein).First<Parameter>().AsString();
                                         bool flag5 = text != null;
                                         if (flag5)
                                         {
@@ -363,7 +363,7 @@ namespace WallDesign
                                             // the whole pass.
                                             string[] array = text.Split(new char[]
                                             {
-                                                ','
+                                                '#'
                                             }, StringSplitOptions.RemoveEmptyEntries);
                                             // Several walls can overlap one shared wall, so Ash
                                             // keeps the largest value and CommonWallNfw the

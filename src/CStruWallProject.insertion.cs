@@ -17,7 +17,6 @@ using Autodesk.Windows;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using PlaneDesign;
-using SmallToolAssembly;
 using HYRevitCode;
 using System.Dynamic;
 using Autodesk.Revit.Exceptions;

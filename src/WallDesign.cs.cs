@@ -17,7 +17,7 @@ using System.Windows.Threading;
 
 namespace WallDesign
 {
-    public class CSimWallProject : CommonProjectAssembly.ProjectAssembly
+    public partial class CSimWallProject : CommonProjectAssembly.ProjectAssembly
     {
         /// <summary>
         /// This is one floor's check. It chooses the active model relation, maps reinforcement,

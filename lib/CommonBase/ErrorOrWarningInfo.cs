@@ -24,5 +24,11 @@ namespace CommonBase
             TheSize = size;
             TheEleId = eleId;
         }
+
+        /// <summary>A finding that concerns no one element.</summary>
+        public ErrorOrWarningInfo(View view, string type, string text, XYZ centerP, double size)
+            : this(type, text, centerP, view, size, null)
+        {
+        }
     }
 }

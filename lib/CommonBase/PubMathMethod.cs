@@ -57,6 +57,27 @@ namespace CommonBase
         }
 
         /// <summary>
+        /// Whether the document has a drafting or plan view named <paramref name="viewName"/>;
+        /// the one found is handed back in <paramref name="viewDrafting"/> or <paramref name="viewPlan"/>.
+        /// </summary>
+        public static bool IsExistView(Document doc, string viewName, ref ViewDrafting viewDrafting, ref ViewPlan viewPlan)
+        {
+            foreach (View view in new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>())
+            {
+                if (view.Name != viewName)
+                    continue;
+                if (view is ViewDrafting drafting)
+                    viewDrafting = drafting;
+                else if (view is ViewPlan plan)
+                    viewPlan = plan;
+                else
+                    continue;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// The symbol <paramref name="symbolName"/> of the family <paramref name="familyName"/>
         /// (or of the family the file <paramref name="familyPath"/> holds), loading it from the
         /// file when the document does not hold it yet, activated for placing. An empty family

@@ -7,5 +7,17 @@ namespace CommonPackRevitObj
         public int Top;
         public int Right;
         public int Bottom;
+
+        public Rectangle_Structure()
+        {
+        }
+
+        public Rectangle_Structure(int left, int top, int right, int bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
     }
 }

@@ -6,7 +6,12 @@ namespace CommonWallAssembly
     /// <summary>
     /// The wall-member plan rules (T1001): the bar diameters (list_Num0/1/3/5) and spacings
     /// (list_Num2/4/6) to choose from, each also as its comma-joined text (str_Num0..6), and the
-    /// option pairs boo_Num3/4, 5/6 and 10/11.
+    /// option pairs boo_Num3/4, 5/6 and 10/11; the rules of the member analysis: the shortest
+    /// wall left between two edge members (int_Num0, int_Num1, mm), the least difference of two
+    /// edge lengths that keeps the longer (int_Num2), the modules edge lengths are rounded up to
+    /// (int_Num3, int_Num4) and steel areas too (int_Num13), the edge choices boo_Num0/1/8/13, the
+    /// ratio a merged member's steel may reach over its parts' (dou_Num3), and the plan scale
+    /// (int_Num9).
     /// </summary>
     public class WALL001001 : ModelSettings
     {
@@ -19,6 +24,19 @@ namespace CommonWallAssembly
         public bool boo_Num6 { get => b6; set => Set(ref b6, value); }
         public bool boo_Num10 { get => b10; set => Set(ref b10, value); }
         public bool boo_Num11 { get => b11; set => Set(ref b11, value); }
+
+        public int int_Num0 { get; set; } = 300;
+        public int int_Num1 { get; set; } = 300;
+        public int int_Num2 { get; set; } = 100;
+        public int int_Num3 { get; set; } = 50;
+        public int int_Num4 { get; set; } = 50;
+        public int int_Num9 { get; set; } = 100;
+        public int int_Num13 { get; set; } = 10;
+        public bool boo_Num0 { get; set; }
+        public bool boo_Num1 { get; set; }
+        public bool boo_Num8 { get; set; }
+        public bool boo_Num13 { get; set; }
+        public double dou_Num3 { get; set; } = 1.1;
 
         public List<int> list_Num0 { get; set; } = new List<int>();
         public List<int> list_Num1 { get; set; } = new List<int>();

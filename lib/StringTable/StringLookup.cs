@@ -16,5 +16,10 @@ namespace StringTable
         {
             return SWmYZkA9lr(id);
         }
+
+        public static string Get(int id)
+        {
+            return SWmYZkA9lr(id);
+        }
     }
 }

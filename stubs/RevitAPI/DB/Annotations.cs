@@ -1,5 +1,6 @@
 // Stand-in for Revit's view-specific annotation elements: detail lines with their line style
 // (a GraphicsStyle element), dimensions with the references they measure, and revision clouds.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,9 +79,103 @@ namespace Autodesk.Revit.DB
             set => Set("type", value.Id);
         }
 
+        /// <summary>The dimension's line (unbound, as Revit gives it) or arc.</summary>
+        public Curve Curve
+        {
+            get
+            {
+                var curve = Curve.FromX(X.Elements().First(x => x.Name == "Line" || x.Name == "Arc"));
+                return curve is Line line ? Line.CreateUnbound(line.GetEndPoint(0), line.Direction) : curve;
+            }
+        }
+
+        /// <summary>The segments between neighbouring references along a linear dimension's line, in
+        /// order along it; empty, as in Revit, for a dimension of one segment.</summary>
+        public DimensionSegmentArray Segments
+        {
+            get
+            {
+                var segments = new List<DimensionSegment>();
+                if (X.Element("Line") is XElement x)
+                {
+                    var line = (Line)Curve.FromX(x);
+                    var along = X.Elements("Ref").Select(r => Along(line, r)).OrderBy(d => d).ToList();
+                    for (int k = 0; along.Count > 2 && k + 1 < along.Count; k++)
+                        segments.Add(new DimensionSegment(this, k, along[k + 1] - along[k], line.GetEndPoint(0) + line.Direction * ((along[k] + along[k + 1]) / 2)));
+                }
+                return new DimensionSegmentArray(segments);
+            }
+        }
+
+        /// <summary>How far along the line a reference lies: a curve's end, the point its element stands
+        /// at, or where its grid, wall or curve crosses the line. The stand-in models no family
+        /// geometry: a face of an instance lies at the instance's point.</summary>
+        private double Along(Line line, XElement reference)
+        {
+            var element = Document.GetElement(new ElementId((int)reference.Attribute("id")));
+            var curve = element is Grid grid ? grid.Curve : (element?.Location as LocationCurve)?.Curve;
+            XYZ at = element?.Location is LocationPoint point ? point.Point
+                : curve == null ? line.GetEndPoint(0)
+                : reference.Attribute("end") != null ? curve.GetEndPoint((int)reference.Attribute("end"))
+                : Crossing(line, curve.GetEndPoint(0), curve.GetEndPoint(1));
+            return (at - line.GetEndPoint(0)).DotProduct(line.Direction);
+        }
+
+        /// <summary>Where the line through a and b crosses the dimension's line in plan; a when they are parallel.</summary>
+        private static XYZ Crossing(Line line, XYZ a, XYZ b)
+        {
+            XYZ o = line.GetEndPoint(0), u = line.Direction, d = b - a;
+            double cross = d.X * u.Y - d.Y * u.X;
+            return Math.Abs(cross) < 1e-9 ? a : a + d * (((o.X - a.X) * u.Y - (o.Y - a.Y) * u.X) / cross);
+        }
+
         internal static Dimension Add(Document document, string kind, View view, Curve curve, IEnumerable<Reference> references, DimensionType type) =>
             (Dimension)document.Add(new XElement(kind, new XAttribute("view", view.Id), type == null ? null : new XAttribute("type", type.Id), curve.ToX(),
-                references.Select(r => new XElement("Ref", new XAttribute("id", r.ElementId), r.EndIndex < 0 ? null : new XAttribute("end", r.EndIndex)))));
+                references.Select(r => new XElement("Ref", new XAttribute("id", r.ElementId), r.EndIndex < 0 ? null : new XAttribute("end", r.EndIndex),
+                    r.Face == null ? null : new XAttribute("face", r.Face)))));
+    }
+
+    /// <summary>One segment of a dimension: its value and where its text stands (at its middle on the
+    /// line until moved; a moved text is kept as a Text child of the dimension).</summary>
+    public class DimensionSegment
+    {
+        private readonly Dimension dimension;
+        private readonly int index;
+        private readonly XYZ middle;
+
+        internal DimensionSegment(Dimension dimension, int index, double value, XYZ middle)
+        {
+            this.dimension = dimension;
+            this.index = index;
+            this.middle = middle;
+            Value = value;
+        }
+
+        public double? Value { get; }
+
+        private XElement Moved => dimension.X.Elements("Text").FirstOrDefault(t => (int)t.Attribute("segment") == index);
+
+        public XYZ TextPosition
+        {
+            get => Moved is XElement moved ? XYZ.Parse((string)moved.Attribute("point")) : middle;
+            set
+            {
+                dimension.Document.CheckModifiable();
+                Moved?.Remove();
+                dimension.X.Add(new XElement("Text", new XAttribute("segment", index), new XAttribute("point", value.Format())));
+            }
+        }
+    }
+
+    public class DimensionSegmentArray : IEnumerable
+    {
+        private readonly List<DimensionSegment> segments;
+
+        internal DimensionSegmentArray(List<DimensionSegment> segments) { this.segments = segments; }
+
+        public int Size => segments.Count;
+
+        public IEnumerator GetEnumerator() => segments.GetEnumerator();
     }
 
     public class AngularDimension : Dimension
@@ -94,6 +189,10 @@ namespace Autodesk.Revit.DB
         private readonly List<Reference> references = new List<Reference>();
 
         public void Append(Reference reference) => references.Add(reference);
+
+        public int Size => references.Count;
+
+        public Reference this[int index] => references[index];
 
         public IEnumerator GetEnumerator() => references.GetEnumerator();
     }

@@ -73,7 +73,9 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Loads a family: the stand-in reads the file's name only, and the family holds one
-        /// symbol of that name. False when the file is missing or the family is already loaded.</summary>
+        /// symbol of that name. A Family element of that name that holds no symbol yet stands for what
+        /// the file declares (category, parameters): loading fills it. False when the file is missing
+        /// or the family is already loaded.</summary>
         public bool LoadFamily(string filename, out Family family)
         {
             family = null;
@@ -81,8 +83,9 @@ namespace Autodesk.Revit.DB
             CheckModifiable();
             string file = filename.Replace('\\', Path.DirectorySeparatorChar);
             string name = Path.GetFileNameWithoutExtension(file);
-            if (!File.Exists(file) || elements.Values.Any(e => e is Family && e.Name == name)) return false;
-            family = (Family)Add(new XElement("Family", new XAttribute("name", name)));
+            var declared = elements.Values.OfType<Family>().FirstOrDefault(f => f.Name == name);
+            if (!File.Exists(file) || (declared != null && elements.Values.OfType<FamilySymbol>().Any(s => s.Family == declared))) return false;
+            family = declared ?? (Family)Add(new XElement("Family", new XAttribute("name", name)));
             Add(new XElement("FamilySymbol", new XAttribute("name", name), new XAttribute("family", family.Id)));
             return true;
         }

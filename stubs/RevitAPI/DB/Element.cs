@@ -44,11 +44,29 @@ namespace Autodesk.Revit.DB
 
         public ElementId OwnerViewId => GetId("view");
 
+        /// <summary>The level the element stands on (its base level); invalid for elements on none.</summary>
+        public ElementId LevelId => GetId("level");
+
         public ElementId GetTypeId() => GetId("type");
 
-        /// <summary>Where the element stands: a point, or the curve of a curve element.</summary>
+        /// <summary>Where the element stands: a point; or a curve: a curve element's, a wall's (its
+        /// ends s and e), a line-based instance's.</summary>
         public Location Location => X.Attribute("point") != null ? new LocationPoint(this)
-            : this is CurveElement c ? new LocationCurve(c.GeometryCurve) : null;
+            : this is CurveElement c ? new LocationCurve(c.GeometryCurve)
+            : this is Wall ? new LocationCurve(Line.CreateBound(GetPoint("s"), GetPoint("e")))
+            : this is FamilyInstance && X.Element("Line") is XElement line ? new LocationCurve(Curve.FromX(line)) : null;
+
+        /// <summary>Gives the element another type: an element type of the document, of the same
+        /// class as the type it has (if any).</summary>
+        public ElementId ChangeTypeId(ElementId typeId)
+        {
+            var type = Document.GetElement(typeId) as ElementType;
+            var current = Document.GetElement(GetTypeId());
+            if (type == null || (current != null && current.GetType() != type.GetType()))
+                throw new Exceptions.ArgumentException("typeId " + typeId + " is not a valid type for this element.");
+            Set("type", typeId);
+            return Id;
+        }
 
         /// <summary>Family instances and symbols answer every parameter name; other elements those they hold.</summary>
         internal virtual bool AnswersEveryParameter => false;
@@ -108,20 +126,47 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    /// <summary>A reference to an element, or to one end of an element's curve.</summary>
+    /// <summary>A reference to an element, to one end of an element's curve, or to a face of an element.</summary>
     public class Reference
     {
         internal readonly int EndIndex;
+        /// <summary>A face: the stable representation's part after the element's UniqueId; else null.</summary>
+        internal readonly string Face;
 
         public Reference(Element element) : this(element.Id, -1) { }
 
-        internal Reference(ElementId id, int endIndex)
+        internal Reference(ElementId id, int endIndex, string face = null)
         {
             ElementId = id;
             EndIndex = endIndex;
+            Face = face;
         }
 
         public ElementId ElementId { get; }
+
+        /// <summary>A face of the element, as a face pick gives it. The stand-in's elements carry no
+        /// solid geometry: a picked face stands for the element's first face (0), for an instance
+        /// within its symbol's geometry, as Revit writes it: "ins:0:INSTANCE:sym:0:SURFACE".</summary>
+        internal static Reference FaceOf(Element element) =>
+            new Reference(element.Id, -1, element is FamilyInstance i && i.Symbol != null ? "0:INSTANCE:" + i.Symbol.UniqueId + ":0:SURFACE" : "0:SURFACE");
+
+        /// <summary>The element's UniqueId, followed for a curve end by ":end:LINEAR" and for a face by
+        /// ":" and the face's path; ParseFromStableRepresentation reads it back.</summary>
+        public string ConvertToStableRepresentation(Document document) =>
+            (document.GetElement(ElementId) ?? throw new Exceptions.ArgumentException("The reference's element is not in the document.")).UniqueId
+            + (EndIndex >= 0 ? ":" + EndIndex + ":LINEAR" : Face == null ? "" : ":" + Face);
+
+        /// <summary>The reference a stable representation names; throws when its first field is not
+        /// the UniqueId of an element of the document.</summary>
+        public static Reference ParseFromStableRepresentation(Document document, string representation)
+        {
+            var fields = (representation ?? "").Split(new[] { ':' }, 2);
+            var element = document.GetElement(fields[0]);
+            if (element == null || (fields.Length == 2 && fields[1] == ""))
+                throw new Exceptions.ArgumentException("Invalid stable representation: " + representation);
+            if (fields.Length == 1) return new Reference(element);
+            return fields[1] == "0:LINEAR" || fields[1] == "1:LINEAR" ? new Reference(element.Id, fields[1][0] - '0') : new Reference(element.Id, -1, fields[1]);
+        }
     }
 
     public class ElementSet : IEnumerable
@@ -133,9 +178,33 @@ namespace Autodesk.Revit.DB
     public class Level : Element
     {
         public double Elevation => (double?)X.Attribute("elevation") ?? 0;
+
+        /// <summary>A new level at the elevation (feet), named as Revit does: "Level n", the first n free.</summary>
+        public static Level Create(Document document, double elevation)
+        {
+            var used = new HashSet<string>(document.Elements.OfType<Level>().Select(l => l.Name));
+            string name = Enumerable.Range(1, used.Count + 1).Select(n => "Level " + n).First(n => !used.Contains(n));
+            return (Level)document.Add(new XElement("Level", new XAttribute("name", name),
+                new XAttribute("elevation", elevation.ToString("R", CultureInfo.InvariantCulture))));
+        }
     }
 
     public class WallType : ElementType { }
 
-    public class Wall : Element { }
+    /// <summary>A wall from its start s to its end e on its level, as high as its height; its type
+    /// gives its width.</summary>
+    public class Wall : Element
+    {
+        public double Width => (double?)Document.GetElement(GetTypeId())?.X.Attribute("width") ?? 0;
+
+        /// <summary>The wall's unconnected height is its height attribute.</summary>
+        public override Parameter get_Parameter(BuiltInParameter parameterId) =>
+            parameterId == BuiltInParameter.WALL_USER_HEIGHT_PARAM ? new Parameter(this, parameterId.ToString(), "height") : base.get_Parameter(parameterId);
+    }
+
+    /// <summary>A grid line; the model file gives its name and its ends s and e.</summary>
+    public class Grid : Element
+    {
+        public Curve Curve => Line.CreateBound(GetPoint("s"), GetPoint("e"));
+    }
 }

@@ -1,12 +1,21 @@
 // Stand-in for Revit's families: a loaded family holds one symbol of its own name; instances
-// keep their symbol, owner view and location point.
+// keep their symbol, owner view and location point (or line). A Family element of the model file
+// may declare the parameters its family file defines, <Param n="name" t="StorageType" v="default"/>
+// (v optional), and its category (category="OST_GenericAnnotation", ...).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public class Family : Element { }
+    public class Family : Element
+    {
+        /// <summary>The declared parameters as a new instance holds them: typed, with their default
+        /// value (else 0, "" or the invalid id).</summary>
+        internal IEnumerable<XElement> NewInstanceParameters() => X.Elements("Param").Select(p => new XElement("P", p.Attribute("n"), p.Attribute("t"),
+            new XAttribute("v", (string)p.Attribute("v") ?? ((string)p.Attribute("t") == "String" ? "" : (string)p.Attribute("t") == "ElementId" ? "-1" : "0"))));
+    }
 
     public class FamilySymbol : ElementType
     {
@@ -33,9 +42,56 @@ namespace Autodesk.Revit.DB
         internal override bool AnswersEveryParameter => true;
 
         internal override string CategoryName => base.CategoryName ?? Symbol?.Family?.CategoryName;
+
+        /// <summary>The state of a new instance of the symbol placed in the view: an AnnotationSymbol for
+        /// a generic annotation family, with the parameters its family declares.</summary>
+        internal static XElement New(FamilySymbol symbol, View view, object placement) =>
+            new XElement(symbol.Family?.CategoryName == BuiltInCategory.OST_GenericAnnotation.ToString() ? "AnnotationSymbol" : "FamilyInstance",
+                new XAttribute("symbol", symbol.Id), new XAttribute("view", view.Id), placement, symbol.Family?.NewInstanceParameters());
     }
 
-    public class Location { }
+    /// <summary>An instance of a generic annotation family, with the leaders drawn from it.</summary>
+    public class AnnotationSymbol : FamilyInstance
+    {
+        /// <summary>Adds a leader: the stand-in starts its end at the symbol's insertion point.</summary>
+        public void addLeader()
+        {
+            Document.CheckModifiable();
+            X.Add(new XElement("Leader", new XAttribute("end", GetPoint("point").Format())));
+        }
+
+        public IList<Leader> GetLeaders() => X.Elements("Leader").Select(x => new Leader(this, x)).ToList();
+    }
+
+    /// <summary>A leader of an annotation symbol: a Leader child of the symbol's state.</summary>
+    public class Leader
+    {
+        private readonly Element owner;
+        private readonly XElement x;
+
+        internal Leader(Element owner, XElement x)
+        {
+            this.owner = owner;
+            this.x = x;
+        }
+
+        public XYZ End
+        {
+            get => XYZ.Parse((string)x.Attribute("end"));
+            set
+            {
+                owner.Document.CheckModifiable();
+                x.SetAttributeValue("end", value.Format());
+            }
+        }
+    }
+
+    public class Location
+    {
+        /// <summary>Turns the element about the axis: the stand-in turns elements placed by a point.</summary>
+        public virtual bool Rotate(Line axis, double angle) =>
+            throw new Exceptions.InvalidOperationException("The stand-in rotates elements placed by a point only.");
+    }
 
     public class LocationCurve : Location
     {
@@ -57,7 +113,7 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Rotates the element about a vertical axis: the point turns about the axis and the
         /// rotation grows by the angle (counter-clockwise seen from above for an axis pointing up).</summary>
-        public bool Rotate(Line axis, double angle)
+        public override bool Rotate(Line axis, double angle)
         {
             XYZ origin = axis.GetEndPoint(0), end = axis.GetEndPoint(1);
             if (Math.Abs(origin.X - end.X) > Curve.VertexTolerance || Math.Abs(origin.Y - end.Y) > Curve.VertexTolerance)
@@ -94,7 +150,10 @@ namespace Autodesk.Revit.Creation
 
         /// <summary>A view-specific instance of the symbol at the point, owned by the view.</summary>
         public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView) =>
-            (FamilyInstance)document.Add(new XElement("FamilyInstance",
-                new XAttribute("symbol", symbol.Id), new XAttribute("view", specView.Id), new XAttribute("point", origin.Format())));
+            (FamilyInstance)document.Add(FamilyInstance.New(symbol, specView, new XAttribute("point", origin.Format())));
+
+        /// <summary>A view-specific instance of a line-based (detail) symbol along the line, owned by the view.</summary>
+        public FamilyInstance NewFamilyInstance(Line line, FamilySymbol symbol, View specView) =>
+            (FamilyInstance)document.Add(FamilyInstance.New(symbol, specView, line.ToX()));
     }
 }

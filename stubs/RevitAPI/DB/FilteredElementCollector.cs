@@ -8,7 +8,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
     /// <summary>The categories the add-in selects by; the model file gives an element's (or a family's) category.</summary>
-    public enum BuiltInCategory { OST_DetailComponents }
+    public enum BuiltInCategory { OST_DetailComponents, OST_GenericAnnotation, OST_StructuralColumns }
 
     public class FilteredElementCollector : IEnumerable<Element>
     {
@@ -59,5 +59,47 @@ namespace Autodesk.Revit.DB
         public FamilyInstanceFilter(Document document, ElementId familySymbolId) { symbolId = familySymbolId; }
 
         internal override bool Passes(Element element) => element is FamilyInstance i && i.GetId("symbol") == symbolId;
+    }
+
+    /// <summary>Elements of the class or a class derived from it.</summary>
+    public class ElementClassFilter : ElementFilter
+    {
+        private readonly Type type;
+
+        public ElementClassFilter(Type type) { this.type = type; }
+
+        internal override bool Passes(Element element) => type.IsInstanceOfType(element);
+    }
+
+    public class ElementCategoryFilter : ElementFilter
+    {
+        private readonly BuiltInCategory category;
+
+        public ElementCategoryFilter(BuiltInCategory category) { this.category = category; }
+
+        internal override bool Passes(Element element) => element.CategoryName == category.ToString();
+    }
+
+    /// <summary>The view-specific elements the view owns.</summary>
+    public class ElementOwnerViewFilter : ElementFilter
+    {
+        private readonly ElementId viewId;
+
+        public ElementOwnerViewFilter(ElementId viewId) { this.viewId = viewId; }
+
+        internal override bool Passes(Element element) => element.OwnerViewId == viewId;
+    }
+
+    public class LogicalAndFilter : ElementFilter
+    {
+        private readonly ElementFilter first, second;
+
+        public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2)
+        {
+            first = filter1;
+            second = filter2;
+        }
+
+        internal override bool Passes(Element element) => first.Passes(element) && second.Passes(element);
     }
 }

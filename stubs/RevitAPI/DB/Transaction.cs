@@ -1,5 +1,6 @@
 // Stand-in for Revit's Transaction: Start snapshots the document, Commit keeps the changes,
-// RollBack (or Dispose without Commit) restores the snapshot.
+// RollBack (or Dispose without Commit) restores the snapshot. A transaction keeps its failure
+// handling options; the stand-in posts no failures, so a failures preprocessor is never asked.
 using System;
 
 namespace Autodesk.Revit.DB
@@ -18,6 +19,13 @@ namespace Autodesk.Revit.DB
         }
 
         public string Name { get; }
+
+        private FailureHandlingOptions failureHandlingOptions = new FailureHandlingOptions();
+
+        public FailureHandlingOptions GetFailureHandlingOptions() => failureHandlingOptions;
+
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) =>
+            failureHandlingOptions = options ?? throw new Exceptions.ArgumentException("options is null");
 
         public bool HasStarted() => status != TransactionStatus.Uninitialized;
 
@@ -43,5 +51,45 @@ namespace Autodesk.Revit.DB
         {
             if (status == TransactionStatus.Started) RollBack();
         }
+    }
+
+    /// <summary>How a transaction handles the failures posted in it.</summary>
+    public class FailureHandlingOptions
+    {
+        internal FailureHandlingOptions() { }
+
+        /// <summary>Whether the failures are cleared when the transaction rolls back.</summary>
+        internal bool ClearAfterRollback { get; private set; }
+
+        internal IFailuresPreprocessor FailuresPreprocessor { get; private set; }
+
+        public FailureHandlingOptions SetClearAfterRollback(bool bFlag)
+        {
+            ClearAfterRollback = bFlag;
+            return this;
+        }
+
+        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor failuresPreprocessor)
+        {
+            FailuresPreprocessor = failuresPreprocessor;
+            return this;
+        }
+    }
+
+    /// <summary>Asked, at the end of a transaction that has failures, what to do with them.</summary>
+    public interface IFailuresPreprocessor
+    {
+        FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor);
+    }
+
+    public enum FailureProcessingResult { Continue }
+
+    /// <summary>The failures of a transaction, as a preprocessor sees them.</summary>
+    public class FailuresAccessor
+    {
+        private FailuresAccessor() { }
+
+        /// <summary>Deletes the warnings: the stand-in posts none.</summary>
+        public void DeleteAllWarnings() { }
     }
 }

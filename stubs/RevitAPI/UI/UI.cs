@@ -153,7 +153,7 @@ namespace Autodesk.Revit.UI.Selection
 {
     using Autodesk.Revit.DB;
 
-    public enum ObjectType { Element }
+    public enum ObjectType { Element, Face }
 
     public enum ObjectSnapTypes { Centers }
 
@@ -188,7 +188,9 @@ namespace Autodesk.Revit.UI.Selection
             return new Reference(document.GetElement(id) ?? throw new Exceptions.ArgumentException("No element " + id + " to pick."));
         }
 
-        /// <summary>Takes every queued pick; those the filter refuses can't be picked and are skipped.</summary>
+        /// <summary>Takes every queued pick; those the filter refuses can't be picked and are skipped.
+        /// A face pick picks the element's face (see Reference), which the filter must allow too, at
+        /// the point the element stands at.</summary>
         public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
         {
             if (HostInput.Picks.Count == 0) throw new Exceptions.OperationCanceledException(statusPrompt);
@@ -196,10 +198,16 @@ namespace Autodesk.Revit.UI.Selection
             while (HostInput.Picks.Count > 0)
             {
                 var element = document.GetElement(HostInput.Picks.Dequeue());
-                if (element != null && selectionFilter.AllowElement(element)) picked.Add(new Reference(element));
+                if (element == null || !selectionFilter.AllowElement(element)) continue;
+                if (objectType == ObjectType.Element) picked.Add(new Reference(element));
+                else if (Reference.FaceOf(element) is Reference face && selectionFilter.AllowReference(face, StandingPoint(element))) picked.Add(face);
             }
             return picked;
         }
+
+        private static XYZ StandingPoint(Element element) =>
+            element.Location is LocationPoint p ? p.Point
+            : element.Location is LocationCurve c ? (c.Curve.GetEndPoint(0) + c.Curve.GetEndPoint(1)) / 2 : XYZ.Zero;
     }
 }
 
