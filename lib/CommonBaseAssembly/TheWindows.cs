@@ -23,6 +23,16 @@ namespace CommonBaseAssembly
             Controls.Add(bar);
         }
 
+        /// <summary>Shows the window over <paramref name="owner"/>: over its form when it is one of
+        /// this process's, else (Revit's main window) on its own.</summary>
+        public new void Show(IWin32Window owner)
+        {
+            if (Control.FromHandle(owner.Handle) is Control control)
+                base.Show(control);
+            else
+                base.Show();
+        }
+
         /// <summary>Moves the bar to <paramref name="percent"/> with the step's text, and repaints
         /// at once when <paramref name="refresh"/>.</summary>
         public void ProSet(int percent, bool refresh, string text)

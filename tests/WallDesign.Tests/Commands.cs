@@ -51,6 +51,9 @@ namespace WallDesign.Tests
             return model;
         }
 
+        /// <summary>How many elements the example model holds.</summary>
+        public static int ExampleElementCount => new CommandRun { Saved = new RevitApplication().OpenDocumentFile(NewModel()) }.All<Element>().Count;
+
         /// <summary>What the saved model file holds for the element.</summary>
         public XElement Xml(Element element) =>
             XElement.Load(Saved.PathName).Elements().Single(x => (int)x.Attribute("id") == element.Id.IntegerValue);
@@ -58,7 +61,7 @@ namespace WallDesign.Tests
         public List<T> All<T>() where T : Element => new FilteredElementCollector(Saved).OfClass(typeof(T)).Cast<T>().ToList();
 
         /// <summary>Runs the action, closing each modal message box it opens and keeping its text.</summary>
-        private static List<string> CaptureMessageBoxes(Action action)
+        public static List<string> CaptureMessageBoxes(Action action)
         {
             var texts = new List<string>();
             using (var timer = new System.Windows.Forms.Timer { Interval = 50 })

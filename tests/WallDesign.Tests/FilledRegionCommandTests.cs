@@ -92,7 +92,7 @@ namespace WallDesign.Tests
         {
             var run = CommandRun.Start(command, new[] { Pick }, activeView: "详图 1");
             Assert.Equal(new[] { message }, run.Messages);
-            Assert.Equal(13, run.All<Element>().Count);
+            Assert.Equal(CommandRun.ExampleElementCount, run.All<Element>().Count);
             Assert.Equal(-1, run.Saved.GetDefaultElementTypeId(ElementTypeGroup.FilledRegionType).IntegerValue);
         }
 
@@ -101,7 +101,7 @@ namespace WallDesign.Tests
         {
             var run = CommandRun.Start("T_Plane");
             Assert.Equal(new[] { "操作过程中有问题" }, run.Messages);
-            Assert.Equal(13, run.All<Element>().Count);
+            Assert.Equal(CommandRun.ExampleElementCount, run.All<Element>().Count);
         }
 
         [Fact]
@@ -121,7 +121,7 @@ namespace WallDesign.Tests
             CommandRun.Start("L_Plane", new[] { Pick }, model: model);
             var run = CommandRun.Start("L_Plane", new[] { new XYZ(3000, 2000, 0) }, model: model);
             Assert.Equal(2, run.All<FamilyInstance>().Count);
-            Assert.Single(run.All<Family>());
+            Assert.Single(run.All<Family>(), f => f.Name == "L类状边框");
         }
 
         [Fact]
@@ -131,7 +131,7 @@ namespace WallDesign.Tests
             Assert.Equal(Result.Cancelled, run.Host.Result);
             Assert.Equal(new[] { "请设定为非2017版本" }, run.Messages);
             Assert.Empty(run.Host.UIApplication.PostedCommands);
-            Assert.Equal(13, run.All<Element>().Count);
+            Assert.Equal(CommandRun.ExampleElementCount, run.All<Element>().Count);
         }
     }
 }

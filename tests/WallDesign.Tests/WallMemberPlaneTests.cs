@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using CommonBase;
+using CommonBaseAssembly;
+using CommonPlaneAssembly;
+using CommonWallAssembly;
+using Xunit;
+using RevitApplication = Autodesk.Revit.ApplicationServices.Application;
+
+namespace WallDesign.Tests
+{
+    /// <summary>
+    /// WallMember_Plane behind its licence check (its Execute also holds WPF calls, which Mono
+    /// refuses): the steps Execute runs for one plot-floor row, in its order, on the example model
+    /// with its calculation results (wall-model1.sim) and settings beside it.
+    /// </summary>
+    public class WallMemberPlaneTests
+    {
+        private const double Mm = 304.8;
+
+        /// <summary>A copy of the example model's folder: the model, its .sim and its settings.</summary>
+        private static string ExampleModel(bool withResults = true)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "walldesign-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (string file in new[] { "wall-model.xml", "wall-model.WALL001002.xml", "wall-model.PLANE001001.xml", "wall-model1.sim" })
+            {
+                if (withResults || !file.EndsWith(".sim"))
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
+            }
+            return Path.Combine(folder, "wall-model.xml");
+        }
+
+        private static T Loaded<T>(Document doc, ExternalCommandData data) where T : ModelSettings, new()
+        {
+            var settings = new T();
+            Assert.True(settings.GetRevitModelPath(doc, data, false) && settings.LoadData());
+            return settings;
+        }
+
+        /// <summary>WallMember_Plane's steps for the first plot-floor row; returns the saved model.</summary>
+        private static Document DrawFirstRow(string model)
+        {
+            var uiApp = new UIApplication(new RevitApplication());
+            UIDocument uidoc = uiApp.OpenAndActivateDocument(model);
+            Document doc = uidoc.Document;
+            var data = new ExternalCommandData(uiApp);
+            var plane = Loaded<PLANE001001>(doc, data);
+            Assert.True(plane.LoadModelRelateData(false));
+            var seed = Loaded<PLANE002001>(doc, data);
+            var rules = Loaded<WALL001001>(doc, data);
+            var table = Loaded<WALL001002>(doc, data);
+            WallPlotFloorInfo row = table.PlotFloorList[0];
+
+            ViewFamilyType viewType = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().First(t => t.ViewFamily == ViewFamily.FloorPlan);
+            Level level = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().First(l => MathCal.IsNumAlmostEqual(l.Elevation * Mm / 1000, row.LevelList.Last(), 1));
+            ViewPlan view;
+            using (var transaction = new Transaction(doc, "创建楼层平面图"))
+            {
+                transaction.Start();
+                view = ViewPlan.Create(doc, viewType.Id, level.Id);
+                view.Name = row.PlotName;
+                view.Scale = rules.int_Num9;
+                transaction.Commit();
+            }
+
+            var rect = PubMathMethod.GetWindowRectangle(data);
+            var project = new CSimWallProject(data) { MyWinPro = new TheWindows(rect) };
+            double intensity = 0;
+            List<CSimTotalFloorHeight> heights = project.ReinMappedToRev(doc, data, plane, seed, plane.ModelRelate[0], table, ref intensity);
+            project.GetTheFloorInfo_Rev(view, "");
+            project.GetWallInfo_Rev(doc, row.ModeIdList, 1, true, "");
+            project.GetColumnInfo_Rev(doc, row.ModeIdList, "");
+            project.AnalyseRevit_Rev(doc, rules, row, row.YBZFloor, rules.boo_Num13, row.YBZPtList, intensity);
+            project.PackageRevitData_Rev(row.YBZPtList);
+            project.GetWallMemberType_Rev(doc, rules);
+            project.FamilyLoaing_Member_Plane(doc, rules);
+            project.DrawToPlane_Rev(doc, rules);
+            uidoc.ActiveView = view;
+            project.GetAxisInfo_Rev(doc);
+            // The box drawn over the plan selects the members drawn in it.
+            for (int j = 1; j <= project.Floor_Rev[1].WallMemberNum_Rev; j++)
+                HostInput.Picks.Enqueue(project.Floor_Rev[1].WallMember_Rev[j].FamilyInsId_P);
+            project.CreateDim_Rev(doc, uidoc, data, rules, rect);
+            project.CreatMemberNum_Rev(doc, rules);
+            project.CreatComNum_Rev(doc, rules);
+            project.CreatTitle_Rev(doc, doc.ActiveView, row.PlotName, null);
+            heights.FirstOrDefault(h => row.ModeIdList.Contains(h.ModeId))?.CreateFloorTable(doc, project.Floor_Rev[1].view_Rev, project.SoftPath,
+                project.Floor_Rev[1].MaxX, project.Floor_Rev[1].MaxY, project.Floor_Rev[1].MinY, row, rules.int_Num9, null);
+            project.MyWinPro.Close();
+            doc.Save();
+            return new RevitApplication().OpenDocumentFile(model);
+        }
+
+        [Fact]
+        public void WallMember_Plane_draws_the_row_plan_from_the_calculation_results()
+        {
+            Document saved = DrawFirstRow(ExampleModel());
+
+            ViewPlan plan = new FilteredElementCollector(saved).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().Single(v => v.Name == "0~3（m）标高墙");
+            Assert.Equal("2F", plan.GenLevel.Name);
+            Assert.Equal(100, plan.Scale);
+
+            // Each wall holds the results of the calculation wall on its line, '#'-joined.
+            string Results(int wall) => saved.GetElement(new ElementId(wall)).LookupParameter("RCD_Vals").AsString();
+            Assert.Equal("2#35#360#360#360#0.25#0.25#0.35#0.50#800#0.70", Results(7));
+            Assert.Equal("2#35#360#360#360#0.25#0.25#0.42#0.50#1200#0.90", Results(8));
+            Assert.Equal("2#35#360#360#360#0.30#0.25#0.30#0.50#600#0.70", Results(9));
+            Assert.Equal("2#35#360#360#360#0.25#0.30#0.25#0.50#400#0.60", Results(10));
+
+            // An L member at each corner of the bay, its legs as thick as the walls and 300 long.
+            List<FamilyInstance> inPlan = new FilteredElementCollector(saved).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(i => i.OwnerViewId == plan.Id).ToList();
+            List<FamilyInstance> members = inPlan.Where(i => i.Symbol.Name == "剪力墙构造边缘暗柱验算DB-01A").ToList();
+            Assert.Equal(new[] { "0,0", "6000,0", "6000,4000", "0,4000" }, members.Select(m => Math.Round(((LocationPoint)m.Location).Point.X * Mm) + "," + Math.Round(((LocationPoint)m.Location).Point.Y * Mm)));
+            Assert.All(members, m => Assert.Equal(new[] { 200.0, 300, 200, 300 }, new[] { "B1", "B2", "H1", "H2" }.Select(n => Math.Round(m.LookupParameter(n).AsDouble() * Mm))));
+            Assert.Equal(new[] { "墙", "墙", "墙", "墙" }, inPlan.Where(i => i.Symbol.Name == "剪力墙构造边缘暗柱验算构件标注").Select(t => t.LookupParameter("Member Name").AsString()));
+            Assert.Equal("0~3（m）标高墙", inPlan.Single(i => i.Symbol.Name == "标题车").LookupParameter("标题车").AsString());
+            // The grids dimensioned on every side of the bay.
+            Assert.Equal(4, new FilteredElementCollector(saved).OfClass(typeof(Dimension)).Cast<Dimension>()
+                .Count(d => d.OwnerViewId == plan.Id && d.DimensionType.Name == "STR_3886"));
+        }
+
+        /// <summary>The calculation program answers 404: the user is asked for the design first and no
+        /// results are mapped (the command itself goes on drawing from the walls, as its code does).</summary>
+        [Fact]
+        public void WallMember_Plane_without_calculation_results_asks_for_the_design_first()
+        {
+            Document saved = null;
+            List<string> messages = CommandRun.CaptureMessageBoxes(() => saved = DrawFirstRow(ExampleModel(withResults: false)));
+            Assert.Equal(new[] { "请先进性配筋设计" }, messages);
+            Assert.All(new FilteredElementCollector(saved).OfClass(typeof(Wall)), w => Assert.Equal("", w.LookupParameter("RCD_Vals").AsString()));
+        }
+    }
+}
