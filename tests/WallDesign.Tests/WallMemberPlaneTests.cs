@@ -35,25 +35,48 @@ namespace WallDesign.Tests
             return Path.Combine(folder, "wall-model.xml");
         }
 
-        private static T Loaded<T>(Document doc, ExternalCommandData data) where T : ModelSettings, new()
+        /// <summary>The model opened in the host, with the four settings the member commands load.</summary>
+        private class Session
         {
-            var settings = new T();
-            Assert.True(settings.GetRevitModelPath(doc, data, false) && settings.LoadData());
-            return settings;
+            public readonly UIDocument UIDoc;
+            public readonly Document Doc;
+            public readonly ExternalCommandData Data;
+            public readonly PLANE001001 Plane;
+            public readonly PLANE002001 Seed;
+            public readonly WALL001001 Rules;
+            public readonly WALL001002 Table;
+
+            public Session(string model)
+            {
+                var uiApp = new UIApplication(new RevitApplication());
+                UIDoc = uiApp.OpenAndActivateDocument(model);
+                Doc = UIDoc.Document;
+                Data = new ExternalCommandData(uiApp);
+                Plane = Loaded<PLANE001001>();
+                Assert.True(Plane.LoadModelRelateData(false));
+                Seed = Loaded<PLANE002001>();
+                Rules = Loaded<WALL001001>();
+                Table = Loaded<WALL001002>();
+            }
+
+            private T Loaded<T>() where T : ModelSettings, new()
+            {
+                var settings = new T();
+                Assert.True(settings.GetRevitModelPath(Doc, Data, false) && settings.LoadData());
+                return settings;
+            }
         }
 
         /// <summary>WallMember_Plane's steps for the first plot-floor row; returns the saved model.</summary>
         private static Document DrawFirstRow(string model)
         {
-            var uiApp = new UIApplication(new RevitApplication());
-            UIDocument uidoc = uiApp.OpenAndActivateDocument(model);
-            Document doc = uidoc.Document;
-            var data = new ExternalCommandData(uiApp);
-            var plane = Loaded<PLANE001001>(doc, data);
-            Assert.True(plane.LoadModelRelateData(false));
-            var seed = Loaded<PLANE002001>(doc, data);
-            var rules = Loaded<WALL001001>(doc, data);
-            var table = Loaded<WALL001002>(doc, data);
+            var session = new Session(model);
+            Document doc = session.Doc;
+            UIDocument uidoc = session.UIDoc;
+            ExternalCommandData data = session.Data;
+            PLANE001001 plane = session.Plane;
+            WALL001001 rules = session.Rules;
+            WALL001002 table = session.Table;
             WallPlotFloorInfo row = table.PlotFloorList[0];
 
             ViewFamilyType viewType = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().First(t => t.ViewFamily == ViewFamily.FloorPlan);
@@ -71,7 +94,7 @@ namespace WallDesign.Tests
             var rect = PubMathMethod.GetWindowRectangle(data);
             var project = new CSimWallProject(data) { MyWinPro = new TheWindows(rect) };
             double intensity = 0;
-            List<CSimTotalFloorHeight> heights = project.ReinMappedToRev(doc, data, plane, seed, plane.ModelRelate[0], table, ref intensity);
+            List<CSimTotalFloorHeight> heights = project.ReinMappedToRev(doc, data, plane, session.Seed, plane.ModelRelate[0], table, ref intensity);
             project.GetTheFloorInfo_Rev(view, "");
             project.GetWallInfo_Rev(doc, row.ModeIdList, 1, true, "");
             project.GetColumnInfo_Rev(doc, row.ModeIdList, "");
@@ -133,6 +156,27 @@ namespace WallDesign.Tests
             List<string> messages = CommandRun.CaptureMessageBoxes(() => saved = DrawFirstRow(ExampleModel(withResults: false)));
             Assert.Equal(new[] { "请先进性配筋设计" }, messages);
             Assert.All(new FilteredElementCollector(saved).OfClass(typeof(Wall)), w => Assert.Equal("", w.LookupParameter("RCD_Vals").AsString()));
+        }
+
+        /// <summary>WallMember_Detail behind its licence check, in the plan WallMember_Plane drew.</summary>
+        [Fact]
+        public void WallMember_Detail_draws_the_member_table_of_the_row_in_a_drafting_view()
+        {
+            string model = ExampleModel();
+            DrawFirstRow(model);
+            var session = new Session(model);
+            double intensity = 0;
+            var project = new CSimWallProject(session.Data);
+            List<CSimTotalFloorHeight> heights = project.ReinMappedToRev(session.Doc, session.Data, session.Plane, session.Seed, session.Plane.ModelRelate[0], session.Table, ref intensity);
+            // The box drawn over the drafting view covers every element in it; the filter keeps the details.
+            foreach (int id in Enumerable.Range(1, 1000))
+                HostInput.Picks.Enqueue(new ElementId(id));
+            project.ReinMappedToMemAndDraw(session.Doc, session.UIDoc, session.Data, session.Rules, session.Table, session.Seed, heights);
+            session.Doc.Save();
+            Document saved = new RevitApplication().OpenDocumentFile(model);
+
+            ViewDrafting detail = new FilteredElementCollector(saved).OfClass(typeof(ViewDrafting)).Cast<ViewDrafting>().Single(v => v.Name == "0~3（m）" + CTestMethod.WallDesignLanguage_35);
+            Assert.Equal(25, detail.Scale);
         }
     }
 }
