@@ -1,4 +1,3 @@
-using HYRebarLayout;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using CommonBase;
 using CommonWallAssembly;
 using WelviVio.Revit;
-using WelviVio.Revit.UI;
 
 namespace WallDesign
 {

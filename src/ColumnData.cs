@@ -247,14 +247,14 @@ namespace WallDesign
             // UniqueId is set last, so an early return below leaves the column marked as not
             // loaded.
             UniqueId = null;
-            Parameter parameter = colu.GetParameter(((object)"RCD_Vals").ToString());
+            Parameter parameter = colu.GetParameter(CommonBase.ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein);
             if (parameter == null || parameter.AsString() == null)
             {
                 return;
             }
-            // Values are taken by position from a comma-separated string. Positions 4, 5 and 8 are
+            // Values are taken by position from a '#'-separated string. Positions 4, 5 and 8 are
             // read by nothing here.
-            string[] array = parameter.AsString().Split(',');
+            string[] array = parameter.AsString().Split('#');
             // At least 14 fields are needed because index 13 is the highest read. With fewer
             // fields the object stays empty.
             if (Enumerable.Count(array) < 14)

@@ -12,6 +12,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Line = Autodesk.Revit.DB.Line;
 using CommonMethod;
+using CurveUtils = CommonMethod.CurveUtils;
 using WelviVio.Revit;
 namespace WallDesign
 {
@@ -119,7 +120,7 @@ namespace WallDesign
             }
             string proPath = CommonMethod.InstallInfo.GetFamilyInstallPath(doc, FamilyInstallTypeEnum.Common, "");
             string err = string.Empty;
-            return WelviVio.Revit.HYRevitTools.GetFamilySymbolByName(proPath, filename, doc, out err);
+            return WelviVio.Revit.HYRevitTools.GetFamilySymbolByName(proPath, filename, doc, ref err);
         }
     }
 }

@@ -4,14 +4,11 @@ using System.Linq;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using HYRControls;
 using Autodesk.Revit.DB.Structure;
-using HYRevitAPI;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI.Selection;
 using CommonBase;
 using CommonMethod;
-using CommonProjectAssembly.BaseHelper;
 
 namespace WallDesign
 {

@@ -11,5 +11,11 @@ namespace WallDesign
         {
             return source.FirstOrDefault();
         }
+
+        /// <summary>True when the sequence (a list, a string, ...) holds nothing or is null.</summary>
+        public static bool IsEmpty<T>(this IEnumerable<T> source)
+        {
+            return source == null || !source.Any();
+        }
     }
 }

@@ -216,14 +216,14 @@ namespace WallDesign
             // UniqueId is set last, so any early return below leaves it null and marks the wall as
             // having no usable results.
             UniqueId = null;
-            Parameter parameter = wall.GetParameter(((object)"RCD_Vals").ToString());
+            Parameter parameter = wall.GetParameter(CommonBase.ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein);
             if (parameter == null || parameter.AsString() == null)
             {
                 return;
             }
-            // The stored values are one comma-separated string. Fields are picked by position, so
+            // The stored values are one '#'-separated string. Fields are picked by position, so
             // positions 5, 6 and 8 are read by nothing here.
-            string[] array = parameter.AsString().Split(',');
+            string[] array = parameter.AsString().Split('#');
             // At least 11 fields are needed because index 10 is the highest read. Extra fields are
             // ignored. With fewer fields the object stays empty.
             if (Enumerable.Count(array) < 11)

@@ -307,6 +307,7 @@ namespace WallDesign
         public double dRatio;
 
         public double HjStren;
+        public double rcc;//concrete factor of the volumetric ratio (WallDetaiStnd)
 
 
         public double ReinforcementCover;

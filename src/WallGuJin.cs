@@ -2644,7 +2644,7 @@ namespace WallDesign
             // Core area = section area − cover·perimeter + 4·cover², which removes the cover strip
             // and adds back the corner squares counted twice. The cover is the configured value
             // plus 4.
-            double dAreaInWall = dArea - dCover * cSimDetail.wallDetail.Prmtr / 304.8 / 304.8 + dCover * dCover * 4 / 304.8 / 304.8;
+            double dAreaInWall = dArea - dCover * cSimDetail.wallDetail.Perimeter / 304.8 / 304.8 + dCover * dCover * 4 / 304.8 / 304.8;
             double dMainGJRate = dVolum / (dAreaInWall * 1000 / 304.8);
             if (!cSimDetail.IsGJSubstitute)
             {
@@ -3107,7 +3107,7 @@ namespace WallDesign
             XYZ ptCen = new XYZ(dPtx, dPty, 0);
             XYZ v2 = new XYZ();
             XYZ v4 = new XYZ();
-            if (!cSimDetail.wallDetail.m_bHrzntly)
+            if (!cSimDetail.wallDetail.IsHorizontal)
             {
                 // The setting-out copy sits beside the detail, offset by 3/4 of the extent plus a
                 // margin across the wall direction. The original and the substitute are split

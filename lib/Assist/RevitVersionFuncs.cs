@@ -17,5 +17,11 @@ namespace Assist
         {
             type.ForegroundPatternColor = color;
         }
+
+        /// <summary>The plane through <paramref name="origin"/> square to <paramref name="normal"/>.</summary>
+        public static Plane CreatePlanByNormalAndOrigin(XYZ normal, XYZ origin)
+        {
+            return Plane.CreateByNormalAndOrigin(normal, origin);
+        }
     }
 }

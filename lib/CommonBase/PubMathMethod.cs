@@ -12,9 +12,15 @@ namespace CommonBase
         /// The folder the add-in is installed in, ending with a separator; the family folders it
         /// ships lie under it.
         /// </summary>
-        public static string GetBIMIPath(ExternalCommandData commandData)
+        public static string GetBIMIPath(ExternalCommandData commandData = null)
         {
             return Path.GetDirectoryName(typeof(PubMathMethod).Assembly.Location) + Path.DirectorySeparatorChar;
+        }
+
+        /// <summary>The distance between the two points measured along the direction (always positive).</summary>
+        public static double GetProjectDis(XYZ a, XYZ b, XYZ direction)
+        {
+            return System.Math.Abs((b - a).DotProduct(direction.Normalize()));
         }
 
         /// <summary>The BIM family folder the add-in ships.</summary>

@@ -93,6 +93,26 @@ namespace CommonMethod
             }
         }
 
+        /// <summary>
+        /// Whether the calculation model <paramref name="modelId"/> the saved model is related to is
+        /// there: its result file (MODEL&lt;id&gt;.sim, as the design reads it) beside the saved model.
+        /// False for a model never saved.
+        /// </summary>
+        public static bool IfModelExist(Document doc, int modelId)
+        {
+            if (string.IsNullOrEmpty(doc.PathName))
+                return false;
+            string folder = System.IO.Path.GetDirectoryName(doc.PathName);
+            return System.IO.File.Exists(System.IO.Path.Combine(folder, doc.Title + modelId + ".sim"));
+        }
+
+        /// <summary>The family instances of the document whose type or family is named <paramref name="name"/>.</summary>
+        public static List<Element> GetFiltIdList(Document doc, string name)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(fi => fi.Name == name || fi.Symbol?.FamilyName == name).Cast<Element>().ToList();
+        }
+
         /// <summary>A wall member symbol: a family instance named as an 暗柱 or a 连梁.</summary>
         private static bool IsMember(Element element)
         {

@@ -5,22 +5,17 @@ using CommonBase;
 namespace CommonMethod
 {
     /// <summary>The family folders the add-in ships, one per kind, under Family in its install folder.</summary>
-    public enum FamilyInstallTypeEnum { FamilyCompany }
+    public enum FamilyInstallTypeEnum { FamilyCompany, OnceInto, Common, Coincide, GroundLocked, User, Structure, WallReinforcement }
 
     public static class InstallInfo
     {
+        /// <summary>The folder the add-in runs from (its install folder), ending with a separator.</summary>
+        public static string WorkingLocation => PubMathMethod.GetBIMIPath(null);
+
+        /// <summary>The folder of that kind's families, and the sub-folder under it when one is given.</summary>
         public static string GetFamilyInstallPath(Document doc, FamilyInstallTypeEnum installType, string subFolder)
         {
             return Path.Combine(PubMathMethod.GetBIMIPath(null), "Family", installType.ToString(), subFolder);
-        }
-    }
-
-    public static class XYZUtils
-    {
-        /// <summary>The vector turned by the angle about the Z axis.</summary>
-        public static XYZ RotateVect(double angle, XYZ vect)
-        {
-            return Transform.CreateRotationAtPoint(XYZ.BasisZ, angle, XYZ.Zero).OfVector(vect);
         }
     }
 }

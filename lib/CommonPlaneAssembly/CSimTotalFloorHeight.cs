@@ -25,6 +25,15 @@ namespace CommonPlaneAssembly
         public int IfColumn { get; set; }
         public List<CSimFloorHeightInfo> FloorHeightList { get; set; } = new List<CSimFloorHeightInfo>();
 
+        /// <summary>The level of the model's fixed end (嵌固端), metres, as text: the ground ("0")
+        /// until the calculation says otherwise.</summary>
+        public string FixedEndLevel { get; set; } = "0";
+
+        /// <summary>How many floors above the fixed end the lower (Num2) and the upper (Num3)
+        /// limit of the bottom-strengthened part lie.</summary>
+        public int Num2 { get; set; }
+        public int Num3 { get; set; }
+
         /// <summary>
         /// Draws the floor-height table ("结构层楼面标高 结构层高") in the plan view, right of the
         /// drawing whose extent is given in millimetres (<paramref name="maxX"/>,

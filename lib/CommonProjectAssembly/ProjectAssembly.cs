@@ -47,6 +47,10 @@ namespace CommonProjectAssembly
         /// <summary>The data folder under <see cref="SoftPath"/>, which holds the drawing families.</summary>
         public string Setup_Path = "\\DATA";
 
+        /// <summary>The member-annotation family file (钢筋排数, 钢筋方形间距, 文本标注), relative
+        /// to <see cref="SoftPath"/>; no file shows its name: it is its own.</summary>
+        public const string Struc_Member = "\\Struc_Member.rfa";
+
         public TheWindows MyWinPro;
         public TheWindows2 MyWinPro2;
 

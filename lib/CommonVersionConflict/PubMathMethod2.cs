@@ -21,20 +21,28 @@ namespace CommonVersionConflict
             using (Transaction tran = new Transaction(doc, "创建校审云线"))
             {
                 tran.Start();
-                Revision revision = Revision.Create(doc);
-                revision.Description = flag;
-                foreach (ErrorOrWarningInfo info in infos)
-                {
-                    XYZ c = info.CenterP;
-                    double h = info.TheSize;
-                    XYZ[] corners = { new XYZ(c.X - h, c.Y - h, c.Z), new XYZ(c.X + h, c.Y - h, c.Z), new XYZ(c.X + h, c.Y + h, c.Z), new XYZ(c.X - h, c.Y + h, c.Z) };
-                    List<Curve> curves = Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList();
-                    RevisionCloud cloud = RevisionCloud.Create(doc, info.TheEleView ?? doc.ActiveView, revision.Id, curves);
-                    cloud.get_Parameter(BuiltInParameter.COMMENTS_ELEM).Set(flag);
-                    cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).Set(info.TheText);
-                    cloud.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).Set(info.TheEleId);
-                }
+                CreateCheckErrorCloudWithotTrans(infos, commandData, doc, flag);
                 tran.Commit();
+            }
+        }
+
+        /// <summary>The same clouds, drawn in the transaction the caller has open.</summary>
+        public static void CreateCheckErrorCloudWithotTrans(List<ErrorOrWarningInfo> infos, ExternalCommandData commandData, Document doc, string flag)
+        {
+            if (infos == null || infos.Count == 0)
+                return;
+            Revision revision = Revision.Create(doc);
+            revision.Description = flag;
+            foreach (ErrorOrWarningInfo info in infos)
+            {
+                XYZ c = info.CenterP;
+                double h = info.TheSize;
+                XYZ[] corners = { new XYZ(c.X - h, c.Y - h, c.Z), new XYZ(c.X + h, c.Y - h, c.Z), new XYZ(c.X + h, c.Y + h, c.Z), new XYZ(c.X - h, c.Y + h, c.Z) };
+                List<Curve> curves = Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList();
+                RevisionCloud cloud = RevisionCloud.Create(doc, info.TheEleView ?? doc.ActiveView, revision.Id, curves);
+                cloud.get_Parameter(BuiltInParameter.COMMENTS_ELEM).Set(flag);
+                cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).Set(info.TheText);
+                cloud.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).Set(info.TheEleId);
             }
         }
     }

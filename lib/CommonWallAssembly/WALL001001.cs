@@ -11,7 +11,14 @@ namespace CommonWallAssembly
     /// edge lengths that keeps the longer (int_Num2), the modules edge lengths are rounded up to
     /// (int_Num3, int_Num4) and steel areas too (int_Num13), the edge choices boo_Num0/1/8/13, the
     /// ratio a merged member's steel may reach over its parts' (dou_Num3), and the plan scale
-    /// (int_Num9).
+    /// (int_Num9). The detail drawing: merge identical details (int_Num11 != 0), the stirrup
+    /// substitutions by the plan's labels on pre-lifted (boo_Num7) and dark-column (boo_Num15)
+    /// members, how ties are grouped on constrained (int_LGYBType) and on other members
+    /// (int_LGGBType: 0 two ties to one closed bar), the extra bar point at 300 mm on constrained
+    /// (m_bYZ300) and on other members (m_bGZ300). The edge-member division: every storey of a
+    /// strengthened floor counts as strengthened (boo_Num12), the least width of a link beam
+    /// (int_BeamWidth, mm) and how the walls are dimensioned (int_DimType: 0 the walls directly,
+    /// else over their filled regions).
     /// </summary>
     public class WALL001001 : ModelSettings
     {
@@ -37,6 +44,17 @@ namespace CommonWallAssembly
         public bool boo_Num8 { get; set; }
         public bool boo_Num13 { get; set; }
         public double dou_Num3 { get; set; } = 1.1;
+
+        public int int_Num11 { get; set; } = 1;
+        public bool boo_Num7 { get; set; }
+        public bool boo_Num15 { get; set; }
+        public int int_LGYBType { get; set; }
+        public int int_LGGBType { get; set; }
+        public bool m_bYZ300 { get; set; }
+        public bool m_bGZ300 { get; set; }
+        public bool boo_Num12 { get; set; }
+        public int int_BeamWidth { get; set; }
+        public int int_DimType { get; set; }
 
         public List<int> list_Num0 { get; set; } = new List<int>();
         public List<int> list_Num1 { get; set; } = new List<int>();

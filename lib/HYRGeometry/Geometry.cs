@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using Autodesk.Revit.DB;
+using CommonMethod.CurveUtils;
 
 namespace HYRGeometry
 {
@@ -63,6 +65,28 @@ namespace HYRGeometry
         public static bool IsVertical(XYZ a, XYZ b)
         {
             return Math.Abs(a.Normalize().DotProduct(b.Normalize())) < Tolerance;
+        }
+
+        /// <summary>
+        /// Where the two curves meet, each taken as endless (a line's whole straight line) when its
+        /// flag is set; of several meeting points the one nearest <paramref name="nearPoint"/>.
+        /// Null when they do not meet (parallel lines).
+        /// </summary>
+        public static XYZ IntersectWithTwoCurves(Curve first, Curve second, XYZ nearPoint, bool endlessFirst, bool endlessSecond)
+        {
+            return CurveIntersect.IntersectPoints(first, second, endlessFirst, endlessSecond)
+                .OrderBy(p => nearPoint == null ? 0 : p.DistanceTo(nearPoint))
+                .FirstOrDefault();
+        }
+
+        /// <summary>Whether <paramref name="point"/> lies on the segment from <paramref name="start"/>
+        /// to <paramref name="end"/>, within the tolerance, its ends included.</summary>
+        public static bool Is_Point_OnSegment(XYZ start, XYZ end, XYZ point, double tolerance)
+        {
+            XYZ d = end - start;
+            double len2 = d.DotProduct(d);
+            double t = len2 < 1e-18 ? 0 : Math.Max(0, Math.Min(1, (point - start).DotProduct(d) / len2));
+            return (start + d * t).DistanceTo(point) <= tolerance;
         }
     }
 }

@@ -9,5 +9,10 @@ namespace HongYe.Revit
         {
             return WelviVio.Revit.RevitElementExtension.GetParameter(elem, name);
         }
+
+        public static Parameter GetParameter(this Element elem, BuiltInParameter parameterId)
+        {
+            return WelviVio.Revit.RevitElementExtension.GetParameter(elem, parameterId);
+        }
     }
 }

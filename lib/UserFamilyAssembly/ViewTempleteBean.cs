@@ -4,7 +4,9 @@ namespace UserFamilyAssembly
     public enum EnumViewTempleteType
     {
         PlaneView,
-        AssemblingView
+        AssemblingView,
+        /// <summary>The structural plans the edge-member division lays out.</summary>
+        STR_PLAN
     }
 
     /// <summary>The names of the company's view templates, one per kind of view.</summary>

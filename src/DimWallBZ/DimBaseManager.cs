@@ -27,6 +27,17 @@ public class DimBaseManager
 
 	protected bool m_bIsDivideBZCommand;
 
+	protected DimBaseManager()
+	{
+	}
+
+	/// <summary>A manager of the command's document; the view comes with each call.</summary>
+	protected DimBaseManager(Autodesk.Revit.UI.ExternalCommandData commandData, Document doc)
+	{
+		m_commandData = commandData;
+		m_doc = doc;
+	}
+
 	protected DimensionType GetDimType()
 	{
 		string typeName = StringTable.StringLookup.SWmYZkA9lr(3886);

@@ -125,7 +125,7 @@ namespace ErrorCloudReport
 
                 Parameter p = el.GetParameter("与外侧纵筋相同区域水平向纵筋" + tag);
                 string str = "";
-                foreach (var VARIABLE in s.GetAliases())
+                foreach (var VARIABLE in s.GetHeaderTexts())
                 {
                     // Each list is stored as one text value with "|" after every item, including
                     // the last. For items A and B the value is "A|B|".
@@ -136,11 +136,11 @@ namespace ErrorCloudReport
 
                 // The summary count includes the number of outer vertical bars of every component
                 // plus the number of reported problems.
-                _errornum += s.GetMembers().Count;
+                _errornum += s.GetBookmarks().Count;
 
                 p = el.GetParameter("与外侧纵筋相同区域垂直向外侧纵筋" + tag);
                 str = "";
-                foreach (var VARIABLE in s.GetMembers())
+                foreach (var VARIABLE in s.GetBookmarks())
                 {
                     str = str + VARIABLE + "|";
                 }
@@ -149,7 +149,7 @@ namespace ErrorCloudReport
 
                 p = el.GetParameter("与外侧纵筋相同区域垂直向内侧纵筋" + tag);
                 str = "";
-                foreach (var VARIABLE in s.GetRoles())
+                foreach (var VARIABLE in s.GetReinforcementTexts())
                 {
                     str = str + VARIABLE + "|";
                 }
@@ -158,7 +158,7 @@ namespace ErrorCloudReport
 
                 p = el.GetParameter("与内侧纵筋相同区域垂直向内侧纵筋" + tag);
                 str = "";
-                foreach (var VARIABLE in s.GetPermissions())
+                foreach (var VARIABLE in s.GetStirrupTexts())
                 {
                     str = str + VARIABLE + "|";
                 }

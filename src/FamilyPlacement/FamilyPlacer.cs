@@ -5,11 +5,8 @@ using CommonBase;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using HongYe.Revit.ModelData;
 using HongYe.Revit;
 using CommonBase.Method;
-using CommonProject.Method;
-using HYTool = HongYe.Revit.HYTool;
 
 namespace FamilyPlacement
 {

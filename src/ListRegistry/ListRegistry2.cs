@@ -15,7 +15,7 @@ namespace ListRegistry
         private List<string> recipients;
         private List<string> ignoredUsers;
 
-        public List<string> GetAliases()
+        public List<string> GetHeaderTexts()
         {
             return aliases;
         }
@@ -37,7 +37,7 @@ namespace ListRegistry
             bookmarks = value;
         }
 
-        public List<string> GetRoles()
+        public List<string> GetReinforcementTexts()
         {
             return roles;
         }
@@ -47,7 +47,7 @@ namespace ListRegistry
             roles = value;
         }
 
-        public List<string> GetPermissions()
+        public List<string> GetStirrupTexts()
         {
             return permissions;
         }
@@ -85,7 +85,7 @@ namespace ListRegistry
                 "FeedBack"
             };
 
-            // Starts empty, so the first AddBookmark call always adds.
+            // Starts empty, so the first AddMessage call always adds.
             bookmarks = new List<string>()
             {
             };
@@ -124,7 +124,7 @@ namespace ListRegistry
         /// case-sensitive equality, so "a" and "A" both stay. A null str is added once like any
         /// other value.
         /// </summary>
-        public void AddBookmark(string str)
+        public void AddMessage(string str)
         {
             // If SetBookmarks was given null, GetBookmarks returns null and this line throws
             // NullReferenceException.

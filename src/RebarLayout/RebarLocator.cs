@@ -136,7 +136,7 @@ namespace RebarLayout
                 // An empty list rather than null lets the merge go on with no recorded entries.
                 return new List<RebarBar>();
             }
-            List<RebarBar> recordDataList = RebarBar.ParseDesignations(parameter.AsString());
+            List<RebarBar> recordDataList = RebarBar.ParseList(parameter.AsString());
             if (recordDataList == null || recordDataList.Count == 0)
             {
                 errorMessage = errorMessage + "视图下洞口标注明细数据不存在";

@@ -232,7 +232,7 @@ namespace RoomPlanning
             // line between its two end points.
             foreach (ShapeGeometry.DuctSection w in ShapeGeometry.DuctSection.MergeOverlapping(perimeterRooms))
             {
-                Autodesk.Revit.DB.Line nl = Autodesk.Revit.DB.Line.CreateBound(w.GetEndPoints()[0], w.GetEndPoints()[1]);
+                Autodesk.Revit.DB.Line nl = Autodesk.Revit.DB.Line.CreateBound(w.GetPoints()[0], w.GetPoints()[1]);
                 lines.Add(nl);
             }
             return lines;
@@ -281,7 +281,7 @@ namespace RoomPlanning
             return total;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public List<Autodesk.Revit.DB.XYZ> Get4Ps()
+        public List<Autodesk.Revit.DB.XYZ> GetBarPoints()
         {
             List<Autodesk.Revit.DB.XYZ> PXYZ = new List<Autodesk.Revit.DB.XYZ> { };
             foreach (RebarSchedule.RebarBar t97 in zoneGroups)
@@ -598,7 +598,7 @@ namespace RoomPlanning
             return true;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void Offset_ZLines()
+        public void ResetReinforcement()
         {
             // Any group with a Diameter below 6 takes the Diameter of the first entry in zones.
             // zones must be non-empty, or First() throws.

@@ -80,7 +80,7 @@ namespace SeismicCheck
         public SeismicChecker(ReinforcementMapper mapper)
         {
             this.document = mapper.RevitDocument;
-            this.seismicIntensity = ReinforcementMapper.GetSeismicIntensity();
+            this.seismicIntensity = ReinforcementMapper.MappingValue();
             this.hasUpperLimit = mapper.HasUpperLimit();
             this.checkFloorLevel = mapper.CheckFloorLevel();
             this.isProcessing = mapper.IsProcessing();
@@ -91,7 +91,7 @@ namespace SeismicCheck
             this.columnGroups = mapper.ColumnGroups();
             this.openingInfos = mapper.OpeningInfos();
             this.targetView = mapper.TargetView();
-            this.SetReportMissingBeams(mapper.ReportMissingBeams());
+            this.SetReportMissingBeams(mapper.IsCollectAll());
             this.issues = new List<ErrorOrWarningInfo>();
         }
 
@@ -126,7 +126,7 @@ namespace SeismicCheck
                     if (overlaps)
                     {
                         this.openingInfos[j].GetSettings().AddMessage(GetString(15200));
-                        this.openingInfos[j].SetDuplicated(true);
+                        this.openingInfos[j].SetHidden(true);
                     }
                 }
             }
@@ -495,8 +495,8 @@ namespace SeismicCheck
                                     {
                                         ratioMarginText = ratioMargin.ToString(GetString(15412));
                                     }
-                                    this.openingInfos[l].GetSettings().GetReinforcementRatioTexts()[0] = minReinforcementRatio.ToString(GetString(15406)) + GetString(15418) + ratioMarginText + GetString(15424);
-                                    this.openingInfos[l].GetSettings().GetReinforcementRatioTexts()[1] = ratio.ToString(GetString(15406));
+                                    this.openingInfos[l].GetSettings().GetRecipients()[0] = minReinforcementRatio.ToString(GetString(15406)) + GetString(15418) + ratioMarginText + GetString(15424);
+                                    this.openingInfos[l].GetSettings().GetRecipients()[1] = ratio.ToString(GetString(15406));
                                 }
                             }
                         }
@@ -1001,8 +1001,8 @@ namespace SeismicCheck
                             {
                                 stirrupMarginText = stirrupMargin.ToString(GetString(15412));
                             }
-                            this.openingInfos[l].GetSettings().GetStirrupRatioTexts()[0] = requiredStirrupRatio.ToString(GetString(15406)) + GetString(15418) + stirrupMarginText + GetString(15424);
-                            this.openingInfos[l].GetSettings().GetStirrupRatioTexts()[1] = volumeRatio.ToString(GetString(15406));
+                            this.openingInfos[l].GetSettings().GetIgnoredUsers()[0] = requiredStirrupRatio.ToString(GetString(15406)) + GetString(15418) + stirrupMarginText + GetString(15424);
+                            this.openingInfos[l].GetSettings().GetIgnoredUsers()[1] = volumeRatio.ToString(GetString(15406));
                         }
                     }
                 }
@@ -1195,7 +1195,7 @@ namespace SeismicCheck
                 else
                 {
                     List<List<XYZ>> regionEdges = new List<List<XYZ>>();
-                    foreach (Autodesk.Revit.DB.Line edge in region.GetEdgeLines())
+                    foreach (Autodesk.Revit.DB.Line edge in region.GetBoundaryLines())
                     {
                         List<XYZ> edgePoints = new List<XYZ>();
                         edgePoints.Add(edge.GetEndPoint(0));
@@ -1212,7 +1212,7 @@ namespace SeismicCheck
                         bool stillMatched = matched;
                         if (stillMatched)
                         {
-                            bool segmentCountDiffers = info.GetSegments().Count != region.GetEdgeLines().Count;
+                            bool segmentCountDiffers = info.GetSegments().Count != region.GetBoundaryLines().Count;
                             if (segmentCountDiffers)
                             {
                                 matched = false;
@@ -1461,7 +1461,7 @@ namespace SeismicCheck
                                         // reset the bar spacing limit to 300 mm. Because the value
                                         // is assigned and never restored, it also applies to every
                                         // later section in this region.
-                                        bool smallSection = !(Math.Max(section.Width, section.Height) > 1.3123359580052494);
+                                        bool smallSection = !(Math.Max(section.B, section.H) > 1.3123359580052494);
                                         if (smallSection)
                                         {
                                             maxBarSpacing = 0.9842519685039369;
@@ -1564,7 +1564,7 @@ namespace SeismicCheck
                                         double stirrupArea = 0.0;
                                         foreach (DuctSection crossing in allSections)
                                         {
-                                            stirrupArea += crossing.GetArea();
+                                            stirrupArea += crossing.GetCrossSectionArea();
                                         }
                                         bool ratioTooLow = stirrupArea / (coreArea * 1000.0 / 304.8) < minStirrupRatio;
                                         if (ratioTooLow)
@@ -1625,7 +1625,7 @@ namespace SeismicCheck
         /// </summary>
         private List<DuctSection> FindSectionsContainingAxis(SeismicWallComponent component, List<DuctSection> sections, List<Transform> transforms)
         {
-            bool tooFewPoints = component.GetEndPoints().Count < 2;
+            bool tooFewPoints = component.GetCenterlinePoints().Count < 2;
             List<DuctSection> result;
             if (tooFewPoints)
             {
@@ -1633,7 +1633,7 @@ namespace SeismicCheck
             }
             else
             {
-                List<XYZ> axisPoints = new List<XYZ>(component.GetEndPoints());
+                List<XYZ> axisPoints = new List<XYZ>(component.GetCenterlinePoints());
                 XYZ inset = (axisPoints[1] - axisPoints[0]).Normalize() * 50.0 / 304.8;
                 axisPoints[0] = axisPoints[0] + inset;
                 axisPoints[1] = axisPoints[1] - inset;
@@ -1683,7 +1683,7 @@ namespace SeismicCheck
         /// </summary>
         private bool IsSectionWithinComponent(SeismicWallComponent component, DuctSection section, List<Transform> transforms)
         {
-            bool notUsable = component.GetEndPoints().Count < 2 || section.GetPoints().Count < 4;
+            bool notUsable = component.GetCenterlinePoints().Count < 2 || section.GetPoints().Count < 4;
             bool result;
             if (notUsable)
             {
@@ -1692,7 +1692,7 @@ namespace SeismicCheck
             else
             {
                 List<XYZ> points = ApplyTransformsToPoints(transforms, section.GetPoints());
-                foreach (XYZ point in XYZUtils.SetPointZValue(points, component.GetEndPoints()[0].Z))
+                foreach (XYZ point in XYZUtils.SetPointZValue(points, component.GetCenterlinePoints()[0].Z))
                 {
                     bool outside = PointInCurves.GetCloestPointOnCurve(point, component.GetCenterline(), true).DistanceTo(point) > component.GetWallThickness() / 2.0;
                     if (outside)

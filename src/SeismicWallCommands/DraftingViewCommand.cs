@@ -39,7 +39,7 @@ namespace SeismicWallCommands
 			// the updater uses the checker's results and the mapper's view. The first failing step
 			// stops the run and shows its own message.
 			ReinforcementMapper mapper = new ReinforcementMapper(this.ActiveDocument, this.CommandData);
-			if (!mapper.RofaNU7tj7(elements))
+			if (!mapper.Execute(elements))
 			{
 				HYMessageBox.Show("没有在视图中找到装配式墙排版中的有效墙体！");
 				return false;

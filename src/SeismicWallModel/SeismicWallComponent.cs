@@ -191,13 +191,13 @@ namespace SeismicWallModel
 			// Level throws here.
 			double elevation = (document.GetElement(element.LevelId) as Level).Elevation;
 			this.SetBaseHeight(elevation + 0.2);
-			// "ADta" is a comma-separated list that needs at least 11 fields. Field 9 is
+			// The result text is a '#'-separated list that needs at least 11 fields. Field 9 is
 			// Coefficient, 10 stiffness, 7 damping, 0 category and 1 grade. With fewer fields the
 			// constructor returns early, leaving the centerline points null, so later geometry
 			// calls on this object will fail.
-			string[] array = RevitElementExtension.GetParameter(element, "ADta").AsString().Split(new char[]
+			string[] array = RevitElementExtension.GetParameter(element, ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein).AsString().Split(new char[]
 			{
-				','
+				'#'
 			});
 			if (array.Count<string>() < 11)
 			{

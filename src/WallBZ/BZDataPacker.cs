@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using HongYe.Revit.ModelData;
 using HongYe.Revit;
-using HongYe.Revit.ModelAdapter;
 
 using Autodesk.Revit;
 using Autodesk.Revit.UI;
@@ -18,7 +16,6 @@ using CommonMethod;
 using CommonBase.Method;
 using HongYe.Controls;
 using HYCodeBase.ObjectPersistentSuit;
-using HYTool = HongYe.Revit.HYTool;
 
 namespace WallDesign.WallBZ
 {

@@ -9,12 +9,10 @@ using WallDesign.WallBZ.LinkElem;
 using WallDesign.WallBZ.IntersectElem;
 using WallDesign.WallBZ.TypesBZ;
 using WallDesign.WallBZ.DimBZ;
-using Revit.SDK.Samples.MultiRfq.CS;
 using WallDesign.WallCreateRebar;
 using CommonWallAssembly;
 using WallDesign.DimWallBZ;
 using WallDesign.WallBZ.BZNumber;
-using PlaneDesign.DimensionSubView;
 using CommonPlaneAssembly;
 using PlaneDesign;
 

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using CommonBase.ElementRelation;
 using CommonBase.ReflectionUtils;
 using WelviVio.Revit;
 using HYCodeBase.Math;

@@ -13,7 +13,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using CommonBaseAssembly;
 using CommonWallAssembly;
-using HYRevitCode.DataStorage;
 using WallDesign.WallBZ; 
 
 namespace WallDesign.WallCreateRebar

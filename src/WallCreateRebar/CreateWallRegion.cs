@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using CommonBase;
 using CommonMethod;
+using CurveUtils = CommonMethod.CurveUtils;
 using WelviVio.Revit;
 using HYCodeBase.Math;
 using HYRevitCode.XYZUtility;

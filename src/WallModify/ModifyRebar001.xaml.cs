@@ -26,8 +26,8 @@ namespace WallDesign.WallModify
 
             // Opens the dialog at the mouse position, taken in screen pixels from the Windows
             // Forms cursor.
-            int x = Cursor.Position.X;
-            int y = Cursor.Position.Y;
+            int x = System.Windows.Forms.Cursor.Position.X;
+            int y = System.Windows.Forms.Cursor.Position.Y;
             this.Top = y;
             this.Left = x;
             // Keeps the caller's RebarStr; the diameter is written back into it only when the

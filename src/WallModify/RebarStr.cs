@@ -11,12 +11,7 @@ using CommonProjectAssembly;
 using CommonWallAssembly;
 using CommonBaseAssembly;
 using CommonBase;
-using WallDesign.Common;
-using CommonBase.FileProcess;
-using CommonBase.ExcelApp;
-using SmallTool.BothShowRectangle;
 using CommonVersionConflict;
-using HYControls.CADrebar;
 
 namespace WallDesign.WallModify
 {

@@ -329,7 +329,7 @@ namespace WallRebarMapping
 					this.SetWallPlacements(new List<FilledRegionBoundary>());
 					for (int k = 0; k < detailItems.Count; k++)
 					{
-						if (this.RevitDocument.GetElementById(detailItems[k].GetTypeId()).Name == StringLookup.SWmYZkA9lr(9604))
+						if (this.RevitDocument.GetElement(detailItems[k].GetTypeId()).Name == StringLookup.SWmYZkA9lr(9604))
 						{
 							FilledRegionBoundary placement = new FilledRegionBoundary(detailItems[k]);
 							this.WallPlacements().Add(placement);
@@ -345,7 +345,7 @@ namespace WallRebarMapping
 						this.WallPlacements()[l].SetRegionElements(new List<Element>());
 						foreach (Element detailItem in detailItems)
 						{
-							if (this.RevitDocument.GetElementById(detailItem.GetTypeId()).Name == StringLookup.SWmYZkA9lr(14900) && this.WallPlacements()[l].SharesEdgeWith(detailItem))
+							if (this.RevitDocument.GetElement(detailItem.GetTypeId()).Name == StringLookup.SWmYZkA9lr(14900) && this.WallPlacements()[l].SharesEdgeWith(detailItem))
 							{
 								this.WallPlacements()[l].AddRegion(detailItem);
 							}
@@ -417,8 +417,8 @@ namespace WallRebarMapping
 							// Flag true means both ends of the group's first wall lie inside or on
 							// the outline, i.e. the wall is fully enclosed; false means it crosses
 							// the boundary. Keys are indexes into WallGroups.
-							bool startInside = PointInCurves.IsPointInCurves(this.WallGroups()[j][0].R8Jolo7qLg()[0], outline, 0.0) != -1;
-							bool endInside = PointInCurves.IsPointInCurves(this.WallGroups()[j][0].R8Jolo7qLg()[1], outline, 0.0) != -1;
+							bool startInside = PointInCurves.IsPointInCurves(this.WallGroups()[j][0].GetCenterlinePoints()[0], outline, 0.0) != -1;
+							bool endInside = PointInCurves.IsPointInCurves(this.WallGroups()[j][0].GetCenterlinePoints()[1], outline, 0.0) != -1;
 							this.WallPlacements()[i].GetFlagsById().Add(j, startInside && endInside);
 						}
 					}
@@ -497,7 +497,7 @@ namespace WallRebarMapping
 									// segment.
 									if (hitPoints.Count < 2)
 									{
-										this.WallPlacements()[k].e0s3JGhcid().Add(edgeLine);
+										this.WallPlacements()[k].GetBoundaryLines().Add(edgeLine);
 									}
 									else
 									{
@@ -517,7 +517,7 @@ namespace WallRebarMapping
 											{
 												edgeLine = Line.CreateBound(hitPoints[1], hitPoints[0]);
 											}
-											this.WallPlacements()[k].e0s3JGhcid().Add(edgeLine);
+											this.WallPlacements()[k].GetBoundaryLines().Add(edgeLine);
 										}
 										catch (Exception ex)
 										{
@@ -827,7 +827,7 @@ namespace WallRebarMapping
 				parameter = this.OpeningInfos()[i].GetSelectedFamily().GetParameter(StringLookup.SWmYZkA9lr(7000) + suffix);
 				this.OpeningInfos()[i].SetWeights(this.ParseSizePair(parameter.AsString()));
 				parameter = this.OpeningInfos()[i].GetSelectedFamily().GetParameter(StringLookup.SWmYZkA9lr(7012) + suffix);
-				this.OpeningInfos()[i].SetZones(RebarBar.DcEPundyWo(parameter.AsString()));
+				this.OpeningInfos()[i].SetZones(RebarBar.ParseList(parameter.AsString()));
 				parameter = this.OpeningInfos()[i].GetSelectedFamily().GetParameter(StringLookup.SWmYZkA9lr(7028) + suffix);
 				this.OpeningInfos()[i].SetAnchor(new DuctSection(parameter.AsString()));
 				this.OpeningInfos()[i].BuildOutlineFromDetailLines();
@@ -1133,8 +1133,8 @@ namespace WallRebarMapping
 				else
 				{
 					// Only the first wall in the active view is checked; its parameter must hold
-					// at least 11 comma-separated fields, otherwise model data is reloaded.
-					Parameter parameter = walls[0].GetParameter(StringLookup.SWmYZkA9lr(4862));
+					// at least 11 '#'-separated fields, otherwise model data is reloaded.
+					Parameter parameter = walls[0].GetParameter(ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein);
 					if (parameter == null)
 					{
 						result = true;
@@ -1152,7 +1152,7 @@ namespace WallRebarMapping
 						}
 						else if (text.Split(new char[]
 						{
-							','
+							'#'
 						}).Count<string>() < 11)
 						{
 							result = true;

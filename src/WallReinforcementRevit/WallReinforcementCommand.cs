@@ -239,18 +239,18 @@ namespace WallReinforcementRevit
                 // strength is the group maximum in both modes.
                 if (userSetInfo.IsMerged)
                 {
-                    rebarDetail.PrimaryItems.Add(AlgorithmString(item));
+                    rebarDetail.EndAllCalResult.Add(AlgorithmString(item));
                     rebarDetail.SecondaryItems.Add(AlgorithmString2(item));
-                    rebarDetail.ConcreteStrength = maxUc(item);
+                    rebarDetail.Depth = maxUc(item);
                 }
                 else
                 {
                     foreach (var iL in item)
                     {
-                        rebarDetail.PrimaryItems.Add(AlgorithmString(iL));
+                        rebarDetail.EndAllCalResult.Add(AlgorithmString(iL));
                         rebarDetail.SecondaryItems.Add(AlgorithmString2(iL));
                     }
-                    rebarDetail.ConcreteStrength = maxUc(item);
+                    rebarDetail.Depth = maxUc(item);
                 }
 
                 rebarDetails.Add(rebarDetail);

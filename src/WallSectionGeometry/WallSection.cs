@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
-using WallDesign;
 
 namespace WallSectionGeometry
 {
@@ -61,7 +60,7 @@ namespace WallSectionGeometry
         { 
         }
         /// <summary>
-        /// Field positions in the comma list: 0 category, 1 group, 6 left offset, 7 spacing factor,
+        /// Field positions in the '#'-joined result text: 0 category, 1 group, 6 left offset, 7 spacing factor,
         /// 9 right, 10 top, 11 bottom offset, 12 and 13 top and bottom cover.
         /// </summary>
         public WallSection(Element element,Document doc)
@@ -72,7 +71,7 @@ namespace WallSectionGeometry
             // BottomElevation sits 0.2 above the level; InsertPoint below keeps the level's own
             // elevation.
             BottomElevation = bottomValue + 0.2;
-            string[] bugValue = element.GetParameter("可计算参数").AsString().Split(',');
+            string[] bugValue = element.GetParameter(CommonBase.ProjectGlobals.GetSysPubPara().ProductionTestPlaneRein).AsString().Split('#');
             // With fewer than 14 fields the constructor returns early, leaving offsets, size and
             // CenterPoint unset, so later geometry calls on this section cannot be relied on.
             if (bugValue.Count()<14)

@@ -5,6 +5,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 
 using CommonMethod;
+using CurveUtils = CommonMethod.CurveUtils;
 using HongYe.Revit;
 
 using ShapeGeometry;

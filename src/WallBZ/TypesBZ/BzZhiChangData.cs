@@ -9,7 +9,6 @@ using HYCodeBase.Math;
 
 using CommonBase.ReflectionUtils;
 
-using WallDesign.WallBZ.Interface;
 
 using CommonMethod;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using HYRevitCode.XYZUtility;
 using CommonMethod;
+using CurveUtils = CommonMethod.CurveUtils;
 using WallDesign.WallBZ.LinkElem;
 using HYCodeBase.Math;
 

@@ -91,7 +91,7 @@ namespace WallDesign.WallBZ.TypesBZ
                     VeZhiChang = veWall,
                     IsConstraint = paraData.IsConstraint,
                     IsCutByOpening_WallEnd = false,
-                    ZhiChangRelation = isCutByColumn ? EnumZhiChangRelation.IsIncludeByColumn : EnumZhiChangRelation.IsShadeRegion
+                    ZhiChangRelation = isCutByColumn ? EnumZhiChangRelation.IsIncludeByColumn : EnumZhiChangRelation.Alone
                 };
                 LstShadeRegionBZZhiChangData.Add(zhiChangData_BZ);
                 //计算不遮挡区域

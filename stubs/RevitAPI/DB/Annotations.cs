@@ -46,7 +46,7 @@ namespace Autodesk.Revit.DB
                 new XAttribute("point", position.Format()), new XAttribute("text", text)));
     }
 
-    /// <summary>A line style.</summary>
+    /// <summary>A line style (see Categories.cs).</summary>
     public class GraphicsStyle : Element { }
 
     public class CurveElement : Element
@@ -61,18 +61,74 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public Element LineStyle => Document.GetElement(GetId("style"));
+        public Element LineStyle
+        {
+            get => Document.GetElement(GetId("style"));
+            set => Set("style", value is GraphicsStyle ? value.Id : throw new Exceptions.ArgumentException("A line style is a GraphicsStyle."));
+        }
+
+        internal override string CategoryName => base.CategoryName ?? BuiltInCategory.OST_Lines.ToString();
+
+        public override GeometryElement get_Geometry(Options options) => new GeometryElement(new[] { GeometryCurve });
     }
 
     public class DetailCurve : CurveElement { }
 
     public class DetailLine : DetailCurve { }
 
+    /// <summary>Detail curves made together.</summary>
+    public class DetailCurveArray : IEnumerable
+    {
+        private readonly List<DetailCurve> curves;
+
+        internal DetailCurveArray(List<DetailCurve> curves) { this.curves = curves; }
+
+        public int Size => curves.Count;
+
+        public DetailCurve get_Item(int index) => curves[index];
+
+        public DetailCurveArrayIterator ReverseIterator() => new DetailCurveArrayIterator(curves.AsEnumerable().Reverse().ToList());
+
+        public IEnumerator GetEnumerator() => curves.GetEnumerator();
+    }
+
+    public class DetailCurveArrayIterator : ListIterator<DetailCurve>
+    {
+        internal DetailCurveArrayIterator(IList<DetailCurve> curves) : base(curves) { }
+    }
+
     public class DimensionType : ElementType { }
 
     /// <summary>A dimension along a line (an arc for an angular one) between the references it measures.</summary>
     public class Dimension : Element
     {
+        internal override string CategoryName => base.CategoryName ?? BuiltInCategory.OST_Dimensions.ToString();
+
+        /// <summary>A dimension of one segment: the length it measures along its line (the
+        /// distance between its outermost references); null for one of several segments or an angle.</summary>
+        public double? Value
+        {
+            get
+            {
+                if (!(X.Element("Line") is XElement x) || X.Elements("Ref").Count() != 2) return null;
+                var line = (Line)Curve.FromX(x);
+                var along = X.Elements("Ref").Select(r => Along(line, r)).ToList();
+                return Math.Abs(along[1] - along[0]);
+            }
+        }
+
+        /// <summary>The middle of a linear dimension's line between its outermost references; null for an angle.</summary>
+        public XYZ Origin
+        {
+            get
+            {
+                if (!(X.Element("Line") is XElement x) || !X.Elements("Ref").Any()) return null;
+                var line = (Line)Curve.FromX(x);
+                var along = X.Elements("Ref").Select(r => Along(line, r)).ToList();
+                return line.GetEndPoint(0) + line.Direction * ((along.Min() + along.Max()) / 2);
+            }
+        }
+
         public DimensionType DimensionType
         {
             get => Document.GetElement(GetTypeId()) as DimensionType;
@@ -108,11 +164,17 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>How far along the line a reference lies: a curve's end, the point its element stands
-        /// at, or where its grid, wall or curve crosses the line. The stand-in models no family
+        /// at, or where its grid, wall, curve or edge crosses the line. The stand-in models no family
         /// geometry: a face of an instance lies at the instance's point.</summary>
         private double Along(Line line, XElement reference)
         {
             var element = Document.GetElement(new ElementId((int)reference.Attribute("id")));
+            var edge = reference.Elements().FirstOrDefault(x => x.Name == "Line" || x.Name == "Arc");
+            if (edge != null)
+            {
+                var e = Curve.FromX(edge);
+                return (Crossing(line, e.GetEndPoint(0), e.GetEndPoint(1)) - line.GetEndPoint(0)).DotProduct(line.Direction);
+            }
             var curve = element is Grid grid ? grid.Curve : (element?.Location as LocationCurve)?.Curve;
             XYZ at = element?.Location is LocationPoint point ? point.Point
                 : curve == null ? line.GetEndPoint(0)
@@ -132,7 +194,7 @@ namespace Autodesk.Revit.DB
         internal static Dimension Add(Document document, string kind, View view, Curve curve, IEnumerable<Reference> references, DimensionType type) =>
             (Dimension)document.Add(new XElement(kind, new XAttribute("view", view.Id), type == null ? null : new XAttribute("type", type.Id), curve.ToX(),
                 references.Select(r => new XElement("Ref", new XAttribute("id", r.ElementId), r.EndIndex < 0 ? null : new XAttribute("end", r.EndIndex),
-                    r.Face == null ? null : new XAttribute("face", r.Face)))));
+                    r.Face == null ? null : new XAttribute("face", r.Face), r.Geometry?.ToX()))));
     }
 
     /// <summary>One segment of a dimension: its value and where its text stands (at its middle on the
@@ -152,6 +214,9 @@ namespace Autodesk.Revit.DB
         }
 
         public double? Value { get; }
+
+        /// <summary>The segment's middle on the dimension's line.</summary>
+        public XYZ Origin => middle;
 
         private XElement Moved => dimension.X.Elements("Text").FirstOrDefault(t => (int)t.Attribute("segment") == index);
 
@@ -212,5 +277,13 @@ namespace Autodesk.Revit.Creation
         /// <summary>A linear dimension in the view along the line, measuring the references.</summary>
         public Dimension NewDimension(View view, Line line, ReferenceArray references) =>
             Dimension.Add(document, "Dimension", view, line, references.Cast<Reference>(), null);
+
+        /// <summary>A linear dimension of the type.</summary>
+        public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType) =>
+            Dimension.Add(document, "Dimension", view, line, references.Cast<Reference>(), dimensionType);
+
+        /// <summary>A detail curve in the view for each curve, in order.</summary>
+        public DetailCurveArray NewDetailCurveArray(View view, CurveArray geometryCurveArray) =>
+            new DetailCurveArray(geometryCurveArray.List.Select(c => NewDetailCurve(view, c)).ToList());
     }
 }

@@ -47,6 +47,31 @@ namespace Autodesk.Revit.DB
 
         public bool IsModifiable => open != null;
 
+        public Settings Settings => new Settings(this);
+
+        /// <summary>A family document is one whose model file says family="true"; others are projects.</summary>
+        internal bool IsFamilyDocument => (bool?)root.Attribute("family") == true;
+
+        private FamilyManager familyManager;
+
+        /// <summary>A family document's parameters; null for a project, as in Revit.</summary>
+        public FamilyManager FamilyManager => IsFamilyDocument ? familyManager ?? (familyManager = new FamilyManager(this)) : null;
+
+        /// <summary>The creation calls of a family document; Revit refuses them in a project.</summary>
+        public Creation.FamilyItemFactory FamilyCreate => IsFamilyDocument ? new Creation.FamilyItemFactory(this)
+            : throw new Exceptions.InvalidOperationException("The document is not a family document.");
+
+        /// <summary>Brings the model's geometry up to date: the stand-in computes geometry when asked, so there is nothing to do.</summary>
+        public void Regenerate() => CheckModifiable();
+
+        /// <summary>Closes the document, saving it first when asked.</summary>
+        public bool Close(bool saveModified = true)
+        {
+            if (open != null) throw new Exceptions.InvalidOperationException("A transaction is still open.");
+            if (saveModified && PathName != "") Save();
+            return true;
+        }
+
         /// <summary>The view the model file marks active; UIDocument.ActiveView changes it.</summary>
         public View ActiveView
         {
@@ -165,6 +190,22 @@ namespace Autodesk.Revit.DB
         {
             if (open != null) throw new Exceptions.InvalidOperationException("A transaction is already open.");
             open = new Snapshot(this);
+        }
+
+        /// <summary>The document as it stood when the open transaction group started.</summary>
+        private Snapshot group;
+
+        internal void BeginGroup()
+        {
+            if (open != null || group != null) throw new Exceptions.InvalidOperationException("A transaction or group is already open.");
+            group = new Snapshot(this);
+        }
+
+        internal void EndGroup(bool keep)
+        {
+            if (open != null) throw new Exceptions.InvalidOperationException("A transaction in the group is still open.");
+            if (!keep) group.Restore(this);
+            group = null;
         }
 
         internal void End(bool commit)

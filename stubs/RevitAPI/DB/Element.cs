@@ -92,6 +92,26 @@ namespace Autodesk.Revit.DB
         /// <summary>The element's category: its own, or for an instance its family's.</summary>
         internal virtual string CategoryName => (string)X.Attribute("category");
 
+        public Category Category => CategoryName == null ? null : Category.Named(Document, CategoryName);
+
+        /// <summary>False once the element has left its document (deleted, or undone by a rollback).</summary>
+        public bool IsValidObject => Document?.GetElement(Id) == this;
+
+        /// <summary>The element's geometry; null for an element with none (see Solids.cs).</summary>
+        public virtual GeometryElement get_Geometry(Options options) => null;
+
+        /// <summary>The box around the element (see Extent); null for an element with no extent, or
+        /// for a view-specific element asked about another view.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view) =>
+            view != null && OwnerViewId != ElementId.InvalidElementId && OwnerViewId != view.Id ? null : BoundingBoxXYZ.Around(Extent());
+
+        /// <summary>The points the element spans: a box the model file gives it (box="min;max", standing
+        /// for family geometry the stand-in does not model), else its location's point or curve.</summary>
+        internal virtual IEnumerable<XYZ> Extent() =>
+            X.Attribute("box") is XAttribute box ? ((string)box).Split(';').Select(XYZ.Parse)
+            : Location is LocationPoint p ? new[] { p.Point }
+            : Location is LocationCurve c ? c.Curve.Tessellate() : Enumerable.Empty<XYZ>();
+
         internal ElementId GetId(string attribute)
         {
             var a = X.Attribute(attribute);
@@ -135,14 +155,21 @@ namespace Autodesk.Revit.DB
 
         public Reference(Element element) : this(element.Id, -1) { }
 
-        internal Reference(ElementId id, int endIndex, string face = null)
+        internal Reference(ElementId id, int endIndex, string face = null, Curve geometry = null)
         {
             ElementId = id;
             EndIndex = endIndex;
             Face = face;
+            Geometry = geometry;
         }
 
+        /// <summary>For a reference to an edge, the edge's curve: where a dimension measures it.</summary>
+        internal readonly Curve Geometry;
+
         public ElementId ElementId { get; }
+
+        /// <summary>The point picked on the element, for a pick of a point on an element; else null.</summary>
+        public XYZ GlobalPoint { get; internal set; }
 
         /// <summary>A face of the element, as a face pick gives it. The stand-in's elements carry no
         /// solid geometry: a picked face stands for the element's first face (0), for an instance
@@ -189,22 +216,72 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class WallType : ElementType { }
+    /// <summary>A wall type; the model file gives its width.</summary>
+    public class WallType : ElementType
+    {
+        public double Width => (double?)X.Attribute("width") ?? 0;
+
+        /// <summary>The type's width parameter is its width attribute.</summary>
+        public override Parameter get_Parameter(BuiltInParameter parameterId) =>
+            parameterId == BuiltInParameter.WALL_ATTR_WIDTH_PARAM ? new Parameter(this, parameterId.ToString(), "width") : base.get_Parameter(parameterId);
+    }
 
     /// <summary>A wall from its start s to its end e on its level, as high as its height; its type
-    /// gives its width.</summary>
+    /// gives its width. Its structural usage is its structuralUsage attribute (Revit's default NonBearing).</summary>
     public class Wall : Element
     {
-        public double Width => (double?)Document.GetElement(GetTypeId())?.X.Attribute("width") ?? 0;
+        public double Width => WallType?.Width ?? 0;
 
-        /// <summary>The wall's unconnected height is its height attribute.</summary>
+        public WallType WallType => Document.GetElement(GetTypeId()) as WallType;
+
+        public Structure.StructuralWallUsage StructuralUsage =>
+            X.Attribute("structuralUsage") is XAttribute usage ? (Structure.StructuralWallUsage)Enum.Parse(typeof(Structure.StructuralWallUsage), (string)usage) : Structure.StructuralWallUsage.NonBearing;
+
+        internal override string CategoryName => base.CategoryName ?? BuiltInCategory.OST_Walls.ToString();
+
+        /// <summary>The wall's unconnected height is its height attribute; its base constraint its level.</summary>
         public override Parameter get_Parameter(BuiltInParameter parameterId) =>
-            parameterId == BuiltInParameter.WALL_USER_HEIGHT_PARAM ? new Parameter(this, parameterId.ToString(), "height") : base.get_Parameter(parameterId);
+            parameterId == BuiltInParameter.WALL_USER_HEIGHT_PARAM ? new Parameter(this, parameterId.ToString(), "height")
+            : parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT ? new Parameter(this, parameterId.ToString(), "level", StorageType.ElementId)
+            : base.get_Parameter(parameterId);
+
+        /// <summary>A box on the wall's line, as wide as the wall and as high as its height (a flat
+        /// footprint for a wall of no height); null for a wall too short or of no width.</summary>
+        public override GeometryElement get_Geometry(Options options) => Solid() is Solid solid ? new GeometryElement(new[] { solid }) : null;
+
+        internal override IEnumerable<XYZ> Extent() => Solid() is Solid solid
+            ? solid.Edges.Cast<Edge>().SelectMany(e => e.AsCurve().Tessellate()) : base.Extent();
+
+        private Solid Solid()
+        {
+            XYZ s = GetPoint("s"), e = GetPoint("e");
+            double height = (double?)X.Attribute("height") ?? 0;
+            if (Width < Curve.ShortCurveTolerance || s.DistanceTo(e) < Curve.ShortCurveTolerance) return null;
+            var side = XYZ.BasisZ.CrossProduct(e - s).Normalize() * (Width / 2);
+            var footprint = new[] { s - side, e - side, e + side, s + side };
+            return height < Curve.ShortCurveTolerance
+                ? DB.Solid.Sheet(this, new[] { CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(footprint[i], footprint[(i + 1) % 4])).ToList()) }, XYZ.BasisZ)
+                : DB.Solid.Box(this, footprint, height);
+        }
+    }
+
+    /// <summary>An opening cut in its host (a wall); the model file gives its host and its
+    /// rectangle's corners min and max.</summary>
+    public class Opening : Element
+    {
+        public Element Host => Document.GetElement(GetId("host"));
+
+        /// <summary>The rectangle's two opposite corners; none for an opening the model gives no rectangle.</summary>
+        public IList<XYZ> BoundaryRect => X.Attribute("min") != null && X.Attribute("max") != null ? new List<XYZ> { GetPoint("min"), GetPoint("max") } : new List<XYZ>();
+
+        internal override IEnumerable<XYZ> Extent() => BoundaryRect.Count > 0 ? BoundaryRect : base.Extent();
     }
 
     /// <summary>A grid line; the model file gives its name and its ends s and e.</summary>
     public class Grid : Element
     {
         public Curve Curve => Line.CreateBound(GetPoint("s"), GetPoint("e"));
+
+        internal override IEnumerable<XYZ> Extent() => Curve.Tessellate();
     }
 }

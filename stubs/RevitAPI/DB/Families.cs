@@ -28,9 +28,49 @@ namespace Autodesk.Revit.DB
         internal override bool AnswersEveryParameter => true;
     }
 
-    public class FamilyInstance : Element
+    /// <summary>An element placed by a transform: where it stands and which way it turns.</summary>
+    public abstract class Instance : Element
+    {
+        /// <summary>The placement: origin at the location point (or the line's start), X turned by the
+        /// rotation (or along the line), Z up.</summary>
+        public Transform GetTransform()
+        {
+            if (Location is LocationPoint point)
+            {
+                var turn = Transform.CreateRotation(XYZ.BasisZ, point.Rotation);
+                turn.Origin = point.Point;
+                return turn;
+            }
+            if (Location is LocationCurve curve && curve.Curve is Line line)
+            {
+                var x = line.Direction;
+                return new Transform(Transform.Identity) { BasisX = x, BasisY = XYZ.BasisZ.CrossProduct(x).Normalize(), BasisZ = XYZ.BasisZ, Origin = line.GetEndPoint(0) };
+            }
+            return Transform.Identity;
+        }
+
+        /// <summary>The placement including the family's own offset, which the stand-in does not model.</summary>
+        public Transform GetTotalTransform() => GetTransform();
+    }
+
+    public class FamilyInstance : Instance
     {
         public FamilySymbol Symbol => Document.GetElement(GetId("symbol")) as FamilySymbol;
+
+        /// <summary>The structuralType attribute, else what the category makes it: a column, a beam, or nothing structural.</summary>
+        public Structure.StructuralType StructuralType =>
+            X.Attribute("structuralType") is XAttribute type ? (Structure.StructuralType)Enum.Parse(typeof(Structure.StructuralType), (string)type)
+            : CategoryName == BuiltInCategory.OST_StructuralColumns.ToString() ? Structure.StructuralType.Column
+            : CategoryName == BuiltInCategory.OST_StructuralFraming.ToString() ? Structure.StructuralType.Beam : Structure.StructuralType.NonStructural;
+
+        /// <summary>An instance of its symbol's geometry, placed by the instance's transform: the
+        /// stand-in models no family geometry, so the symbol's is empty.</summary>
+        public override GeometryElement get_Geometry(Options options) =>
+            new GeometryElement(new[] { new GeometryInstance(new GeometryElement(Enumerable.Empty<GeometryObject>()), GetTransform()) });
+
+        /// <summary>The instance's level parameter is its level.</summary>
+        public override Parameter get_Parameter(BuiltInParameter parameterId) =>
+            parameterId == BuiltInParameter.FAMILY_LEVEL_PARAM ? new Parameter(this, parameterId.ToString(), "level", StorageType.ElementId) : base.get_Parameter(parameterId);
 
         /// <summary>An instance goes by its symbol's name.</summary>
         public override string Name
@@ -107,7 +147,12 @@ namespace Autodesk.Revit.DB
 
         internal LocationPoint(Element element) { this.element = element; }
 
-        public XYZ Point => element.GetPoint("point");
+        /// <summary>The insertion point; setting it moves the element there.</summary>
+        public XYZ Point
+        {
+            get => element.GetPoint("point");
+            set => element.Set("point", value);
+        }
 
         public double Rotation => (double?)element.X.Attribute("rotation") ?? 0;
 
@@ -131,15 +176,85 @@ namespace Autodesk.Revit.DB
 {
     public static class ElementTransformUtils
     {
+        /// <summary>Moves the element by the vector: every point of its state (its point, its curves'
+        /// ends and middles, its leaders' ends, its moved texts, its box).</summary>
+        public static void MoveElement(Document document, ElementId elementId, XYZ translation)
+        {
+            var element = document.GetElement(elementId) ?? throw new Exceptions.ArgumentException("No element " + elementId + ".");
+            document.CheckModifiable();
+            foreach (var x in element.X.DescendantsAndSelf())
+                foreach (var a in x.Attributes().Where(a => Points.Contains(a.Name.LocalName)).ToList())
+                    a.Value = string.Join(";", a.Value.Split(';').Select(p => (XYZ.Parse(p) + translation).Format()));
+        }
+
+        private static readonly string[] Points = { "point", "s", "e", "m", "end", "box", "min", "max" };
+
+        public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
+        {
+            foreach (var id in elementsToMove) MoveElement(document, id, translation);
+        }
+
         /// <summary>Rotates an element placed by a point about a vertical axis.</summary>
         public static void RotateElement(Document document, ElementId elementId, Line axis, double angle) =>
             ((LocationPoint)document.GetElement(elementId).Location).Rotate(axis, angle);
     }
 }
 
+namespace Autodesk.Revit.DB
+{
+    public enum ParameterType { Length, Number, Integer, Text, YesNo, Angle }
+
+    public enum BuiltInParameterGroup { PG_GENERAL }
+
+    /// <summary>A parameter a family document defines (kept in memory: the stand-in edits no family files).</summary>
+    public class FamilyParameter
+    {
+        internal FamilyParameter(string name, ParameterType type, bool isInstance)
+        {
+            Definition = new Definition(name);
+            Type = type;
+            IsInstance = isInstance;
+        }
+
+        public Definition Definition { get; }
+        internal bool IsInstance { get; }
+        internal ParameterType Type { get; }
+        public StorageType StorageType => Type == ParameterType.Text ? StorageType.String
+            : Type == ParameterType.Integer || Type == ParameterType.YesNo ? StorageType.Integer : StorageType.Double;
+    }
+
+    /// <summary>The parameters of a family document.</summary>
+    public class FamilyManager
+    {
+        private readonly Document document;
+        private readonly List<FamilyParameter> parameters = new List<FamilyParameter>();
+
+        internal FamilyManager(Document document) { this.document = document; }
+
+        public FamilyParameter get_Parameter(string name) => parameters.FirstOrDefault(p => p.Definition.Name == name);
+
+        /// <summary>A new parameter; Revit refuses a name already used.</summary>
+        public FamilyParameter AddParameter(string parameterName, BuiltInParameterGroup parameterGroup, ParameterType parameterType, bool isInstance)
+        {
+            document.CheckModifiable();
+            if (string.IsNullOrEmpty(parameterName) || get_Parameter(parameterName) != null)
+                throw new Exceptions.ArgumentException("The parameter name " + parameterName + " is already in use.");
+            var parameter = new FamilyParameter(parameterName, parameterType, isInstance);
+            parameters.Add(parameter);
+            return parameter;
+        }
+    }
+}
+
 namespace Autodesk.Revit.Creation
 {
     using Autodesk.Revit.DB;
+
+    /// <summary>The creation calls of a family document (Document.FamilyCreate): those of any document.</summary>
+    public class FamilyItemFactory : Document
+    {
+        internal FamilyItemFactory(DB.Document document) : base(document) { }
+    }
 
     /// <summary>Stand-in for Revit's creation document (Document.Create).</summary>
     public partial class Document

@@ -62,5 +62,17 @@ namespace Autodesk.Revit.DB
         }
 
         public IList<CurveLoop> GetBoundaries() => X.Elements("Loop").Select(CurveLoop.FromX).ToList();
+
+        /// <summary>A flat solid in the view's plane: one face bounded by the region's loops.</summary>
+        public override GeometryElement get_Geometry(Options options) =>
+            new GeometryElement(new[] { Solid.Sheet(this, GetBoundaries(), (Document.GetElement(OwnerViewId) as View)?.ViewDirection ?? XYZ.BasisZ) });
+
+        internal override IEnumerable<XYZ> Extent() => GetBoundaries().SelectMany(loop => loop.SelectMany(c => c.Tessellate()));
+
+        /// <summary>The region's area (Revit computes it): inside its first loop less inside the others.</summary>
+        public override Parameter get_Parameter(BuiltInParameter parameterId) =>
+            parameterId == BuiltInParameter.HOST_AREA_COMPUTED
+                ? new Parameter(this, parameterId.ToString(), StorageType.Double, () => ((PlanarFace)((Solid)get_Geometry(null).First()).Faces.get_Item(0)).Area.ToString("R", System.Globalization.CultureInfo.InvariantCulture))
+                : base.get_Parameter(parameterId);
     }
 }

@@ -7,8 +7,13 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>The categories the add-in selects by; the model file gives an element's (or a family's) category.</summary>
-    public enum BuiltInCategory { OST_DetailComponents, OST_GenericAnnotation, OST_StructuralColumns }
+    /// <summary>The categories the add-in uses, with Revit's ids; the model file gives an element's (or a
+    /// family's) category by name. Walls, views, detail lines and dimensions have theirs without it.</summary>
+    public enum BuiltInCategory
+    {
+        OST_DetailComponents = -2002000, OST_GenericAnnotation = -2000150, OST_StructuralColumns = -2001330,
+        OST_StructuralFraming = -2001320, OST_Walls = -2000011, OST_Lines = -2000051, OST_Views = -2000279, OST_Dimensions = -2000260
+    }
 
     public class FilteredElementCollector : IEnumerable<Element>
     {
@@ -42,6 +47,8 @@ namespace Autodesk.Revit.DB
         public IList<Element> ToElements() => selection.ToList();
 
         public ElementId FirstElementId() => selection.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
+
+        public ICollection<ElementId> ToElementIds() => selection.Select(e => e.Id).ToList();
 
         public IEnumerator<Element> GetEnumerator() => selection.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -88,6 +95,41 @@ namespace Autodesk.Revit.DB
         public ElementOwnerViewFilter(ElementId viewId) { this.viewId = viewId; }
 
         internal override bool Passes(Element element) => element.OwnerViewId == viewId;
+    }
+
+    /// <summary>Elements on the level.</summary>
+    public class ElementLevelFilter : ElementFilter
+    {
+        private readonly ElementId levelId;
+
+        public ElementLevelFilter(ElementId levelId) { this.levelId = levelId; }
+
+        internal override bool Passes(Element element) => element.LevelId == levelId;
+    }
+
+    /// <summary>Elements whose bounding box meets the outline.</summary>
+    public class BoundingBoxIntersectsFilter : ElementFilter
+    {
+        private readonly Outline outline;
+
+        public BoundingBoxIntersectsFilter(Outline outline) { this.outline = outline; }
+
+        internal override bool Passes(Element element) =>
+            element.get_BoundingBox(null) is BoundingBoxXYZ box && outline.Intersects(new Outline(box.Min, box.Max), 0);
+    }
+
+    /// <summary>Other elements whose solid geometry meets the element's: the stand-in's solids are
+    /// the elements' boxes, so their bounding boxes meeting.</summary>
+    public class ElementIntersectsElementFilter : ElementFilter
+    {
+        private readonly Element element;
+
+        public ElementIntersectsElementFilter(Element element) { this.element = element; }
+
+        internal override bool Passes(Element other) =>
+            other.Id != element.Id && other.get_Geometry(new Options())?.OfType<Solid>().Any() == true
+            && element.get_BoundingBox(null) is BoundingBoxXYZ a && other.get_BoundingBox(null) is BoundingBoxXYZ b
+            && new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), 0);
     }
 
     public class LogicalAndFilter : ElementFilter

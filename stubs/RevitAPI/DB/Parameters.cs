@@ -15,11 +15,14 @@ namespace Autodesk.Revit.DB
 
     /// <summary>The model file gives an element's built-in parameters as P children under these names
     /// (a wall's top level WALL_HEIGHT_TYPE, a column's FAMILY_TOP_LEVEL_PARAM as ElementId, ...);
-    /// a wall's WALL_USER_HEIGHT_PARAM is its height attribute.</summary>
+    /// a wall's WALL_USER_HEIGHT_PARAM is its height attribute, WALL_BASE_CONSTRAINT its level; a wall type's
+    /// WALL_ATTR_WIDTH_PARAM its width; an instance's FAMILY_LEVEL_PARAM its level. A plan view's
+    /// PLAN_VIEW_LEVEL (its level's name) and a filled region's HOST_AREA_COMPUTED Revit computes.</summary>
     public enum BuiltInParameter
     {
         ALL_MODEL_INSTANCE_COMMENTS, ALL_MODEL_MARK, COMMENTS_ELEM, REVISION_CLOUD_REVISION_DESCRIPTION,
-        FAMILY_TOP_LEVEL_PARAM, SLANTED_COLUMN_TYPE_PARAM, WALL_BASE_OFFSET, WALL_HEIGHT_TYPE, WALL_TOP_OFFSET, WALL_USER_HEIGHT_PARAM
+        FAMILY_TOP_LEVEL_PARAM, SLANTED_COLUMN_TYPE_PARAM, WALL_BASE_OFFSET, WALL_HEIGHT_TYPE, WALL_TOP_OFFSET, WALL_USER_HEIGHT_PARAM,
+        DIM_STYLE_DIM_LINE_SNAP_DIST, FAMILY_LEVEL_PARAM, HOST_AREA_COMPUTED, PLAN_VIEW_LEVEL, WALL_ATTR_WIDTH_PARAM, WALL_BASE_CONSTRAINT
     }
 
     public class ParameterSet : IEnumerable
@@ -42,26 +45,39 @@ namespace Autodesk.Revit.DB
         private readonly Element element;
         private readonly string name;
         /// <summary>For a built-in parameter the model file gives as an attribute of the element (a
-        /// wall's height): that attribute, holding a Double. Else null: the parameter is a P child.</summary>
+        /// wall's height, its level): that attribute, holding a value of attributeType. Else null: the
+        /// parameter is a P child.</summary>
         private readonly string attribute;
+        private readonly StorageType attributeType;
+        /// <summary>For a read-only parameter Revit computes (a view's level name, a region's area): its value.</summary>
+        private readonly Func<string> computed;
 
-        internal Parameter(Element element, string name, string attribute = null)
+        internal Parameter(Element element, string name, string attribute = null, StorageType attributeType = StorageType.Double)
         {
             this.element = element;
             this.name = name;
             this.attribute = attribute;
+            this.attributeType = attributeType;
+        }
+
+        internal Parameter(Element element, string name, StorageType type, Func<string> computed) : this(element, name, null, type)
+        {
+            this.computed = computed;
         }
 
         private XElement Stored => element.X.Elements("P").FirstOrDefault(p => (string)p.Attribute("n") == name);
 
-        private string Value => attribute != null ? (string)element.X.Attribute(attribute) : (string)Stored?.Attribute("v");
+        private string Value => computed != null ? computed() : attribute != null ? (string)element.X.Attribute(attribute) : (string)Stored?.Attribute("v");
 
         public Definition Definition => new Definition(name);
 
-        public StorageType StorageType => attribute != null ? (Value == null ? StorageType.None : StorageType.Double)
+        public StorageType StorageType => attribute != null || computed != null ? (Value == null ? StorageType.None : attributeType)
             : Stored == null ? StorageType.None : (StorageType)Enum.Parse(typeof(StorageType), (string)Stored.Attribute("t"));
 
         public bool HasValue => StorageType != StorageType.None;
+
+        /// <summary>Revit computes some parameters; the user sets the others.</summary>
+        public bool IsReadOnly => computed != null;
 
         public double AsDouble() => StorageType == StorageType.Double || StorageType == StorageType.Integer ? double.Parse(Value, CultureInfo.InvariantCulture) : 0;
 
@@ -71,6 +87,12 @@ namespace Autodesk.Revit.DB
 
         public ElementId AsElementId() => StorageType == StorageType.ElementId ? new ElementId(int.Parse(Value, CultureInfo.InvariantCulture)) : ElementId.InvalidElementId;
 
+        /// <summary>The value as shown: an element's name for an id, the number (in internal units) or
+        /// text otherwise; null for a parameter with no value.</summary>
+        public string AsValueString() =>
+            StorageType == StorageType.ElementId ? element.Document.GetElement(AsElementId())?.Name
+            : StorageType == StorageType.None ? null : Value;
+
         public bool Set(int value) => Store(StorageType.Integer, value.ToString(CultureInfo.InvariantCulture));
 
         public bool Set(double value) => Store(StorageType.Double, value.ToString("R", CultureInfo.InvariantCulture));
@@ -79,10 +101,12 @@ namespace Autodesk.Revit.DB
 
         public bool Set(ElementId value) => Store(StorageType.ElementId, value.ToString());
 
-        /// <summary>False, as in Revit, when the value's type is not the parameter's storage type.</summary>
+        /// <summary>False, as in Revit, when the value's type is not the parameter's storage type; a
+        /// computed parameter can't be set.</summary>
         private bool Store(StorageType type, string value)
         {
-            if (attribute != null ? type != StorageType.Double : HasValue && StorageType != type) return false;
+            if (computed != null) throw new Exceptions.InvalidOperationException("The parameter " + name + " is read-only.");
+            if (attribute != null ? type != attributeType : HasValue && StorageType != type) return false;
             element.Document.CheckModifiable();
             if (attribute != null)
                 element.X.SetAttributeValue(attribute, value);

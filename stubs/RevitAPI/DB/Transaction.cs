@@ -18,7 +18,10 @@ namespace Autodesk.Revit.DB
             Name = name;
         }
 
-        public string Name { get; }
+        /// <summary>A transaction named when it starts.</summary>
+        public Transaction(Document document) : this(document, null) { }
+
+        public string Name { get; private set; }
 
         private FailureHandlingOptions failureHandlingOptions = new FailureHandlingOptions();
 
@@ -31,8 +34,15 @@ namespace Autodesk.Revit.DB
 
         public TransactionStatus Start()
         {
+            if (Name == null) throw new Exceptions.InvalidOperationException("The transaction has no name.");
             document.Begin();
             return status = TransactionStatus.Started;
+        }
+
+        public TransactionStatus Start(string transactionName)
+        {
+            Name = transactionName;
+            return Start();
         }
 
         public TransactionStatus Commit() => Finish(true, TransactionStatus.Committed);
@@ -44,6 +54,47 @@ namespace Autodesk.Revit.DB
             if (status != TransactionStatus.Started)
                 throw new Exceptions.InvalidOperationException("The transaction has not been started.");
             document.End(commit);
+            return status = end;
+        }
+
+        public void Dispose()
+        {
+            if (status == TransactionStatus.Started) RollBack();
+        }
+    }
+
+    /// <summary>Transactions run one after another as one: Assimilate keeps what they did (as one
+    /// change), RollBack (or Dispose without either) undoes them all.</summary>
+    public class TransactionGroup : IDisposable
+    {
+        private readonly Document document;
+        private TransactionStatus status = TransactionStatus.Uninitialized;
+
+        public TransactionGroup(Document document, string name)
+        {
+            this.document = document;
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public bool HasStarted() => status != TransactionStatus.Uninitialized;
+
+        public TransactionStatus Start()
+        {
+            document.BeginGroup();
+            return status = TransactionStatus.Started;
+        }
+
+        public TransactionStatus Assimilate() => Finish(true, TransactionStatus.Committed);
+
+        public TransactionStatus RollBack() => Finish(false, TransactionStatus.RolledBack);
+
+        private TransactionStatus Finish(bool keep, TransactionStatus end)
+        {
+            if (status != TransactionStatus.Started)
+                throw new Exceptions.InvalidOperationException("The transaction group has not been started.");
+            document.EndGroup(keep);
             return status = end;
         }
 

@@ -8,9 +8,9 @@ using System.Xml.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ViewType { FloorPlan, DraftingView }
+    public enum ViewType { FloorPlan, DraftingView, CeilingPlan, EngineeringPlan, Section, ThreeD }
 
-    public enum ViewFamily { FloorPlan, Drafting }
+    public enum ViewFamily { FloorPlan, Drafting, StructuralPlan, CeilingPlan }
 
     /// <summary>A type of view; new views are made of one.</summary>
     public class ViewFamilyType : ElementType
@@ -28,6 +28,19 @@ namespace Autodesk.Revit.DB
         public XYZ ViewDirection => Direction("viewDirection", XYZ.BasisZ);
 
         private XYZ Direction(string attribute, XYZ plan) => X.Attribute(attribute) == null ? plan : GetPoint(attribute);
+
+        /// <summary>The origin the model file gives the view; else a plan's is on its level, at (0,0).</summary>
+        public XYZ Origin => X.Attribute("origin") != null ? GetPoint("origin") : new XYZ(0, 0, GenLevel?.Elevation ?? 0);
+
+        /// <summary>A view template is a view the model file marks template="true".</summary>
+        public bool IsTemplate => (bool?)X.Attribute("template") ?? false;
+
+        internal override string CategoryName => base.CategoryName ?? BuiltInCategory.OST_Views.ToString();
+
+        /// <summary>A plan's level parameter is its level's name (Revit computes it).</summary>
+        public override Parameter get_Parameter(BuiltInParameter parameterId) =>
+            parameterId == BuiltInParameter.PLAN_VIEW_LEVEL ? new Parameter(this, parameterId.ToString(), StorageType.String, () => GenLevel?.Name)
+            : base.get_Parameter(parameterId);
 
         /// <summary>The level a plan view is generated from; null for other views.</summary>
         public Level GenLevel => Document.GetElement(GetId("level")) as Level;
@@ -52,9 +65,9 @@ namespace Autodesk.Revit.DB
             return (View)document.Add(new XElement(tag, new XAttribute("name", name), new XAttribute("type", type.Id), more));
         }
 
-        internal static ViewFamilyType TypeOf(Document document, ElementId typeId, ViewFamily family) =>
-            document.GetElement(typeId) is ViewFamilyType type && type.ViewFamily == family ? type
-                : throw new Exceptions.ArgumentException("The id is not a " + family + " view family type.");
+        internal static ViewFamilyType TypeOf(Document document, ElementId typeId, params ViewFamily[] families) =>
+            document.GetElement(typeId) is ViewFamilyType type && families.Contains(type.ViewFamily) ? type
+                : throw new Exceptions.ArgumentException("The id is not a " + string.Join(" or ", families) + " view family type.");
     }
 
     /// <summary>The planes of a plan view's range.</summary>
@@ -72,12 +85,13 @@ namespace Autodesk.Revit.DB
 
     public class ViewPlan : View
     {
-        /// <summary>A floor plan of the level, of a FloorPlan view family type, named after the level.</summary>
+        /// <summary>A plan of the level, of a floor, structural or ceiling plan view family type, named after the level.</summary>
         public static ViewPlan Create(Document document, ElementId viewFamilyTypeId, ElementId levelId)
         {
-            var type = TypeOf(document, viewFamilyTypeId, ViewFamily.FloorPlan);
+            var type = TypeOf(document, viewFamilyTypeId, ViewFamily.FloorPlan, ViewFamily.StructuralPlan, ViewFamily.CeilingPlan);
             if (!(document.GetElement(levelId) is Level level)) throw new Exceptions.ArgumentException("levelId is not a level.");
-            return (ViewPlan)Add(document, "ViewPlan", n => n == 0 ? level.Name : level.Name + "(" + n + ")", type, new XAttribute("viewType", ViewType.FloorPlan), new XAttribute("level", levelId));
+            var viewType = type.ViewFamily == ViewFamily.StructuralPlan ? ViewType.EngineeringPlan : type.ViewFamily == ViewFamily.CeilingPlan ? ViewType.CeilingPlan : ViewType.FloorPlan;
+            return (ViewPlan)Add(document, "ViewPlan", n => n == 0 ? level.Name : level.Name + "(" + n + ")", type, new XAttribute("viewType", viewType), new XAttribute("level", levelId));
         }
 
         /// <summary>The view's range as the model file keeps it (a ViewRange child with one attribute a

@@ -85,6 +85,14 @@ namespace Autodesk.Revit.UI
         /// <summary>Shows the model area between the corners (kept on the view: it is not a model change).</summary>
         public void ZoomAndCenterRectangle(XYZ viewCorner1, XYZ viewCorner2) =>
             view.X.SetAttributeValue("zoom", viewCorner1.Format() + ";" + viewCorner2.Format());
+
+        /// <summary>Shows everything the view owns: the box around its elements (unchanged when it owns none).</summary>
+        public void ZoomToFit()
+        {
+            var boxes = view.Document.Elements.Where(e => e.OwnerViewId == view.Id).Select(e => e.get_BoundingBox(view)).Where(b => b != null).ToList();
+            if (boxes.Count > 0)
+                ZoomAndCenterRectangle(new XYZ(boxes.Min(b => b.Min.X), boxes.Min(b => b.Min.Y), 0), new XYZ(boxes.Max(b => b.Max.X), boxes.Max(b => b.Max.Y), 0));
+        }
     }
 
     public enum TaskDialogResult { None, Ok, Cancel, Retry, Yes, No, Close, CommandLink1, CommandLink2, CommandLink3, CommandLink4 }
@@ -118,7 +126,7 @@ namespace Autodesk.Revit.UI
         }
     }
 
-    public enum PostableCommand { FilledRegion }
+    public enum PostableCommand { FilledRegion, SaveAs }
 
     public class RevitCommandId
     {
@@ -153,7 +161,7 @@ namespace Autodesk.Revit.UI.Selection
 {
     using Autodesk.Revit.DB;
 
-    public enum ObjectType { Element, Face }
+    public enum ObjectType { Element, Face, PointOnElement }
 
     public enum ObjectSnapTypes { Centers }
 
@@ -181,11 +189,37 @@ namespace Autodesk.Revit.UI.Selection
             return HostInput.Points.Dequeue();
         }
 
+        /// <summary>The next queued pick; a point on an element is picked where the element stands.</summary>
         public Reference PickObject(ObjectType objectType, string statusPrompt)
         {
             if (HostInput.Picks.Count == 0) throw new Exceptions.OperationCanceledException(statusPrompt);
             var id = HostInput.Picks.Dequeue();
-            return new Reference(document.GetElement(id) ?? throw new Exceptions.ArgumentException("No element " + id + " to pick."));
+            var element = document.GetElement(id) ?? throw new Exceptions.ArgumentException("No element " + id + " to pick.");
+            return objectType == ObjectType.Face ? Reference.FaceOf(element)
+                : new Reference(element) { GlobalPoint = objectType == ObjectType.PointOnElement ? StandingPoint(element) : null };
+        }
+
+        /// <summary>The next queued pick the filter allows; those it refuses can't be picked and are skipped.</summary>
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            while (true)
+            {
+                var reference = PickObject(objectType, statusPrompt);
+                var element = document.GetElement(reference.ElementId);
+                if (selectionFilter.AllowElement(element) && (objectType == ObjectType.Element || selectionFilter.AllowReference(reference, reference.GlobalPoint ?? StandingPoint(element))))
+                    return reference;
+            }
+        }
+
+        /// <summary>The elements of a rectangle the user drags: every queued pick the filter allows.</summary>
+        public IList<Element> PickElementsByRectangle(ISelectionFilter filter, string statusPrompt)
+        {
+            if (HostInput.Picks.Count == 0) throw new Exceptions.OperationCanceledException(statusPrompt);
+            var picked = new List<Element>();
+            while (HostInput.Picks.Count > 0)
+                if (document.GetElement(HostInput.Picks.Dequeue()) is Element element && (filter == null || filter.AllowElement(element)))
+                    picked.Add(element);
+            return picked;
         }
 
         /// <summary>Takes every queued pick; those the filter refuses can't be picked and are skipped.
