@@ -226,10 +226,10 @@ namespace WallDesign
 
 		void SetElRange()
 		{
-			// Everything before the first "Wind" is kept and '^' becomes '~', so "3F^5F Wind"
-			// gives "3F~5F " with its trailing space. A name without "Wind" makes IndexOf return
-			// -1, Remove throws, and the exception leaves the constructor.
-			this.m_strElRange = this.m_strName.Remove( this.m_strName.IndexOf( "Wind", StringComparison.Ordinal ) );
+			// Everything before the first "标高" (the floor level of "…标高剪力墙平法施工图") is kept and
+			// '^' becomes '~', so "0~3（m）标高剪力墙平法施工图" gives "0~3（m）". A name without it
+			// makes IndexOf return -1, Remove throws, and the exception leaves the constructor.
+			this.m_strElRange = this.m_strName.Remove( this.m_strName.IndexOf( "标高", StringComparison.Ordinal ) );
 			this.m_strElRange = this.m_strElRange.Replace( '^', '~' );
 		}
 	}

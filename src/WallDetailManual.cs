@@ -124,9 +124,9 @@ namespace WallDesign
                             foreach (var wallPlotFloorInfo in CSimWallViewData.WallInfos)
                             {
                                 nJ++;
-                                // An exact plot name match is used here, unlike the substring
-                                // match in the batch command.
-                                if (wallPlotFloorInfo.PlotName == CSimWallViewData.s_lisVieWallDrw[nIndex].m_strName)
+                                // The plan is matched by its floor level, as in the batch command:
+                                // the table's PlotName (level + "标高墙") can't end in 平法施工图.
+                                if (CSimWallViewData.s_lisVieWallDrw[nIndex].m_strName.Contains(wallPlotFloorInfo.PlotFloorLevel))
                                 {
                                     if (wallPlotFloorInfo.ISDRAWFLOOR)
                                     {

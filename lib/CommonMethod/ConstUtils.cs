@@ -20,10 +20,12 @@ namespace CommonMethod
 
         // detail families: stirrup (rectangle), tie bar, opening stirrup, bar label, and the
         // plan's members and tags the substitution reads
-        /// <summary>The rectangular stirrup type: corner at the insertion point, TTBHX by TTBHY.</summary>
-        public const string GBJ1 = "GBJ1";
+        /// <summary>The rectangular stirrup type: corner at the insertion point, TTBHX by TTBHY. Its
+        /// name (like GBJ2's) holds "边缘构件": the setting-out command (CmdGuJinFangYang) lets only
+        /// such types through its rectangle pick, and then keeps the GBJ1/GBJ2 ones among them.</summary>
+        public const string GBJ1 = "边缘构件-GBJ1";
         /// <summary>The tie-bar type: from the insertion point AcX along its X axis.</summary>
-        public const string GBJ2 = "GBJ2";
+        public const string GBJ2 = "边缘构件-GBJ2";
         /// <summary>Marks the names of the drawn polygon stirrup types.</summary>
         public const string SYMBOL_26 = "SYMBOL_26";
         public const string BYKZ = "BYKZ";

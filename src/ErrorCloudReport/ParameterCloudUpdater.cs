@@ -216,24 +216,7 @@ namespace ErrorCloudReport
 
             if (_list.Count > 0)
             {
-                PubCheck001001_Wpf wpf = new PubCheck001001_Wpf(_list, "调整布筋", _document);
-                // When the Revit window bounds are available, the list window is placed at its
-                // top-left and given its full height.
-                Rectangle_Structure m_ExtWindow = CommonBase.PubMathMethod.GetWindowRectangle(_commandData);
-                if (m_ExtWindow != null)
-                {
-                    wpf.Left = m_ExtWindow.Left;
-                    wpf.Top = m_ExtWindow.Top;
-                    wpf.Height = (m_ExtWindow.Bottom - m_ExtWindow.Top);
-                    wpf.MinHeight = (m_ExtWindow.Bottom - m_ExtWindow.Top);
-                    wpf.MaxHeight = m_ExtWindow.Bottom - m_ExtWindow.Top;
-                }
-
-                var hwmain = Process.GetCurrentProcess().MainWindowHandle;
-                WindowInteropHelper helper = new WindowInteropHelper(wpf);
-                // Owned by the Revit main window so the modeless list stays above it.
-                helper.Owner = hwmain;
-                wpf.Show();
+                ShowCheckList();
             }
 
             // The summary is shown even when no problems were found.
@@ -245,6 +228,32 @@ namespace ErrorCloudReport
             };
             task.AddCommandLink(TaskDialogCommandLinkId.CommandLink1, "继续使用");
             task.Show();
+        }
+
+        /// <summary>
+        /// Opens the modeless list of this run's problems (a WPF window, kept out of CreateError so the
+        /// clouds and the summary do not depend on WPF loading).
+        /// </summary>
+        private void ShowCheckList()
+        {
+            PubCheck001001_Wpf wpf = new PubCheck001001_Wpf(_list, "调整布筋", _document);
+            // When the Revit window bounds are available, the list window is placed at its
+            // top-left and given its full height.
+            Rectangle_Structure m_ExtWindow = CommonBase.PubMathMethod.GetWindowRectangle(_commandData);
+            if (m_ExtWindow != null)
+            {
+                wpf.Left = m_ExtWindow.Left;
+                wpf.Top = m_ExtWindow.Top;
+                wpf.Height = (m_ExtWindow.Bottom - m_ExtWindow.Top);
+                wpf.MinHeight = (m_ExtWindow.Bottom - m_ExtWindow.Top);
+                wpf.MaxHeight = m_ExtWindow.Bottom - m_ExtWindow.Top;
+            }
+
+            var hwmain = Process.GetCurrentProcess().MainWindowHandle;
+            WindowInteropHelper helper = new WindowInteropHelper(wpf);
+            // Owned by the Revit main window so the modeless list stays above it.
+            helper.Owner = hwmain;
+            wpf.Show();
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace WallDesign.WallCreateRebar
                XmlElement xmlViewElem = xmlDoc.CreateElement(xmlView);
                xmlViewElem.SetAttribute(xmlView_Id, item.Key.UniqueId);
                xmlRootNode.AppendChild(xmlViewElem);
-               foreach (var temp in item.Value)
+               foreach (var temp in item.Value ?? Enumerable.Empty<Element>())
                {
                    // One WallId child per element, in list order; an empty list still writes an
                    // empty WallView node.

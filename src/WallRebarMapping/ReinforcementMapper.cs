@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using MessageBox = System.Windows.Forms.MessageBox;
 using System.Text.RegularExpressions;
 using CommonMethod.CurveUtils;
 using CommonBase;

@@ -47,7 +47,8 @@ namespace Autodesk.Revit.DB
         /// <summary>The level the element stands on (its base level); invalid for elements on none.</summary>
         public ElementId LevelId => GetId("level");
 
-        public ElementId GetTypeId() => GetId("type");
+        /// <summary>The element's type; a family instance's is its symbol.</summary>
+        public ElementId GetTypeId() => GetId(this is FamilyInstance && X.Attribute("type") == null ? "symbol" : "type");
 
         /// <summary>Where the element stands: a point; or a curve: a curve element's, a wall's (its
         /// ends s and e), a line-based instance's.</summary>

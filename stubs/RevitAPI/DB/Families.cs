@@ -64,9 +64,11 @@ namespace Autodesk.Revit.DB
             : CategoryName == BuiltInCategory.OST_StructuralFraming.ToString() ? Structure.StructuralType.Beam : Structure.StructuralType.NonStructural;
 
         /// <summary>An instance of its symbol's geometry, placed by the instance's transform: the
-        /// stand-in models no family geometry, so the symbol's is empty.</summary>
+        /// stand-in models no family geometry, so the symbol's is the lines its Family element of the
+        /// model file declares (<Line s="" e=""/>, standing for the family file's), else empty.</summary>
         public override GeometryElement get_Geometry(Options options) =>
-            new GeometryElement(new[] { new GeometryInstance(new GeometryElement(Enumerable.Empty<GeometryObject>()), GetTransform()) });
+            new GeometryElement(new[] { new GeometryInstance(new GeometryElement(Symbol?.Family?.X.Elements("Line").Select(Curve.FromX).Cast<GeometryObject>()
+                ?? Enumerable.Empty<GeometryObject>()), GetTransform()) });
 
         /// <summary>The instance's level parameter is its level.</summary>
         public override Parameter get_Parameter(BuiltInParameter parameterId) =>

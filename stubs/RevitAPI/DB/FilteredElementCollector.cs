@@ -118,8 +118,9 @@ namespace Autodesk.Revit.DB
             element.get_BoundingBox(null) is BoundingBoxXYZ box && outline.Intersects(new Outline(box.Min, box.Max), 0);
     }
 
-    /// <summary>Other elements whose solid geometry meets the element's: the stand-in's solids are
-    /// the elements' boxes, so their bounding boxes meeting.</summary>
+    /// <summary>Other model elements whose solid geometry meets the element's: the stand-in's solids are
+    /// the elements' boxes, so their bounding boxes meeting. As in Revit, view-specific elements (a
+    /// filled region's sheet) take no part; an instance's box (box="min;max") stands for its family's solid.</summary>
     public class ElementIntersectsElementFilter : ElementFilter
     {
         private readonly Element element;
@@ -127,7 +128,8 @@ namespace Autodesk.Revit.DB
         public ElementIntersectsElementFilter(Element element) { this.element = element; }
 
         internal override bool Passes(Element other) =>
-            other.Id != element.Id && other.get_Geometry(new Options())?.OfType<Solid>().Any() == true
+            other.Id != element.Id && other.OwnerViewId == ElementId.InvalidElementId
+            && (other.get_Geometry(new Options())?.OfType<Solid>().Any() == true || (other is FamilyInstance && other.X.Attribute("box") != null))
             && element.get_BoundingBox(null) is BoundingBoxXYZ a && other.get_BoundingBox(null) is BoundingBoxXYZ b
             && new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), 0);
     }

@@ -10,7 +10,8 @@ namespace Autodesk.Revit.DB
 {
     public enum ViewType { FloorPlan, DraftingView, CeilingPlan, EngineeringPlan, Section, ThreeD }
 
-    public enum ViewFamily { FloorPlan, Drafting, StructuralPlan, CeilingPlan }
+    /// <summary>Revit's numbering where the add-in casts one: StructuralPlan is 120.</summary>
+    public enum ViewFamily { FloorPlan, Drafting, StructuralPlan = 120, CeilingPlan }
 
     /// <summary>A type of view; new views are made of one.</summary>
     public class ViewFamilyType : ElementType
