@@ -59,10 +59,10 @@ namespace CommonMethod
         {
             Pt p = new Pt(line.Stx, line.Sty), q = new Pt(line.Endx, line.Endy);
             var hits = new List<Pt>();
-            Pt[] c = Corners(column);
-            for (int i = 0; i < 4; i++)
+            column.GetOutline();
+            foreach (CMyLine edge in new[] { column.Line1, column.Line2, column.Line3, column.Line4 })
             {
-                if (LineSegCross(p, q, c[i], c[(i + 1) % 4], out Pt h)) hits.Add(h);
+                if (LineSegCross(p, q, new Pt(edge.Stx, edge.Sty), new Pt(edge.Endx, edge.Endy), out Pt h)) hits.Add(h);
             }
             if (hits.Count == 0) return new CMyPoint(column.Stx, column.Sty, column.Stz);
             Pt r = new Pt(refPt.x, refPt.y);
@@ -329,13 +329,6 @@ namespace CommonMethod
             if (w < -1e-9 || w > 1 + 1e-9) return false;
             c = new Pt(a.X + s.X * w, a.Y + s.Y * w);
             return true;
-        }
-
-        private static Pt[] Corners(CSimColumn_Rev col)
-        {
-            double c = Math.Cos(col.ZuAngle), s = Math.Sin(col.ZuAngle), hb = col.B / 2.0, hh = col.H / 2.0;
-            Pt P(double u, double w) => new Pt(col.Stx + u * c - w * s, col.Sty + u * s + w * c);
-            return new[] { P(-hb, -hh), P(hb, -hh), P(hb, hh), P(-hb, hh) };
         }
     }
 }
