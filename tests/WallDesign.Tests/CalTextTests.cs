@@ -51,18 +51,8 @@ namespace WallDesign.Tests
             + "</Family><FamilySymbol id=\"91\" name=\"STR_16278\" family=\"90\" />";
 
         /// <summary>A copy of the example model's folder (model, settings, and its .sim when asked), with the label family.</summary>
-        private static string ExampleModel(bool withResults = true, string extra = "")
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "walldesign-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            foreach (string file in new[] { "wall-model.WALL001002.xml", "wall-model.PLANE001001.xml", "wall-model1.sim" })
-                if (withResults || !file.EndsWith(".sim"))
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
-            string model = Path.Combine(folder, "wall-model.xml");
-            File.WriteAllText(model, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wall-model.xml"))
-                .Replace("</RevitModel>", LabelFamily + extra + "</RevitModel>"));
-            return model;
-        }
+        private static string ExampleModel(bool withResults = true, string extra = "") =>
+            CommandRun.NewModel(LabelFamily + extra, "wall-model.xml", settings: true, results: withResults);
 
         /// <summary>WallReinforcementCommand.Execute's steps on the model; the message boxes it showed.</summary>
         private static List<string> Show(string model)

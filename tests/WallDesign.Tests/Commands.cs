@@ -39,15 +39,23 @@ namespace WallDesign.Tests
             return run;
         }
 
-        /// <summary>A copy of the example model in a folder of its own, with the given elements (the
-        /// stand-in's model-file XML) added.</summary>
-        public static string NewModel(string elements = "")
+        /// <summary>A copy of the example model, named <paramref name="name"/>, in a folder of its own,
+        /// with the given elements (the stand-in's model-file XML) added; with <paramref name="settings"/>,
+        /// the example's model relation and plot-floor table beside it, and with <paramref name="results"/>
+        /// its calculation results, each named after the model as the add-in looks for them.</summary>
+        public static string NewModel(string elements = "", string name = "model.xml", bool settings = false, bool results = false)
         {
             string folder = Path.Combine(Path.GetTempPath(), "walldesign-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            string model = Path.Combine(folder, "model.xml");
-            string text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wall-model.xml"));
+            string model = Path.Combine(folder, name);
+            string example = AppDomain.CurrentDomain.BaseDirectory, title = Path.GetFileNameWithoutExtension(name);
+            string text = File.ReadAllText(Path.Combine(example, "wall-model.xml"));
             File.WriteAllText(model, text.Replace("</RevitModel>", elements + "</RevitModel>"));
+            foreach (string suffix in new[] { ".WALL001002.xml", ".PLANE001001.xml", "1.sim" })
+            {
+                if (suffix.EndsWith(".sim") ? results : settings)
+                    File.Copy(Path.Combine(example, "wall-model" + suffix), Path.Combine(folder, title + suffix));
+            }
             return model;
         }
 

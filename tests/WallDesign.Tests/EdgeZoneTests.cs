@@ -48,15 +48,10 @@ namespace WallDesign.Tests
         /// extra elements and, when asked, a middle wall making a T at each long side.</summary>
         private static string ExampleModel(string extra = null, bool middleWall = true)
         {
-            extra = extra ?? Extra;
-            string folder = Path.Combine(Path.GetTempPath(), "walldesign-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            foreach (string file in new[] { "wall-model.xml", "wall-model.WALL001002.xml", "wall-model.PLANE001001.xml", "wall-model1.sim" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
-            string model = Path.Combine(folder, "wall-model.xml");
             string wall = middleWall ? Wall(31, 3000, 0, 3000, 4000) : "";
-            string text = File.ReadAllText(model).Replace("<Wall id=\"", "<Wall structuralUsage=\"Bearing\" id=\"").Replace("</RevitModel>", wall + extra + "</RevitModel>");
-            File.WriteAllText(model, text);
+            string model = CommandRun.NewModel(wall + (extra ?? Extra), "wall-model.xml", settings: true, results: true);
+            // The example's own walls bear too (the added ones say so already).
+            File.WriteAllText(model, File.ReadAllText(model).Replace(" type=\"6\" level=\"1\"", " type=\"6\" structuralUsage=\"Bearing\" level=\"1\""));
             return model;
         }
 

@@ -54,11 +54,7 @@ namespace WallDesign.Tests
             // A tie-bar annotation under one of the literal names CmdWallCheckPart's filter takes.
             x.Append("<Family id=\"78\" name=\"拉筋剖面及做法\" category=\"OST_DetailComponents\"/><FamilySymbol id=\"79\" name=\"拉筋剖面及做法\" family=\"78\"/>");
             x.Append($"<FamilyInstance id=\"80\" symbol=\"79\" view=\"50\" point=\"{P(1000, 0)}\"/>");
-            string model = CommandRun.NewModel(x.ToString());
-            string folder = Path.GetDirectoryName(model);
-            foreach (var (from, to) in new[] { ("wall-model1.sim", "model1.sim"), ("wall-model.PLANE001001.xml", "model.PLANE001001.xml"), ("wall-model.WALL001002.xml", "model.WALL001002.xml") })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, from), Path.Combine(folder, to));
-            return model;
+            return CommandRun.NewModel(x.ToString(), settings: true, results: true);
         }
 
         private const string Drafting = "1F装配式墙排版STR_14864";

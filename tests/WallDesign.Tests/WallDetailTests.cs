@@ -29,11 +29,6 @@ namespace WallDesign.Tests
         /// <summary>The example folder with the model saved as MODEL.rvt, and the plan view, region and label.</summary>
         private static string Model(string planName, string pickedRegion = "")
         {
-            string folder = Path.Combine(Path.GetTempPath(), "walldesign-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            string from = AppDomain.CurrentDomain.BaseDirectory;
-            foreach (string file in new[] { "wall-model.WALL001002.xml", "wall-model.PLANE001001.xml", "wall-model1.sim" })
-                File.Copy(Path.Combine(from, file), Path.Combine(folder, file));
             // The L edge member at the corner of walls 7 and 10, 300 mm legs beyond the wall faces.
             double[][] outline = { new[] { 1000.0, -100 }, new[] { 1600.0, -100 }, new[] { 1600.0, 100 }, new[] { 1000.0, 100 } };
             string loop = string.Concat(outline.Select((p, i) => $"<Line s=\"{P(p[0], p[1])}\" e=\"{P(outline[(i + 1) % outline.Length][0], outline[(i + 1) % outline.Length][1])}\" />"));
@@ -47,9 +42,8 @@ namespace WallDesign.Tests
                 "<FamilySymbol id=\"104\" name=\"遗留文字\" family=\"103\" />" +
                 $"<FamilyInstance id=\"105\" symbol=\"104\" view=\"100\" point=\"{P(1300, 0)}\"><P n=\"族与类型\" t=\"String\" v=\"B1\" /></FamilyInstance>"
                 + pickedRegion.Replace("LOOP", loop).Replace("AREA", (120000 / Mm / Mm).ToString("R", CultureInfo.InvariantCulture));
-            string text = File.ReadAllText(Path.Combine(from, "wall-model.xml")).Replace("<RevitModel activeView=\"3\">", "<RevitModel activeView=\"100\">");
-            string model = Path.Combine(folder, "wall-model.rvt");
-            File.WriteAllText(model, text.Replace("</RevitModel>", elements + "</RevitModel>"));
+            string model = CommandRun.NewModel(elements, "wall-model.rvt", settings: true, results: true);
+            File.WriteAllText(model, File.ReadAllText(model).Replace("<RevitModel activeView=\"3\">", "<RevitModel activeView=\"100\">"));
             // The bar diameters and spacings WallParamSet's window saves beside the model.
             var rules = new WALL001001();
             Assert.True(rules.GetRevitModelPath(new RevitApplication().OpenDocumentFile(model), null) && rules.LoadData());

@@ -22,18 +22,9 @@ namespace WallDesign.Tests
     {
         private const double Mm = 304.8;
 
-        /// <summary>A copy of the example model's folder: the model, its .sim and its settings.</summary>
-        private static string ExampleModel(bool withResults = true)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "walldesign-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            foreach (string file in new[] { "wall-model.xml", "wall-model.WALL001002.xml", "wall-model.PLANE001001.xml", "wall-model1.sim" })
-            {
-                if (withResults || !file.EndsWith(".sim"))
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
-            }
-            return Path.Combine(folder, "wall-model.xml");
-        }
+        /// <summary>A copy of the example model's folder: the model, its settings and, when asked, its .sim.</summary>
+        private static string ExampleModel(bool withResults = true) =>
+            CommandRun.NewModel(name: "wall-model.xml", settings: true, results: withResults);
 
         /// <summary>The model opened in the host, with the four settings the member commands load.</summary>
         private class Session
