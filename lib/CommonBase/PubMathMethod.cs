@@ -20,7 +20,7 @@ namespace CommonBase
         /// <summary>The distance between the two points measured along the direction (always positive).</summary>
         public static double GetProjectDis(XYZ a, XYZ b, XYZ direction)
         {
-            return System.Math.Abs((b - a).DotProduct(direction.Normalize()));
+            return CommonMethod.XYZUtils.GetProjectDis(a, b, direction);
         }
 
         /// <summary>The BIM family folder the add-in ships.</summary>

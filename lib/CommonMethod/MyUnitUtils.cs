@@ -5,7 +5,7 @@ namespace CommonMethod
     {
         public static double ConvertToInternalUnits(double millimetres)
         {
-            return millimetres / 304.8;
+            return HYCodeBase.Math.UnitUtility.MMToFeet(millimetres);
         }
     }
 }
