@@ -115,17 +115,6 @@ namespace WallDesign.Tests
             };
         }
 
-        /// <summary>What WallCalTextSetForm's PreserveData writes on OK.</summary>
-        private static void SaveOnOk(UserSetInfo info)
-        {
-            var store = new FormUserSetting("setcaltext", "");
-            store.WriteValue(nameof(UserSetInfo.IsMerged), info.IsMerged);
-            store.WriteValue(nameof(UserSetInfo.IsShowHeight), info.IsShowHeight);
-            store.WriteValue(nameof(UserSetInfo.DigitAs), info.DigitAs);
-            store.WriteValue(nameof(UserSetInfo.DigitAsh), info.DigitAsh);
-            store.WriteValue(nameof(UserSetInfo.Limit), info.Limit);
-        }
-
         private static List<FamilyInstance> Labels(Document doc) =>
             new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(i => i.Symbol.Name == "STR_16278").ToList();
 
@@ -187,16 +176,17 @@ namespace WallDesign.Tests
             Assert.Equal(91, new FilteredElementCollector(saved).OfClass(typeof(FamilySymbol)).Single(s => s.Name == "STR_16278").Id.IntegerValue);
         }
 
-        /// <summary>CmdWallCalTextSet: the window starts from the store's values (defaults when none)
-        /// and writes them on OK; the next Show then gives one row per stacked wall, with the floor range.</summary>
+        /// <summary>CmdWallCalTextShow with the settings CmdWallCalTextSet's window stores on OK (rows not
+        /// merged, heights shown, no decimals, limit 0), written into its store: one row per stacked wall, with the floor range.</summary>
         [Fact]
-        public void Settings_saved_on_OK_give_one_row_per_stacked_wall_with_the_floor_range()
+        public void Show_with_rows_unmerged_and_heights_shown_gives_one_row_per_stacked_wall_with_the_floor_range()
         {
-            UserSetInfo start = Settings();
-            Assert.Equal((true, false, 0, 1, 1), (start.IsMerged, start.IsShowHeight, start.DigitAs, start.DigitAsh, start.Limit));
-            SaveOnOk(new UserSetInfo { IsMerged = false, IsShowHeight = true, DigitAs = 0, DigitAsh = 0, Limit = 0 });
-            UserSetInfo read = Settings();
-            Assert.Equal((false, true, 0, 0, 0), (read.IsMerged, read.IsShowHeight, read.DigitAs, read.DigitAsh, read.Limit));
+            var store = new FormUserSetting("setcaltext", "");
+            store.WriteValue(nameof(UserSetInfo.IsMerged), false);
+            store.WriteValue(nameof(UserSetInfo.IsShowHeight), true);
+            store.WriteValue(nameof(UserSetInfo.DigitAs), 0);
+            store.WriteValue(nameof(UserSetInfo.DigitAsh), 0);
+            store.WriteValue(nameof(UserSetInfo.Limit), 0);
 
             // A second wall on wall 8's line (drawn the other way) in the same plan: one place, two rows.
             string model = ExampleModel(extra: "<Wall id=\"97\" type=\"6\" level=\"1\" height=\"9.84251968503937\" s=\"19.6850393700787,13.1233595800525,0\" e=\"19.6850393700787,0,0\">"

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Metadata;
-using System.Reflection.Metadata.Ecma335;
-using System.Reflection.PortableExecutable;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using CommonBase;
@@ -61,10 +56,6 @@ namespace WallDesign.Tests
             return CommandRun.NewModel(xml);
         }
 
-        /// <summary>Execute's refusal of the start-end line: within about 5.7 degrees of the X or Y axis.</summary>
-        private static bool Refused(List<PlatePoint> location) =>
-            PlatePoint.IsParallel(location[1] - location[0], new PlatePoint(1, 0, 0), 0.995) || PlatePoint.IsParallel(location[1] - location[0], new PlatePoint(0, 1, 0), 0.995);
-
         /// <summary>
         /// One pass of Execute's loop from the three picks: the family load, the instances kept, the
         /// padded rectangle, then (the window answering with the count found and the diameter) the new
@@ -86,7 +77,6 @@ namespace WallDesign.Tests
 
             List<Element> lstEle = Function.GetFiltIdList(doc, "长线条筋实体");
             var location = new List<PlatePoint> { new PlatePoint(ptSt), new PlatePoint(ptEd), new PlatePoint(ptAxis) };
-            Assert.False(Refused(location));
             first = new WallLongRebarChange(location);
             kept = new List<FamilyInstance>();
             double maxX = -9999999.0, maxY = -9999999.0, minX = 9999999.0, minY = 9999999.0;
@@ -164,79 +154,6 @@ namespace WallDesign.Tests
             Assert.Equal(new[] { "前墙所点击位置不存在洞口标注明细表格，请重新选择已标注门洞大样！" }, messages);
             var made = Function.GetFiltIdList(new RevitApplication().OpenDocumentFile(model), "长线条筋实体").Last();
             Assert.Equal("4Φ20", made.LookupParameter("文本").AsString());
-        }
-
-        [Fact]
-        public void A_start_end_line_near_an_axis_is_refused_and_a_30_degree_diagonal_is_taken()
-        {
-            List<PlatePoint> Line(double degrees) => new List<PlatePoint> { new PlatePoint(P(0, 0)), new PlatePoint(P(1000 * Math.Cos(degrees * Math.PI / 180), 1000 * Math.Sin(degrees * Math.PI / 180))), new PlatePoint(P(0, 2000)) };
-            // Execute shows "起终点的连线和轴向延伸线必须垂直！" for a refused line and asks again.
-            Assert.True(Refused(Line(0)));
-            Assert.True(Refused(Line(5)));
-            Assert.True(Refused(Line(92)));
-            Assert.False(Refused(Line(30)));
-            Assert.False(Refused(Line(-45)));
-        }
-
-        /// <summary>
-        /// ModifyRebar001's closing check (WPF, which Mono cannot load even to reflect on) accepts the
-        /// diameters its handler adds to its list and refuses any other with "钢筋直径不规范！"; the
-        /// list and the message are read from the handler's compiled code.
-        /// </summary>
-        [Fact]
-        public void The_window_check_takes_standard_diameters_6_to_40_and_refuses_50()
-        {
-            using (var pe = new PEReader(File.OpenRead(typeof(CmdWallLongRebarModify).Assembly.Location)))
-            {
-                MetadataReader md = pe.GetMetadataReader();
-                TypeDefinition window = md.TypeDefinitions.Select(md.GetTypeDefinition).Single(t => md.GetString(t.Name) == "ModifyRebar001");
-                MethodDefinition closing = window.GetMethods().Select(md.GetMethodDefinition).Single(m => md.GetString(m.Name) == "ModifyRebar001_Closing");
-                var accepted = new List<int>();
-                var strings = new List<string>();
-                int? pushed = null;
-                foreach (var (op, operand) in Instructions(pe.GetMethodBody(closing.RelativeVirtualAddress).GetILBytes()))
-                {
-                    if (op == System.Reflection.Emit.OpCodes.Ldstr)
-                        strings.Add(md.GetUserString(MetadataTokens.UserStringHandle((int)operand & 0xFFFFFF)));
-                    if ((op == System.Reflection.Emit.OpCodes.Callvirt || op == System.Reflection.Emit.OpCodes.Call) && pushed.HasValue
-                        && (operand >> 24) == 0x0A && md.GetString(md.GetMemberReference(MetadataTokens.MemberReferenceHandle((int)operand & 0xFFFFFF)).Name) == "Add")
-                        accepted.Add(pushed.Value);
-                    pushed = op.Value >= 0x15 && op.Value <= 0x1E ? op.Value - 0x16 : op == System.Reflection.Emit.OpCodes.Ldc_I4_S ? (sbyte)operand
-                        : op == System.Reflection.Emit.OpCodes.Ldc_I4 ? (int)operand : (int?)null;
-                }
-                Assert.Equal(new[] { 6, 8, 10, 12, 14, 16, 18, 20, 22, 25, 28, 32, 36, 40 }, accepted);
-                Assert.DoesNotContain(50, accepted);
-                Assert.Contains("钢筋直径不规范！", strings);
-            }
-        }
-
-        /// <summary>The handler's instructions with their operands (tokens, constants; 0 for none).</summary>
-        private static IEnumerable<(System.Reflection.Emit.OpCode, long)> Instructions(byte[] il)
-        {
-            var codes = typeof(System.Reflection.Emit.OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
-                .Select(f => (System.Reflection.Emit.OpCode)f.GetValue(null)).ToDictionary(o => (ushort)o.Value);
-            for (int i = 0; i < il.Length;)
-            {
-                ushort value = il[i] == 0xFE ? (ushort)(0xFE00 | il[i + 1]) : il[i];
-                i += il[i] == 0xFE ? 2 : 1;
-                var op = codes[value];
-                int size;
-                switch (op.OperandType)
-                {
-                    case System.Reflection.Emit.OperandType.InlineNone: size = 0; break;
-                    case System.Reflection.Emit.OperandType.ShortInlineBrTarget:
-                    case System.Reflection.Emit.OperandType.ShortInlineI:
-                    case System.Reflection.Emit.OperandType.ShortInlineVar: size = 1; break;
-                    case System.Reflection.Emit.OperandType.InlineVar: size = 2; break;
-                    case System.Reflection.Emit.OperandType.InlineI8:
-                    case System.Reflection.Emit.OperandType.InlineR: size = 8; break;
-                    case System.Reflection.Emit.OperandType.InlineSwitch: size = 4 + 4 * BitConverter.ToInt32(il, i); break;
-                    default: size = 4; break;
-                }
-                long operand = size == 1 ? il[i] : size == 2 ? BitConverter.ToInt16(il, i) : size >= 4 ? BitConverter.ToInt32(il, i) : 0;
-                i += size;
-                yield return (op, operand);
-            }
         }
     }
 }

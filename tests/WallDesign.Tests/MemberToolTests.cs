@@ -69,13 +69,13 @@ namespace WallDesign.Tests
         }
 
         /// <summary>
-        /// WallMemberReinChange maps the click into the model through the view window and tests it
-        /// against the member's rebar zones (its window is WPF, so the command runs no further
-        /// here). A member at (1000, 2000) mm, H 400, BarSpc 100, Bar4Y 600: the first zone is the
-        /// strip X 700..1300, Y 1700..1800 under its lower face.
+        /// The helpers WallMemberReinChange (WPF, so it does not run here) maps its click with:
+        /// ScreenPointToRevitPoint takes the screen point into the model through the view window and
+        /// IfIn tests it against a rebar zone, here the strip X 700..1300, Y 1700..1800 mm worked out
+        /// by hand for a member at (1000, 2000) mm, H 400, BarSpc 100, Bar4Y 600.
         /// </summary>
         [Fact]
-        public void WallMemberReinChange_finds_the_zone_under_the_click()
+        public void ScreenPointToRevitPoint_and_IfIn_find_a_click_in_a_zone_strip()
         {
             var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
             uiApp.OpenAndActivateDocument(CommandRun.NewModel());

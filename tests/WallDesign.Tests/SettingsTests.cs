@@ -10,8 +10,8 @@ using RevitApplication = Autodesk.Revit.ApplicationServices.Application;
 namespace WallDesign.Tests
 {
     /// <summary>
-    /// The settings WallParamSet (WALL001001) and WallFloorSet (WALL001002, PLANE001001) edit, as
-    /// their windows load and save them beside the model (the windows themselves are WPF).
+    /// The settings files WallParamSet (WALL001001) and WallFloorSet (WALL001002, PLANE001001) edit:
+    /// their round trip beside the model, through the store their windows (WPF) load and save.
     /// </summary>
     public class SettingsTests
     {
@@ -31,7 +31,7 @@ namespace WallDesign.Tests
         }
 
         [Fact]
-        public void WallParamSet_rules_saved_on_closing_are_read_back_from_beside_the_model()
+        public void WALL001001_rules_saved_are_read_back_from_beside_the_model()
         {
             var data = Open(CommandRun.NewModel());
             var rules = Loaded<WALL001001>(data);
@@ -51,7 +51,7 @@ namespace WallDesign.Tests
         }
 
         [Fact]
-        public void WallFloorSet_floor_table_saved_on_closing_is_read_back_with_its_levels_models_and_YBZ_points()
+        public void WALL001002_floor_table_saved_is_read_back_with_its_levels_models_and_YBZ_points()
         {
             var data = Open(CommandRun.NewModel());
             var table = Loaded<WALL001002>(data);
