@@ -184,7 +184,7 @@ namespace WallDesign
                         {
                             // The number is matched against the group's model ids, so only walls
                             // of this group are used.
-                            int Num = element.GetParameters(CTestMethod.WallDesignLanguage_30).First().AsInteger();
+                            int Num = element.GetParameters("模型编号").First().AsInteger();
 
                             if (wall_001002.PlotFloorList[j].ModeIdList.Contains(Num))
                             {
@@ -308,7 +308,7 @@ namespace WallDesign
                             FamilyInstance CLfamilyIns = element as FamilyInstance;
                             if (CLfamilyIns.Symbol.Family.Name.Contains(CTestMethod.WallDesignLanguage_14))
                             {
-                                int Num = element.GetParameters(CTestMethod.WallDesignLanguage_30).First().AsInteger();
+                                int Num = element.GetParameters("模型编号").First().AsInteger();
                                 if (wall_001002.PlotFloorList[j].ModeIdList.Contains(Num) && element.get_Parameter(BuiltInParameter.SLANTED_COLUMN_TYPE_PARAM).AsInteger() == 0)
                                 {
                                     CSimColumn_Rev theCSimColumn = new CSimColumn_Rev();

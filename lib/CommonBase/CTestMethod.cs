@@ -16,7 +16,6 @@ namespace CommonBase
         public const string WallDesignLanguage_14 = nameof(WallDesignLanguage_14);
         public const string WallDesignLanguage_19 = nameof(WallDesignLanguage_19);
         public const string WallDesignLanguage_25 = nameof(WallDesignLanguage_25);
-        public const string WallDesignLanguage_30 = nameof(WallDesignLanguage_30);
         public const string WallDesignLanguage_33 = nameof(WallDesignLanguage_33);
         public const string WallDesignLanguage_34 = nameof(WallDesignLanguage_34);
         public const string WallDesignLanguage_35 = nameof(WallDesignLanguage_35);

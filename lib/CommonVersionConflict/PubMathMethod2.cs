@@ -11,8 +11,8 @@ namespace CommonVersionConflict
         /// <summary>
         /// Clouds each finding in its view, in one transaction: a square of the finding's size
         /// about its point, on a new revision described by the flag. Each cloud keeps the flag in
-        /// COMMENTS_ELEM (CommonBase.PubMathMethod.DeleteColud deletes by it), the finding's text in
-        /// its comments and the finding's element id in its mark.
+        /// COMMENTS_ELEM (CommonBase.PubMathMethod.DeleteColud deletes by it), the finding's type and
+        /// text in its comments, as the error list shows them, and the finding's element id in its mark.
         /// </summary>
         public static void CreateCheckErrorCloud(List<ErrorOrWarningInfo> infos, ExternalCommandData commandData, Document doc, string flag)
         {
@@ -41,7 +41,7 @@ namespace CommonVersionConflict
                 List<Curve> curves = Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList();
                 RevisionCloud cloud = RevisionCloud.Create(doc, info.TheEleView ?? doc.ActiveView, revision.Id, curves);
                 cloud.get_Parameter(BuiltInParameter.COMMENTS_ELEM).Set(flag);
-                cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).Set(info.TheText);
+                cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).Set((info.TheType + " " + info.TheText).Trim());
                 cloud.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).Set(info.TheEleId);
             }
         }

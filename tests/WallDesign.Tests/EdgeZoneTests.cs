@@ -29,8 +29,8 @@ namespace WallDesign.Tests
         private const double Mm = 304.8;
         private static string P(double x, double y, double z = 0) => (x / Mm).ToString("R") + "," + (y / Mm).ToString("R") + "," + (z / Mm).ToString("R");
 
-        private static string Wall(int id, double x0, double y0, double x1, double y1) =>
-            "<Wall id=\"" + id + "\" type=\"6\" structuralUsage=\"Bearing\" level=\"1\" height=\"9.84251968503937\" s=\"" + P(x0, y0) + "\" e=\"" + P(x1, y1) + "\">"
+        private static string Wall(int id, double x0, double y0, double x1, double y1, int type = 6, string usage = "Bearing") =>
+            "<Wall id=\"" + id + "\" type=\"" + type + "\" structuralUsage=\"" + usage + "\" level=\"1\" height=\"9.84251968503937\" s=\"" + P(x0, y0) + "\" e=\"" + P(x1, y1) + "\">"
             + "<P n=\"WALL_HEIGHT_TYPE\" t=\"ElementId\" v=\"2\" /><P n=\"模型编号\" t=\"Integer\" v=\"1\" /><P n=\"RCD_Vals\" t=\"String\" v=\"\" /></Wall>";
 
         /// <summary>The example's bay (bearing walls), a 1500 stub wall off the right wall, a 400 x 400
@@ -203,6 +203,20 @@ namespace WallDesign.Tests
             Assert.Contains(plan.UniqueId, File.ReadAllText(Path.Combine(folder, "wall-model_Files", "RecordWallData.xml")));
         }
 
+        private static string WallType(int id, string name) => "<WallType id=\"" + id + "\" name=\"" + name + "\" width=\"0.656167979002625\" />";
+
+        /// <summary>The divide reads a bearing wall by its name, its type's: 专用 and PH walls are left out,
+        /// 自用 walls too unless they are 外墙.</summary>
+        [Fact]
+        public void CmdWallBZDivide_leaves_out_the_walls_whose_type_is_named_for_special_or_own_use()
+        {
+            string model = ExampleModel(WallType(50, "剪力墙 专用") + WallType(51, "PH 200") + WallType(52, "自用墙") + WallType(53, "自用外墙")
+                + Wall(60, 6000, 1000, 7000, 1000, 50) + Wall(61, 6000, 2000, 7000, 2000, 51) + Wall(62, 6000, 3000, 7000, 3000, 52) + Wall(63, 0, 1000, -1000, 1000, 53), middleWall: false);
+            Document doc = new RevitApplication().OpenDocumentFile(model);
+            var data = new PreBZDataManager(doc).PreData(doc.ActiveView, new ElementId(1));
+            Assert.Equal(new[] { 7, 8, 9, 10, 63 }, data.LstLinkWallData_BZ.Select(w => w.CurElem.Id.IntegerValue).OrderBy(i => i));
+        }
+
         [Fact]
         public void CmdWallBZDivide_draws_nothing_when_no_plot_floor_is_marked_to_draw()
         {
@@ -220,11 +234,14 @@ namespace WallDesign.Tests
             Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().Where(v => v.ViewType == ViewType.EngineeringPlan));
         }
 
+        /// <summary>The diagonal wall does not bear but its type is named _打断, so it is dimensioned (here
+        /// clouded); another non-bearing diagonal wall is left alone.</summary>
         [Fact]
         public void CmdDimWallBZ_dimensions_the_picked_walls_to_the_grids_and_clouds_a_wall_with_none()
         {
-            string model = ExampleModel(Extra + Wall(41, 9000, 5000, 10000, 6000), middleWall: false);
-            var run = CommandRun.Start("CmdDimWallBZ", activeView: "2F 平面", model: model, picks: new[] { 7, 40, 41 });
+            string model = ExampleModel(Extra + WallType(50, "剪力墙_打断") + Wall(41, 9000, 5000, 10000, 6000, 50, "NonBearing")
+                + Wall(42, 9000, 8000, 10000, 9000, 6, "NonBearing"), middleWall: false);
+            var run = CommandRun.Start("CmdDimWallBZ", activeView: "2F 平面", model: model, picks: new[] { 7, 40, 41, 42 });
             View view = run.Saved.ActiveView;
             // The stub's free end to grid 2 (6000); the walls on grid lines at both ends need none.
             Dimension dim = In<Dimension>(run.Saved, view).Single();
@@ -233,6 +250,7 @@ namespace WallDesign.Tests
             // The diagonal wall meets no grid square to it: a cloud at its middle.
             RevisionCloud cloud = In<RevisionCloud>(run.Saved, view).Single();
             Assert.Equal(9500, Math.Round(run.Xml(cloud).Elements("Line").Average(l => double.Parse(((string)l.Attribute("s")).Split(',')[0])) * Mm));
+            Assert.Equal("标注构件数量少于3个!", cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).AsString());
         }
 
         [Fact]

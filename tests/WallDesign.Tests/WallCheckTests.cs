@@ -83,7 +83,7 @@ namespace WallDesign.Tests
             Assert.StartsWith("STR_15276|", Notation(run, "与外侧纵筋相同区域水平向纵筋"));
             Assert.Equal("STR_15430|", Notation(run, "与外侧纵筋相同区域垂直向外侧纵筋"));
             Assert.Equal(1, run.Saved.GetElement(new ElementId(60)).LookupParameter("是否平法").AsInteger());
-            Assert.Equal(new[] { "51:STR_15722@3800,1600" }, Clouds(run));
+            Assert.Equal(new[] { "51:STR_11548 STR_15722@3800,1600" }, Clouds(run));
             Assert.Contains("PresentationFramework", run.Host.Message);
         }
 
@@ -110,7 +110,7 @@ namespace WallDesign.Tests
         {
             var run = CommandRun.Start("CmdWallCheck", activeView: Drafting, model: Model(withMissing: false, regionWidth: 800));
 
-            Assert.Equal(new[] { "51:STR_15762@1900,1600" }, Clouds(run));
+            Assert.Equal(new[] { "51:STR_11548 STR_15762@1900,1600" }, Clouds(run));
         }
 
         /// <summary>A bar list that disagrees with the bars drawn (5 listed, 4 drawn) is reported in the

@@ -148,7 +148,7 @@ namespace WallDesign.Tests
             var location = (LocationPoint)straight.Location;
             Assert.Equal((10.0, 10.3, 1.5), (Math.Round(location.Point.X, 9), Math.Round(location.Point.Y, 9), Math.Round(location.Rotation / Math.PI, 9)));
             var cloud = Assert.Single(run.All<RevisionCloud>());
-            Assert.Equal(("题头", "调整墙", straight.Id.ToString()), (cloud.get_Parameter(BuiltInParameter.REVISION_CLOUD_REVISION_DESCRIPTION).AsString(),
+            Assert.Equal(("题头", "题头 调整墙", straight.Id.ToString()), (cloud.get_Parameter(BuiltInParameter.REVISION_CLOUD_REVISION_DESCRIPTION).AsString(),
                 cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).AsString(), cloud.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).AsString()));
         }
     }

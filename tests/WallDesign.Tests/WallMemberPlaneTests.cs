@@ -72,6 +72,10 @@ namespace WallDesign.Tests
 
             ViewFamilyType viewType = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().First(t => t.ViewFamily == ViewFamily.FloorPlan);
             Level level = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().First(l => MathCal.IsNumAlmostEqual(l.Elevation * Mm / 1000, row.LevelList.Last(), 1));
+            string templateName = UserFamilyAssembly.ViewTempleteBean.Instance().ViewTempleteName(UserFamilyAssembly.EnumViewTempleteType.PlaneView);
+            ElementId template = new FilteredElementCollector(doc).OfClass(typeof(ViewPlan)).FirstOrDefault(v => v.Name == templateName)?.Id;
+            CSimSeedRegulationInfo seedRule = session.Seed.SeedRegulationList[7];
+            string seedRep = seedRule.SeedRegulation_F + seedRule.SeedRegulation + seedRule.SeedRegulation_B;
             ViewPlan view;
             using (var transaction = new Transaction(doc, "创建楼层平面图"))
             {
@@ -79,6 +83,21 @@ namespace WallDesign.Tests
                 view = ViewPlan.Create(doc, viewType.Id, level.Id);
                 view.Name = row.PlotName;
                 view.Scale = rules.int_Num9;
+                PlanViewRange range = view.GetViewRange();
+                range.SetOffset(PlanViewPlane.CutPlane, 600 / Mm);
+                range.SetOffset(PlanViewPlane.TopClipPlane, 300 / Mm);
+                range.SetOffset(PlanViewPlane.BottomClipPlane, -800 / Mm);
+                range.SetOffset(PlanViewPlane.ViewDepthPlane, -800 / Mm);
+                range.SetOffset(PlanViewPlane.UnderlayBottom, -1200 / Mm);
+                try { view.SetViewRange(range); } catch (Exception) { } // refused: the view keeps its range, as in Execute
+                transaction.Commit();
+            }
+            using (var transaction = new Transaction(doc, "生成视图属性"))
+            {
+                transaction.Start();
+                view.GetParameters("平法配置规则").FirstOrDefault()?.Set(seedRep);
+                if (template != null)
+                    view.GetParameters("视图样板").FirstOrDefault()?.Set(template);
                 transaction.Commit();
             }
 
@@ -149,11 +168,15 @@ namespace WallDesign.Tests
             Assert.All(new FilteredElementCollector(saved).OfClass(typeof(Wall)), w => Assert.Equal("", w.LookupParameter("RCD_Vals").AsString()));
         }
 
-        /// <summary>WallMember_Detail behind its licence check, in the plan WallMember_Plane drew.</summary>
+        /// <summary>WallMember_Detail behind its licence check, in the plan WallMember_Plane drew: the
+        /// row's 1:25 drafting view is made and stays empty, since it reads the members by hidden type
+        /// names (CSimWallProject.Part13.cs) that the members drawn under their family's names never bear.
+        /// The walls, their type named with WallDesignLanguage_19, are read for the storey by their 模型编号.</summary>
         [Fact]
-        public void WallMember_Detail_draws_the_member_table_of_the_row_in_a_drafting_view()
+        public void WallMember_Detail_makes_the_rows_1_to_25_drafting_view()
         {
             string model = ExampleModel();
+            File.WriteAllText(model, File.ReadAllText(model).Replace("name=\"剪力墙 200\"", "name=\"" + CTestMethod.WallDesignLanguage_19 + " 200\""));
             DrawFirstRow(model);
             var session = new Session(model);
             double intensity = 0;

@@ -235,6 +235,9 @@ namespace Autodesk.Revit.DB
 
         public WallType WallType => Document.GetElement(GetTypeId()) as WallType;
 
+        /// <summary>As in Revit, a wall's name is its wall type's.</summary>
+        public override string Name => WallType?.Name ?? base.Name;
+
         public Structure.StructuralWallUsage StructuralUsage =>
             X.Attribute("structuralUsage") is XAttribute usage ? (Structure.StructuralWallUsage)Enum.Parse(typeof(Structure.StructuralWallUsage), (string)usage) : Structure.StructuralWallUsage.NonBearing;
 
