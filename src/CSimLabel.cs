@@ -255,9 +255,14 @@ namespace WallDesign
         {
             Wall wall = this.element as Wall;
             LocationCurve lc = element.Location as LocationCurve;
-            // This assumes a straight location line; an arc wall makes baseWallLine null and the
-            // Tessellate calls below throw.
+            // Only a straight location line is handled; an arc wall makes baseWallLine null and
+            // the wall is reported as not valid.
             this.baseWallLine = lc.Curve as Line;
+            if (this.baseWallLine == null)
+            {
+                Lines = new List<Line>();
+                return false;
+            }
             CMyLine cmyLine = new CMyLine(
                 new CMyPoint(((baseWallLine as Line) as Curve).Tessellate()[0].X, ((baseWallLine as Line) as Curve).Tessellate()[0].Y, 0),
                     new CMyPoint(((baseWallLine as Line) as Curve).Tessellate()[1].X, ((baseWallLine as Line) as Curve).Tessellate()[1].Y, 0));
