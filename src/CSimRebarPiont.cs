@@ -342,6 +342,8 @@ namespace WallDesign
       while (index2 < BoundLines.Count)
       {
         num2 = 0;
+        rebarPiont2 = (RebarPiont) null;
+        rebarPiont3 = (RebarPiont) null;
         int index3 = 0;
         while (index3 < rebarPiontList.Count)
         {
@@ -353,18 +355,17 @@ namespace WallDesign
           rebarPiont4.point.y = BoundLines[index2].cMyLine.Endy;
           flag2 = rebarPiont1.IfSamePoint(rebarPiontList[index3], num1);
           flag1 = rebarPiont4.IfSamePoint(rebarPiontList[index3], num1);
-          // Each point counts once, against the start end if it is near it and otherwise against
-          // the end. Two points near the start alone can therefore reach a count of two, leaving
-          // the end candidate unset or stale from an earlier bound line.
+          // Each point counts once, against the start end if it is near it and still unmatched,
+          // and otherwise against the end if that is still unmatched.
           if (flag2 | flag1)
           {
-            if (flag2)
+            if (flag2 && rebarPiont2 == null)
             {
               rebarPiont2 = rebarPiontList[index3];
               rebarPiontList[index3].Mark = true;
               checked { ++num2; }
             }
-            else if (flag1)
+            else if (flag1 && rebarPiont3 == null)
             {
               rebarPiont3 = rebarPiontList[index3];
               rebarPiontList[index3].Mark = true;
