@@ -1571,7 +1571,7 @@ namespace WallDesign
                                         tempPoint.x = WallMember_temp.EJd[m].x;
                                         tempPoint.y = WallMember_temp.EJd[m].y;
 
-                                        temp5 = Math.Max(temp5, Convert.ToInt32(GetDist(WallMember_temp.Column[WallMember_temp.EJd[m].ZuJd].Line4, tempPoint)));
+                                        temp5 = Math.Max(temp5, Convert.ToInt32(GetDist(WallMember_temp.Column[WallMember_temp.EJd[m].ZuJd].Line2, tempPoint)));
 
                                     }
 
