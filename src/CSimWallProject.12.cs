@@ -335,148 +335,148 @@ namespace WallDesign
                                     {
                                         para.Set(0);
                                     }
-                                    // Step distances 每步距离 to 每步距离34 are set to 0. Setting an int 0
-                                    // only applies if the parameter's storage type accepts an
-                                    // integer.
+                                    // Step distances 每步距离 to 每步距离34 are set to 0. The 0 is
+                                    // written as a double so it applies to the family's length
+                                    // parameters.
                                     if (para.Definition.Name == "每步距离")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离1")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离2")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离3")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离4")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离5")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离6")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离7")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离8")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离9")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离10")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离11")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离12")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离13")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离14")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离15")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离16")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离17")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离18")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离19")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离20")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离21")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离22")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离23")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离24")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离25")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离26")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离27")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离28")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离29")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离30")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离31")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离32")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离33")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离34")
                                     {
-                                        para.Set(0);
+                                        para.Set(0d);
                                     }
                                     if (para.Definition.Name == "每步距离35")
                                     {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -132,7 +133,11 @@ namespace WallDesign.Tests
         [Fact]
         public void WallMember_Plane_draws_the_row_plan_from_the_calculation_results()
         {
-            Document saved = DrawFirstRow(ExampleModel());
+            // The member family's step distances are lengths; the file gives them 100 mm.
+            string model = ExampleModel();
+            File.WriteAllText(model, File.ReadAllText(model).Replace("<Param n=\"右连下\" t=\"Integer\" />",
+                "<Param n=\"右连下\" t=\"Integer\" /><Param n=\"每步距离\" t=\"Double\" v=\"" + (100 / Mm).ToString("R", CultureInfo.InvariantCulture) + "\" /><Param n=\"每步距离35\" t=\"Double\" />"));
+            Document saved = DrawFirstRow(model);
 
             ViewPlan plan = new FilteredElementCollector(saved).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().Single(v => v.Name == "0~3（m）标高墙");
             Assert.Equal("2F", plan.GenLevel.Name);
@@ -150,6 +155,8 @@ namespace WallDesign.Tests
             List<FamilyInstance> members = inPlan.Where(i => i.Symbol.Name == "剪力墙构造边缘暗柱验算DB-01A").ToList();
             Assert.Equal(new[] { "0,0", "6000,0", "6000,4000", "0,4000" }, members.Select(m => Math.Round(((LocationPoint)m.Location).Point.X * Mm) + "," + Math.Round(((LocationPoint)m.Location).Point.Y * Mm)));
             Assert.All(members, m => Assert.Equal(new[] { 200.0, 300, 200, 300 }, new[] { "B1", "B2", "H1", "H2" }.Select(n => Math.Round(m.LookupParameter(n).AsDouble() * Mm))));
+            // Step distances 0 to 34 are cleared and 35 to 48 set to 200 mm.
+            Assert.All(members, m => Assert.Equal(new[] { 0.0, 200 }, new[] { "每步距离", "每步距离35" }.Select(n => Math.Round(m.LookupParameter(n).AsDouble() * Mm))));
             Assert.Equal(new[] { "墙", "墙", "墙", "墙" }, inPlan.Where(i => i.Symbol.Name == "剪力墙构造边缘暗柱验算构件标注").Select(t => t.LookupParameter("Member Name").AsString()));
             Assert.Equal("0~3（m）标高墙", inPlan.Single(i => i.Symbol.Name == "标题车").LookupParameter("标题车").AsString());
             // The grids dimensioned on every side of the bay.
