@@ -56,10 +56,10 @@ namespace WallDesign
                                     ang = 0;
                                 }
 
-                                // This is an exact floating-point comparison of module 1's
-                                // azimuth, in radians, against the rotation. It decides which
+                                // This compares module 1's azimuth, in radians, against the
+                                // rotation within a small tolerance. It decides which
                                 // module supplies the H side and which supplies the B side.
-                                if (Math.PI * ang1 / 180 == ang)
+                                if (Math.Abs(Math.PI * ang1 / 180 - ang) < 1e-9)
                                 {
                                     hh1 = Floor[flo].WallMember[k].EWallModule[2].Width / 2;//参照的端头到墙体中心线的距离  以mm为单位
                                     hh1 = hh1 / 304.8;//转换为以英尺为单位
