@@ -141,7 +141,8 @@ namespace WallDesign
 								Autodesk.Revit.DB.FamilyInstance fi = doc.GetElement(collection[loopTag]) as Autodesk.Revit.DB.FamilyInstance;
 								Autodesk.Revit.DB.AnnotationSymbol annot = fi as Autodesk.Revit.DB.AnnotationSymbol;
 								// A label matches by where its last leader ends, not by where the
-								// label body sits; a label with no leaders makes Last throw.
+								// label body sits; a label with no leaders is skipped.
+								if (annot.GetLeaders().Count == 0) continue;
 								CommonBase.PlatePoint pt = new CommonBase.PlatePoint(annot.GetLeaders().Last().End);
 								if (CommonBase.PlateLine.IsPointInPolygon(pointList, pt))
 								{
@@ -174,6 +175,7 @@ namespace WallDesign
 							{
 								Autodesk.Revit.DB.FamilyInstance fi = doc.GetElement(collection[loopTag]) as Autodesk.Revit.DB.FamilyInstance;
 								Autodesk.Revit.DB.AnnotationSymbol annot = fi as Autodesk.Revit.DB.AnnotationSymbol;
+								if (annot.GetLeaders().Count == 0) continue;
 								CommonBase.PlatePoint pt = new CommonBase.PlatePoint(annot.GetLeaders().Last().End);
 								if (CommonBase.PlateLine.IsPointInPolygon(pointList, pt))
 								{
@@ -204,6 +206,7 @@ namespace WallDesign
 							{
 								Autodesk.Revit.DB.FamilyInstance fi = doc.GetElement(collection[loopTag]) as Autodesk.Revit.DB.FamilyInstance;
 								Autodesk.Revit.DB.AnnotationSymbol annot = fi as Autodesk.Revit.DB.AnnotationSymbol;
+								if (annot.GetLeaders().Count == 0) continue;
 								CommonBase.PlatePoint pt = new CommonBase.PlatePoint(annot.GetLeaders().Last().End);
 								if (CommonBase.PlateLine.IsPointInPolygon(pointList, pt))
 								{
@@ -237,6 +240,7 @@ namespace WallDesign
 							{
 								Autodesk.Revit.DB.FamilyInstance fi = doc.GetElement(collection[loopTag]) as Autodesk.Revit.DB.FamilyInstance;
 								Autodesk.Revit.DB.AnnotationSymbol annot = fi as Autodesk.Revit.DB.AnnotationSymbol;
+								if (annot.GetLeaders().Count == 0) continue;
 								CommonBase.PlatePoint pt = new CommonBase.PlatePoint(annot.GetLeaders().Last().End);
 								if (col.IsXYSame(pt, maxV))
 								{
