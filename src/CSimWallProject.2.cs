@@ -614,6 +614,15 @@ namespace WallDesign
                                     if (Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex == 1) Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex = 0;
                                     else Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex = 1;
                                 }
+                                change.Clear();
+                            }
+                        }
+                        if (!ifcontinue)
+                        {
+                            for (int jj = 0; jj < change.Count; jj++)
+                            {
+                                if (Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex == 1) Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex = 0;
+                                else Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex = 1;
                             }
                         }
                     }
