@@ -691,7 +691,10 @@ public partial class CSimWallProject : ProjectAssembly
 						// The type is set after creation, so a null dimType leaves Revit's
 						// default.
 						Dimension dimension = Doc.Create.NewDimension(Doc.ActiveView, dimLine, references);
-						dimension.DimensionType = dimType;
+						if (dimType != null)
+						{
+							dimension.DimensionType = dimType;
+						}
 						try
 						{
 							// Adjustment is best effort. A failure there still commits the
