@@ -240,7 +240,7 @@ namespace WallDesign
                                     {
                                         Autodesk.Revit.DB.Parameter pd = null;
                                         {
-                                            pd = Floor_Rev[t].Column_Rev[j].ColumnElement.GetParameters("抗震构件详图").First();
+                                            pd = Floor_Rev[t].Column_Rev[j].ColumnElement.GetParameters("抗震构件详图").FirstOrDefault();
                                             if (pd != null)
                                             {
                                                 string inistr = null;
@@ -299,7 +299,7 @@ namespace WallDesign
                                     {
                                         Autodesk.Revit.DB.Parameter pd = null;
                                         {
-                                            pd = Floor_Rev[t].Wall_Rev[j].WallElement.GetParameters("抗震构件详图").First();
+                                            pd = Floor_Rev[t].Wall_Rev[j].WallElement.GetParameters("抗震构件详图").FirstOrDefault();
                                             if (pd != null)
                                             {
                                                 string inistr = null;
