@@ -276,10 +276,10 @@ namespace WallDesign
                         //模型编号是否一致
                         if (eachWall.GetParameters("模型编号").First<Parameter>().AsInteger() == Floor_Rev[1].Wall_Rev[j].ModelId && eachWall.Name.Contains("连梁-"))
                         {
-                            // The level is read through WALL_HEIGHT_TYPE as an element id. The
+                            // The level is read through WALL_BASE_CONSTRAINT as an element id. The
                             // result of GetElement is then checked with "as Level", and anything
                             // that is not a level is skipped.
-                            Parameter LevelIndex = eachWall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE);
+                            Parameter LevelIndex = eachWall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT);
                             Level BaseLevel = Doc.GetElement(LevelIndex.AsElementId()) as Level;
                             if (BaseLevel != null)
                             {
@@ -722,9 +722,8 @@ namespace WallDesign
                     }
                     else
                     {
-                        // EdgeDist has 10 entries, so a wall with more than ten mid nodes throws
-                        // IndexOutOfRangeException here.
-                        double[] EdgeDist = new double[10];
+                        // EdgeDist has one entry for each mid node on the wall.
+                        double[] EdgeDist = new double[Floor_Rev[i].Wall_Rev[j].TotalAddJd];
                         int SplitTotalNum = Floor_Rev[i].Wall_Rev[j].TotalAddJd;
                         for (int t = 0; t < SplitTotalNum; t++)
                         {
