@@ -364,8 +364,9 @@ namespace WallDesign
                         Angle1 = EleMath.GetAzimuth(Floor_Rev[j].WallMember_Rev[k].EWallModule[i], Floor_Rev[j].WallMember_Rev[k].EJd[Floor_Rev[j].WallMember_Rev[k].EWallModule[i].StJdNum]);
                         if (Angle1 > 180 || System.Math.Abs(Angle1 - 180) < 0.1)
                         {
-                            // Joint indices, coordinates and StAs/EndAs are swapped together so
-                            // the start and end data stay on the same physical end.
+                            // Joint indices, coordinates, StAs/EndAs and StShade/EndShade are
+                            // swapped together so the start and end data stay on the same
+                            // physical end.
                             Temp1 = Floor_Rev[j].WallMember_Rev[k].EWallModule[i].StJdNum;
                             Floor_Rev[j].WallMember_Rev[k].EWallModule[i].StJdNum = Floor_Rev[j].WallMember_Rev[k].EWallModule[i].EndJdNum;
                             Floor_Rev[j].WallMember_Rev[k].EWallModule[i].EndJdNum = Temp1;
@@ -386,6 +387,10 @@ namespace WallDesign
                             int Tem = Floor_Rev[j].WallMember_Rev[k].EWallModule[i].StAs;
                             Floor_Rev[j].WallMember_Rev[k].EWallModule[i].StAs = Floor_Rev[j].WallMember_Rev[k].EWallModule[i].EndAs;
                             Floor_Rev[j].WallMember_Rev[k].EWallModule[i].EndAs = Tem;
+
+                            var TemShade = Floor_Rev[j].WallMember_Rev[k].EWallModule[i].StShade;
+                            Floor_Rev[j].WallMember_Rev[k].EWallModule[i].StShade = Floor_Rev[j].WallMember_Rev[k].EWallModule[i].EndShade;
+                            Floor_Rev[j].WallMember_Rev[k].EWallModule[i].EndShade = TemShade;
                         }
                     }
                 }
