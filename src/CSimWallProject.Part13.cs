@@ -268,6 +268,13 @@ namespace WallDesign
                     bool flag2 = familyInstance.Name == StringTable.StringLookup.SWmYZkA9lr(2928);
                     if (flag2)
                     {
+                        // An arc-based shared wall has no Line and is skipped before the count is
+                        // raised, so no empty slot is left.
+                        Line line = (familyInstance.Location as LocationCurve).Curve as Line;
+                        if (line == null)
+                        {
+                            continue;
+                        }
                         Floor_Rev[1].CommonWallNum_Rev++;
                         Array.Resize<CSimCommonMember_Rev>(ref Floor_Rev[1].CommonWall_Rev, Floor_Rev[1].CommonWallNum_Rev + 1);
                         Floor_Rev[1].CommonWall_Rev[Floor_Rev[1].CommonWallNum_Rev] = new CSimCommonMember_Rev();
@@ -277,7 +284,6 @@ namespace WallDesign
                         Floor_Rev[1].CommonWall_Rev[Floor_Rev[1].CommonWallNum_Rev].Width = Convert.ToInt32(familyInstance.GetParameters(StringTable.StringLookup.SWmYZkA9lr(5666)).First().AsDouble() * 304.8);
                         // Shared walls are line-based. Start and end points become millimetres in
                         // plan, and Z is ignored.
-                        Line line = (familyInstance.Location as LocationCurve).Curve as Line;
                         Floor_Rev[1].CommonWall_Rev[Floor_Rev[1].CommonWallNum_Rev].Stx = line.GetEndPoint(0).X * 304.8;
                         Floor_Rev[1].CommonWall_Rev[Floor_Rev[1].CommonWallNum_Rev].Sty = line.GetEndPoint(0).Y * 304.8;
                         Floor_Rev[1].CommonWall_Rev[Floor_Rev[1].CommonWallNum_Rev].Endx = line.GetEndPoint(1).X * 304.8;
