@@ -97,8 +97,9 @@ namespace WallDesign
                             iiik = 5;
                         }
                         // If TypeName matches none of the branches, extend stays null and iiik
-                        // stays 0. The null is then looked up in the list like any other name, and
-                        // on first sight it is loaded into slot 0.
+                        // stays 0. Such a member is skipped, and nothing is loaded for it.
+                        if (extend == null)
+                            continue;
                         int iii = 0;
                         for (int j1 = 0; j1 < LoadMEMBERTYPE.Count; j1++)
                         {
@@ -150,19 +151,21 @@ namespace WallDesign
                     PlaneData.LoadModelRelateData(false);
                 }
                 string ModelPath = PlaneData.RevitModelPath + "\\" + PlaneData.RevitProName + ".s2k";
-                StreamReader InputFile_DWG = new StreamReader(ModelPath, Encoding.Default);
-                string LineBuf;
-                LineBuf = InputFile_DWG.ReadLine();
-                char[] charSeparators = new char[] { '#', ',', '(', ')' };
-                // The first line is a header. The second line is split on '#', ',', '(' and ')',
-                // and field 4 holds SWH, as LoadingWallInfo_Rev also reads it.
-                LineBuf = InputFile_DWG.ReadLine();
-                string[] SplitBuf = LineBuf.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
-                double SWH =Convert.ToDouble( SplitBuf[4]);
-                // Field 6 is parsed, so a missing or non-numeric field 6 also leads to the 200
-                // fallback, even though only SWH is returned.
-                double intensity =Convert.ToDouble( SplitBuf[6]);
-                return SWH;
+                using (StreamReader InputFile_DWG = new StreamReader(ModelPath, Encoding.Default))
+                {
+                    string LineBuf;
+                    LineBuf = InputFile_DWG.ReadLine();
+                    char[] charSeparators = new char[] { '#', ',', '(', ')' };
+                    // The first line is a header. The second line is split on '#', ',', '(' and ')',
+                    // and field 4 holds SWH, as LoadingWallInfo_Rev also reads it.
+                    LineBuf = InputFile_DWG.ReadLine();
+                    string[] SplitBuf = LineBuf.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
+                    double SWH =Convert.ToDouble( SplitBuf[4]);
+                    // Field 6 is parsed, so a missing or non-numeric field 6 also leads to the 200
+                    // fallback, even though only SWH is returned.
+                    double intensity =Convert.ToDouble( SplitBuf[6]);
+                    return SWH;
+                }
             }
             catch (Exception ex)
             {
