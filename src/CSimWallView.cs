@@ -79,9 +79,9 @@ namespace WallDesign
             CSimInView viewHost)
         {
             this.Initial(uidoc, viewHost);
-            // m_DetailView.Name is read before the null check below. If the view was not created,
-            // this line throws first.
-            LogHelper.WriteLog("为墙设计创建视图：" + m_DetailView.Name);
+            // If the view was not created, the name is logged as empty and the null check below
+            // skips the rest.
+            LogHelper.WriteLog("为墙设计创建视图：" + m_DetailView?.Name);
             if (m_DetailView != null)
             {
                 uidoc.ActiveView = m_DetailView;
@@ -304,6 +304,7 @@ namespace WallDesign
             {
                 #region
 
+                bool bDrawFailed = false;
                 Autodesk.Revit.DB.Transaction trx = new Autodesk.Revit.DB.Transaction(doc, "Place Line And DdGraphic.");
                 try
                 {
@@ -348,6 +349,7 @@ namespace WallDesign
                         // grid slots and list indices can drift apart after a failure.
                         LogHelper.WriteLog(Global.StrLogOutruneCstDetailDwsc + excIndex + ".", ex);
                         lisCsimWallDetailValid.RemoveAt(i);
+                        bDrawFailed = true;
                         i--;
                         CalRowHeights(lisCsimWallDetailValid);
                     }
@@ -359,13 +361,17 @@ namespace WallDesign
                 {
                     trx?.Dispose();
                 }
+                if (bDrawFailed)
+                {
+                    continue;
+                }
                 try
                 {
                     CommonVersionConflict.PubMathMethod2.CreateCheckErrorCloud(lstErrorInfo, commandData, doc, Global.StrCldWarnMatlBreakOfSec);
 
                     #region 钢筋构造
-                    // After the RemoveAt in the catch above, i may be -1 or point to the next
-                    // detail. Any exception here is only logged.
+                    // This runs only for a detail drawn without error. Any exception here is
+                    // only logged.
                     CSimWallDetail cSimWallDetail = lisCsimWallDetailValid[i];
                     WallGuJin.Initialize(ref cSimWallDetail, 
                         commandData, doc, m_DetailView, _view, IfYBZFloor);
