@@ -30,6 +30,7 @@ namespace WallDesign
     public void CreateWallMemDim_Rev(Document Doc, UIDocument Uidoc, ExternalCommandData commandData, Rectangle_Structure Rec)
     {
         int i = 0, j = 0, k = 0;
+        Transaction transaction = null;
         try
         {
             // This box-selects a rectangle inset from Rec: 20 on the left, top and right, and 60
@@ -42,7 +43,7 @@ namespace WallDesign
             backupThread.Start();
             // All dimensions from one run go into this one transaction. If anything throws before
             // Commit, the catch ends the method and nothing is committed.
-            Transaction transaction = new Transaction(Doc, "doorWindowInsertion");
+            transaction = new Transaction(Doc, "doorWindowInsertion");
             FailureHandlingOptions Options = transaction.GetFailureHandlingOptions();
             MyFailuresPreProcessor MyPro = new MyFailuresPreProcessor();
             // The preprocessor handles failures raised while the transaction runs.
@@ -458,6 +459,17 @@ namespace WallDesign
         }
         catch
         {
+            if (transaction != null && transaction.GetStatus() == TransactionStatus.Started)
+            {
+                transaction.RollBack();
+            }
+        }
+        finally
+        {
+            if (transaction != null)
+            {
+                transaction.Dispose();
+            }
         }
     }
     #endregion

@@ -32,6 +32,8 @@ namespace Autodesk.Revit.DB
 
         public bool HasStarted() => status != TransactionStatus.Uninitialized;
 
+        public TransactionStatus GetStatus() => status;
+
         public TransactionStatus Start()
         {
             if (Name == null) throw new Exceptions.InvalidOperationException("The transaction has no name.");
