@@ -54,7 +54,12 @@ namespace WallDesign
             // the pick loop.
             if (!fs.IsActive)
             {
-                fs.Activate();
+                using (Transaction transAct = new Transaction(doc, "激活族类型"))
+                {
+                    transAct.Start();
+                    fs.Activate();
+                    transAct.Commit();
+                }
             }
             #endregion
 
