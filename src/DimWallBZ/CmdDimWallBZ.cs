@@ -84,9 +84,16 @@ public class CmdDimWallBZ : IExternalCommand
 				TransactionUtil.CommitTransaction(true);
 			}
 		}
-		catch (Exception)
+		catch (Autodesk.Revit.Exceptions.OperationCanceledException)
 		{
-			TransactionUtil.CommitTransaction(true);
+			TransactionUtil.RollBackTransaction();
+			return Result.Cancelled;
+		}
+		catch (Exception ex)
+		{
+			TransactionUtil.RollBackTransaction();
+			message = ex.Message;
+			return Result.Failed;
 		}
 		return Result.Succeeded;
 	}
