@@ -258,8 +258,8 @@ namespace WallDesign.DimWallBZ
             Edge edgeFin = null;
             Grid gridFin = null;
             double dMinDis = double.MaxValue;
-            // If no parallel grid exists, edgeFin and gridFin stay null and are passed on
-            // unchecked.
+            // If no parallel grid exists, edgeFin and gridFin stay null and no dimension is
+            // created.
             var repeatedGrids = MatchParallelGrid(dirFrom);
             foreach (var grid in repeatedGrids)
             {
@@ -279,6 +279,10 @@ namespace WallDesign.DimWallBZ
                     gridFin = grid;
                     dMinDis = dToDis;
                 }
+            }
+            if (edgeFin == null || gridFin == null)
+            {
+                return null;
             }
             List<Edge> lstEdge = new List<Edge>() { edgeFin };
             List<Grid> lstGrid = new List<Grid>() { gridFin };
@@ -336,7 +340,12 @@ namespace WallDesign.DimWallBZ
                 if (linkData.WallPath.Distance(dir).Lessthan_Or_Equal(0.1))
                 {
                     hasConnectWall = true;
-                    Autodesk.Revit.DB.XYZ dirLink = (linkData.WallPath as Line).Direction;
+                    Line linkLine = linkData.WallPath as Line;
+                    if (linkLine == null)
+                    {
+                        continue;
+                    }
+                    Autodesk.Revit.DB.XYZ dirLink = linkLine.Direction;
                     if (DicContainsKey(dirLink) && dirBx.IsVertical(dirLink, limitAngle))
                     {
                         lstLinkData.Add(linkData);
