@@ -66,6 +66,7 @@ namespace WallDesign
                         // local -Y.
                         XYZ Xo1 = new XYZ(MyUnitUtils.ConvertToInternalUnits(50), 0, 0);
                         XYZ Xo2 = new XYZ(MyUnitUtils.ConvertToInternalUnits(50), -wall_length, 0);
+                        doc.Regenerate();
                         //计算总的变换
                         Autodesk.Revit.DB.Transform totalTransform = (wallSectionVIew as FamilyInstance).GetTotalTransform();
                         //计算一个族实例上的角点的当前位置
@@ -79,6 +80,7 @@ namespace WallDesign
                         for (int i = 0; i < wallElements.Count; i++)
                         {
                             Line WallLine = (((wallElements[i]).Location) as LocationCurve).Curve as Line;
+                            if (WallLine == null) continue;
                             // The tolerance is in internal units (feet); 0.016404199475065617 ft
                             // is 5 mm. If either probe lands on any wall in the view, the symbol
                             // is treated as facing the wrong side.
