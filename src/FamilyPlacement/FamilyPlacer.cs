@@ -139,8 +139,9 @@ namespace FamilyPlacement
 
                     // SecondaryItems is read at the same index without reversing.
                     string parameterNameU = "ETB_" + i.ToString();
-                    RevitElementExtension.GetParameter(instance, parameterNameU)
-                        .Set(this.SecondaryItems[i]);
+                    if (i < this.SecondaryItems.Count)
+                        RevitElementExtension.GetParameter(instance, parameterNameU)
+                            .Set(this.SecondaryItems[i]);
                 }
 
                 //根据计算结果添加标注信息
