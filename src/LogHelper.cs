@@ -23,7 +23,11 @@ namespace WallDesign
 				if (null == m_LogSw)
 				{
 					string tempFilePath = strFilePath;
-					strFilePath = strFilePath.Replace(Path.GetExtension(tempFilePath), "");
+					string strExt = Path.GetExtension(tempFilePath);
+					if (!string.IsNullOrEmpty(strExt))
+					{
+						strFilePath = strFilePath.Replace(strExt, "");
+					}
 					// isAppend matters only on the call that opens the file; false truncates any
 					// existing log.
 					m_LogSw = new StreamWriter(strFilePath + ".log", isAppend);
