@@ -273,9 +273,9 @@ namespace WallDesign
                     }
                 }
                 int Upind = ind + UpGrade;
-                // The strict test against Count - 1 means the last index never takes this branch,
-                // so barD and PointRebarSet.barD are updated only below it.
-                if (Upind < RebarSet.m_lisRebarDv.Count - 1)
+                // The test against Count - 1 lets the last index take this branch, so barD and
+                // PointRebarSet.barD are updated up to and including it.
+                if (Upind <= RebarSet.m_lisRebarDv.Count - 1)
                 {
                     PointRebarSet.barD = RebarSet.m_lisRebarDv[Upind];
                     barD = PointRebarSet.barD;
@@ -283,7 +283,7 @@ namespace WallDesign
                 }
                 else
                 {
-                    // At or past the top of the list, returns the largest diameter's area but
+                    // Past the top of the list, returns the largest diameter's area but
                     // leaves barD and PointRebarSet.barD unchanged.
                     return Math.PI * RebarSet.m_lisRebarDv.Last() * RebarSet.m_lisRebarDv.Last() / 4;
                 }
