@@ -386,13 +386,13 @@ namespace WallDesign
 			}
 			else
 			{
-				// The loop count comes from the project table but indexes the standard table, so
-				// the project table must be no longer than the standard one.
+				// Takes the first larger entry of the sorted project table; when none is larger
+				// the graded standard value is kept.
 				for (int i = 0; i < m_lisRebarDv.Count; i++)
 				{
-					if (tBarD < HoopBarDTableStad[i])
+					if (tBarD < m_lisRebarDv[i])
 					{
-						tBarD = HoopBarDTableStad[i];
+						tBarD = m_lisRebarDv[i];
 						TableIndex = i;
 						break;
 					}

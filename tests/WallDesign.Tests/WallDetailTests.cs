@@ -215,6 +215,21 @@ namespace WallDesign.Tests
             Assert.Contains("B1详图绘制完成", log);
         }
     
+        [Fact]
+        public void GradeBarDTable_raises_a_graded_bar_missing_from_the_project_table_to_its_next_larger_bar()
+        {
+            RebarSet.m_lisRebarDv = new List<int> { 12, 16, 20 };
+            try
+            {
+                // 12 one grade up is 14, which the project does not use.
+                Assert.Equal(16, RebarSet.GradeBarDTable(12, 1));
+            }
+            finally
+            {
+                RebarSet.DisposeStaticData();
+            }
+        }
+
         /// <summary>The picked detail index: a detail-group element of the wall-detail region type, the
         /// one element RevitFuc.SelectionFilter lets the user pick.</summary>
         private const string DetailIndex = "<FilledRegion id=\"99\" name=\"钢筋视图辅助线\" category=\"详图组\" type=\"101\" view=\"100\"><Loop>LOOP</Loop><P n=\"面积\" t=\"Double\" v=\"AREA\" /></FilledRegion>";
