@@ -256,10 +256,14 @@ namespace SeismicWallModel
 			Options options = new Options();
 			options.ComputeReferences = true;
 			options.View = view;
-			// Every geometry object is cast to Solid and used without a null check.
+			// Every geometry object is cast to Solid; objects that are not solids are skipped.
 			foreach (GeometryObject geometryObject in this.GetSourceElement().get_Geometry(options))
 			{
 				Solid solid = geometryObject as Solid;
+				if (solid == null)
+				{
+					continue;
+				}
 				foreach (Edge selectedEdge in solid.Edges)
 				{
 					Line line = selectedEdge.AsCurve() as Line;
