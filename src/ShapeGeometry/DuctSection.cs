@@ -399,9 +399,13 @@ namespace ShapeGeometry
 
             foreach (GeometryObject geoOb in geometryElement) //族实例几何体
             {
-                // Each top-level object is cast to GeometryInstance. Any other kind of object
-                // gives null here, and the call on it throws.
-                foreach (GeometryObject geob in (geoOb as GeometryInstance).GetSymbolGeometry())
+                // Only top-level GeometryInstance objects are read. Any other kind of object is
+                // skipped.
+                if (!(geoOb is GeometryInstance geoInstance))
+                {
+                    continue;
+                }
+                foreach (GeometryObject geob in geoInstance.GetSymbolGeometry())
                 {
                     // Lines of 0.14 or shorter, in the geometry's internal units, are left out of
                     // the outline search.
