@@ -180,7 +180,7 @@ namespace WallDesign
                                 // Elevation is in feet; multiplying by 304.8/1000 gives metres.
                                 // For example, 9.8425 ft becomes 3.0 m, which is then compared
                                 // with floorLevel within a tolerance of 1.
-                                if (MathCal.IsNumAlmostEqual(view.GenLevel.Elevation * 304.8 / 1000, floorLevel, 1))
+                                if (view.GenLevel != null && MathCal.IsNumAlmostEqual(view.GenLevel.Elevation * 304.8 / 1000, floorLevel, 1))
                                 {
                                     uiDoc.ActiveView = view;
                                     foundCount++;
@@ -209,26 +209,22 @@ namespace WallDesign
                         }
                     }
 
-                    // The window is hidden so the user can pick points in the Revit view.
-                    // ShowDialog in the catch below brings it back.
-                    this.Visibility = System.Windows.Visibility.Hidden;
-
                     //云线框半边长（150mm，英尺）
                     List<RevisionCloud> clouds = new List<RevisionCloud>();
                     // 150 mm / 304.8 mm per foot = 0.49212598425196846 ft. The cloud squares are
                     // 300 mm wide, and the same value is the radius for hitting an existing point.
                     double halfSize = 0.49212598425196846;
 
+                    // One Revision is shared by all clouds of this session and deleted with them on exit.
+                    Revision revision = null;
                     using (Transaction trans = new Transaction(this.doc, "STR_1484"))
                     {
                         trans.Start();
+                        revision = Revision.Create(this.doc);
                         // Clouds are added in the same order as YBZPtList, so clouds[k] always
                         // matches YBZPtList[k]. The remove branch depends on this.
                         foreach (XYZ point in floorInfo.YBZPtList)
                         {
-                            // Each cloud gets its own new Revision, and these revisions are not
-                            // deleted with the clouds.
-                            Revision revision = Revision.Create(this.doc);
                             List<Curve> curves = new List<Curve>
                             {
                                 Autodesk.Revit.DB.Line.CreateBound(point + new XYZ(-halfSize, halfSize, 0), point + new XYZ(halfSize, halfSize, 0)),
@@ -242,6 +238,10 @@ namespace WallDesign
                         }
                         trans.Commit();
                     }
+
+                    // The window is hidden so the user can pick points in the Revit view.
+                    // ShowDialog in the catch below brings it back.
+                    this.Visibility = System.Windows.Visibility.Hidden;
 
                     //循环点选：点中已有位置则删除，否则新增
                     while (true)
@@ -279,7 +279,6 @@ namespace WallDesign
                                 using (Transaction trans = new Transaction(this.doc, "STR_1484"))
                                 {
                                     trans.Start();
-                                    Revision revision = Revision.Create(this.doc);
                                     List<Curve> curves = new List<Curve>
                                     {
                                         Autodesk.Revit.DB.Line.CreateBound(pickPoint + new XYZ(-halfSize, halfSize, 0), pickPoint + new XYZ(halfSize, halfSize, 0)),
@@ -305,6 +304,7 @@ namespace WallDesign
                                 {
                                     this.doc.Delete(cloud.Id);
                                 }
+                                this.doc.Delete(revision.Id);
                                 trans.Commit();
                             }
                             // ShowDialog is called on the window that is already showing and was
