@@ -258,7 +258,16 @@ namespace WallDesign.WallBZ.BZNumber
                 {
                     double maxWallAsSum = 0;
                     LinkWallData_BZ curWall = GetMaxWallByAsSum(kvp.Value, lstLevel, lstWallCal, ref maxWallAsSum);
-                    lstHLevel = GetValidHLevels(lstLevel, curWall, lstWallCal, maxWallAsSum, CalDataManager.SWall001001.dou_Num3);
+                    if (curWall != null)
+                    {
+                        lstHLevel = GetValidHLevels(lstLevel, curWall, lstWallCal, maxWallAsSum, CalDataManager.SWall001001.dou_Num3);
+                    }
+                    else
+                    {
+                        double maxColAsSum = 0;
+                        LinkColumnData_BZ curColumn = GetMaxColumnByAsSum(kvp.Value, lstLevel, lstColumnCal, ref maxColAsSum);
+                        lstHLevel = curColumn != null ? GetValidHLevels(lstLevel, curColumn, lstColumnCal, maxColAsSum, CalDataManager.SWall001001.dou_Num3) : new List<List<double>>();
+                    }
                 }
 
                 //N10.得到墙
@@ -349,7 +358,10 @@ namespace WallDesign.WallBZ.BZNumber
             {
                 double maxWallAsSum = 0;
                 LinkWallData_BZ curWall = GetMaxWallByAsSum(lstLink, lstLevel, lstWallCal, ref maxWallAsSum);
-                lstHLevel = GetValidHLevels(lstLevel, curWall, lstWallCal, maxWallAsSum, CalDataManager.SWall001001.dou_Num3);
+                if (curWall != null)
+                {
+                    lstHLevel = GetValidHLevels(lstLevel, curWall, lstWallCal, maxWallAsSum, CalDataManager.SWall001001.dou_Num3);
+                }
             }
 
             //N4.墙钢筋简单数据
