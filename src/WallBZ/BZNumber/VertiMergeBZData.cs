@@ -493,8 +493,8 @@ namespace WallDesign.WallBZ.BZNumber
         
         public List<List<double>> GetLstCalRccValue
         {
-            get { return m_lstCalRccValue; }
-            set { m_lstCalRccValue = value; }
+            get { return LstCalColRccValue; }
+            set { LstCalColRccValue = value; }
         }
 
         /// <summary>
