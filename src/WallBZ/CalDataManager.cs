@@ -225,7 +225,11 @@ namespace WallDesign.WallBZ
             SWallProject.MyWinPro = new CommonBaseAssembly.TheWindows(rect);
 
             // Uses the first active model relation; if none is active, index 0 is used, and an
-            // empty ModelRelate would throw here.
+            // empty ModelRelate returns false.
+            if (plane001001.ModelRelate.Count == 0)
+            {
+                return false;
+            }
             int n = 0;
             for (int i = 0; i < plane001001.ModelRelate.Count; i++)
             {
