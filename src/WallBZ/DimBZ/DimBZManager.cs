@@ -467,6 +467,7 @@ namespace WallDesign.WallBZ.DimBZ
         private bool JudgeFrOnTheWall(FilledRegion fr, Wall wall)
         {
             List<Curve> curves = GetLinkElementLstCurve(wall);
+            if (curves.Count == 0) { return false; }
             List<CurveLoop> lstCurveLoop = fr.GetBoundaries().ToList();
             List<XYZ> lstPt = new List<XYZ>();
             foreach (var cvs in lstCurveLoop)
@@ -666,6 +667,7 @@ namespace WallDesign.WallBZ.DimBZ
             {
                 Wall wall = link as Wall;
                 Line wallLine = ((wall as Wall).Location as LocationCurve).Curve as Line;
+                if (wallLine == null) { return new List<Curve>(); }
                 // The wall centreline is moved to the view origin's Z so its outline shares an
                 // elevation with the region and column outlines.
                 Transform t = Transform.CreateTranslation(XYZ.BasisZ * (m_view.Origin.Z - wallLine.GetEndPoint(0).Z));
