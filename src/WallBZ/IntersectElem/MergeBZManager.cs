@@ -302,6 +302,7 @@ namespace WallDesign.WallBZ.IntersectElem
 			// members are matched with Equals, and other members by BZPtLoc.
 			foreach (TypesBaseBZ tsOld in typesBaseBZOld.LstTypesBZData)
 			{
+				bool bHasSame = false;
 				for (int i = 0; i < typesBaseBZ_new.LstTypesBZData.Count; i++)
 				{
 					if (tsOld is TypeColumnBZ)
@@ -316,21 +317,25 @@ namespace WallDesign.WallBZ.IntersectElem
 						{
 							continue;
 						}
-						// This return exits the whole method, not just the current member. Once
-						// one duplicate is found, none of the old group's remaining members are
-						// added.
-						return;
+						// A duplicate only skips the current member; the old group's remaining
+						// members are still checked and added.
+						bHasSame = true;
+						break;
 					}
 					if (!(typesBaseBZ_new.LstTypesBZData[i] is TypeColumnBZ))
 					{
 						if (HYRevitCode.XYZUtility.XYZUtilityMethod.IsEqual(tsOld.BZPtLoc, typesBaseBZ_new.LstTypesBZData[i].BZPtLoc))
 						{
-							return;
+							bHasSame = true;
+							break;
 						}
 					}
 				}
 				//如果没有相同的数据，则更新数据
-				typesBaseBZ_new.LstTypesBZData.Add(tsOld);
+				if (!bHasSame)
+				{
+					typesBaseBZ_new.LstTypesBZData.Add(tsOld);
+				}
 			}
 		}
 
@@ -757,6 +762,10 @@ namespace WallDesign.WallBZ.IntersectElem
 						for (int j = 0; j < typesBase2.LstNoShadeRegionBZZhiChangData.Count; j++)
 						{
 							BZZhiChangData changData2 = typesBase2.LstNoShadeRegionBZZhiChangData[j];
+							if (object.ReferenceEquals(changData1, changData2))
+							{
+								continue;
+							}
 							int nWhichCurve = WhichCurve(changData1, changData2);
 							if (nWhichCurve == 1)
 							{
@@ -790,15 +799,22 @@ namespace WallDesign.WallBZ.IntersectElem
 							{
 								// The Count checks guard against the removal at index i or j
 								// having already shrunk the list during this iteration. The loop
-								// indexes are not stepped back here.
+								// indexes are stepped back after a removal.
 								if (nWhichCurve == 0 && typesBase2.LstNoShadeRegionBZZhiChangData.Count > j)
 								{
 									typesBase2.LstNoShadeRegionBZZhiChangData.RemoveAt(j);
+									if (object.ReferenceEquals(typesBase1.LstNoShadeRegionBZZhiChangData, typesBase2.LstNoShadeRegionBZZhiChangData) && j < i)
+									{
+										i--;
+									}
+									j--;
+									continue;
 								}
 								nWhichCurve = WhichCurve(changData2, changData1);
 								if (nWhichCurve == 0 && typesBase1.LstNoShadeRegionBZZhiChangData.Count > i)
 								{
 									typesBase1.LstNoShadeRegionBZZhiChangData.RemoveAt(i);
+									return true;
 								}
 							}
 						}
