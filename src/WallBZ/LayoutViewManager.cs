@@ -209,6 +209,7 @@ namespace WallDesign.WallBZ
                 // null-levelId check.
                 levelId = this.GetLevelIdByAbs(plotFloorInfo.LevelList.First<double>());
                 this.SetViewRangeAndName(plan, plotFloorInfo);
+                bChangeView = true;
                 return plan;
             }
             catch (Exception)
