@@ -103,10 +103,9 @@ namespace WallDesign.WallBZ.TypesBZ
                     AddMaxLength(dicVePt2ModuleLength_NoShade, maxVePt, maxLength);
                     XYZ ppPassingNoShadePt = null;
                     double ppPassingNoShadeSize = 0;
-                    // The no-shade end is looked up in the shade dictionary, not in
-                    // dicVePt2ModuleLength_NoShade, so the dictionary filled above is not read
-                    // here.
-                    GetNearVePtInfo(dicVePt2ModuleLength, vePt, ref ppPassingNoShadePt, ref ppPassingNoShadeSize);
+                    // The no-shade end is looked up in dicVePt2ModuleLength_NoShade, which was
+                    // filled above.
+                    GetNearVePtInfo(dicVePt2ModuleLength_NoShade, vePt, ref ppPassingNoShadePt, ref ppPassingNoShadeSize);
                     // Each value is the distance from the wall's far end to the run's end point,
                     // so a smaller value means the run reaches further along the wall.
                     var zhiChangDis = nearVePt.DistanceTo(vePt) - nearLength;
@@ -146,8 +145,7 @@ namespace WallDesign.WallBZ.TypesBZ
         /// <returns></returns>
         private Dictionary<XYZ, List<LinkWallData_BZ>> GetDical(LinkWallData_BZ item, LinkColumnData_BZ linkColumnData_BZ)
         {
-            // Keyed by XYZ reference, so two equal points from separate intersection results land
-            // under separate keys.
+            // Keyed by XYZ; equal points from separate intersection results share one key.
             Dictionary<XYZ,List<LinkWallData_BZ>> dicApartPt2VeWall = new Dictionary<XYZ, List<LinkWallData_BZ>> { };
             List < LinkWallData_BZ> lstParalWall = new List<LinkWallData_BZ>();
             foreach (var wallDataItem in LstElemData)
@@ -171,6 +169,7 @@ namespace WallDesign.WallBZ.TypesBZ
                     // Only the first intersection is used, and it is kept only when it lies inside
                     // the column.
                     XYZ apartPt = resultArray[0].XYZPoint;
+                    apartPt = dicApartPt2VeWall.Keys.FirstOrDefault(k => k.IsAlmostEqualTo(apartPt)) ?? apartPt;
                     if (linkColumnData_BZ.IsPtInElem(apartPt))
                     {
                         if (dicApartPt2VeWall.ContainsKey(apartPt))
@@ -300,7 +299,7 @@ namespace WallDesign.WallBZ.TypesBZ
 
                 // Note the asymmetry: distanceH already subtracts its run length, while distanceB
                 // has it subtracted only inside this comparison.
-                if (HYCodeBase.Math.MathUtility.LessThan(distanceH, distanceB - lengthBProjDir))
+                if (HYCodeBase.Math.MathUtility.LessThan(distanceB - lengthBProjDir, distanceH))
                 {
                     vePt = pointB;
                     zhiChangLength = lengthBProjDir;

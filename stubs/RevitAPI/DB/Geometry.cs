@@ -36,6 +36,9 @@ namespace Autodesk.Revit.DB
 
         public double DistanceTo(XYZ p) => (this - p).GetLength();
 
+        /// <summary>The same point within Revit's default tolerance of 1e-9 on each coordinate.</summary>
+        public bool IsAlmostEqualTo(XYZ source) => Math.Abs(X - source.X) <= 1e-9 && Math.Abs(Y - source.Y) <= 1e-9 && Math.Abs(Z - source.Z) <= 1e-9;
+
         public double DotProduct(XYZ v) => X * v.X + Y * v.Y + Z * v.Z;
 
         public XYZ CrossProduct(XYZ v) => new XYZ(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
