@@ -14,7 +14,7 @@ namespace WallDesign.WallBZ.TypesBZ
     {
         /// <summary>
         /// Marks the first outline point found in the recursive trace; reaching it again closes the
-        /// loop. It is never reset, so a second ReCalTypesBZ call starts with the old point.
+        /// loop. ReCalTypesBZ resets it before each trace.
         /// </summary>
         [XmlIgnore]
         private XYZ startPoint = null;
@@ -96,6 +96,7 @@ namespace WallDesign.WallBZ.TypesBZ
                 var lstSortZhiChangData = MultiEdgeIntersectRegion.SortZhiChangData(m_view, TypesBaseBZ_0.LstShadeRegionBZZhiChangData, null, null);
                 //遍历子项求解区域
                 XYZ firstBoffsetV = lstSortZhiChangData[0].VeZhiChang.CrossProduct(m_view.ViewDirection.Negate());
+                startPoint = null;
                 CalChildShadeRegion(TypesBaseBZ_0, lstSortZhiChangData[0], firstBoffsetV, null, true, 1);
             }
             m_lstNoShadeRegion = new List<CurveLoop>();
