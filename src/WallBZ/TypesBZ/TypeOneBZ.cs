@@ -408,9 +408,9 @@ namespace WallDesign.WallBZ.TypesBZ
                 //摆放区域可能有部分在墙外，此处保证摆放区域只能在墙内，将摆放区域裁剪到墙内得到的 和墙线垂直的线
                 XYZ pt0 = null;
                 var dic = 0d;
-                // This branch is taken only when both rectangle ends lie inside the wall segment,
-                // so the inner check on pt2 is always true here and the full length is used.
-                if (pt1.GetPtLocAtLine(zfLine, true, 0.001) && pt2.GetPtLocAtLine(zfLine, true, 0.001)) //摆放区域在墙内
+                // This branch is taken when the left rectangle end lies inside the wall segment;
+                // the inner check on pt2 decides between the full length and a clipped length.
+                if (pt1.GetPtLocAtLine(zfLine, true, 0.001)) //摆放区域在墙内
                 {
                     if (pt2.GetPtLocAtLine(zfLine, true, 0.001))
                     {
