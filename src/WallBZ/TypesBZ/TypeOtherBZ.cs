@@ -91,6 +91,7 @@ namespace WallDesign.WallBZ.TypesBZ
                 double dAngleMin = 0d;
                 LinkWallData_BZ minDistanceWallData =
                     GetMinstDisWallData(curWallData, paraData, ve, ref dAngleMin, ref veIntersectWall);
+                if (null == minDistanceWallData || null == veIntersectWall) return;
                 XYZ veW2 = veIntersectWall.CrossProduct(m_view.ViewDirection);
                 // The next pass starts its sweep from the face just found, so each pass moves one
                 // face further around the point.
