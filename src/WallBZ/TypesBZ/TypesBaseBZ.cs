@@ -1571,12 +1571,13 @@ namespace WallDesign.WallBZ.TypesBZ
                         dAngle = Math.PI - dAngle;
                     }
                 }
-                // Unlike the constraint path, this one does not skip the parallel case. It falls
-                // through, so a near-parallel wall also adds a value from the sine formula.
+                // As in the constraint path, a near-parallel wall adds only the plain length and
+                // skips the sine formula.
                 if (MathUtility.IsEqual(dAngle, 0, dAngleTemp) || MathUtility.IsEqual(dAngle, Math.PI, dAngleTemp))
                 {
                     //与T墙平行的当前墙
                     lstNoShadeRegion.Add(GetBZShadeRegionLength(paraData, wallData));
+                    continue;
                 }
                 //是否需要考虑门窗
                 bool bDesAtWallEnd = false;
