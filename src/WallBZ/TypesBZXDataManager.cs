@@ -39,6 +39,8 @@ namespace WallDesign.WallBZ
             // PathName is empty for a document never saved, so GetDirectoryName has no folder to
             // work from.
             string jsonFileName = doc.PathName;
+            if (string.IsNullOrEmpty(jsonFileName))
+                return string.Empty;
             string dir = Path.Combine(Path.GetDirectoryName(jsonFileName), Path.GetFileNameWithoutExtension(jsonFileName) + "_DrabeNix");
             if (!Directory.Exists(dir))
             {
@@ -67,6 +69,8 @@ namespace WallDesign.WallBZ
         private static string GetPath2(Document doc)
         {
             string jsonFileName = doc.PathName;
+            if (string.IsNullOrEmpty(jsonFileName))
+                return string.Empty;
             string dir = Path.Combine(Path.GetDirectoryName(jsonFileName), Path.GetFileNameWithoutExtension(jsonFileName) + "_DrabeNix");
             if (!Directory.Exists(dir))
             {
