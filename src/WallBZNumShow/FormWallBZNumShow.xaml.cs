@@ -94,7 +94,7 @@ namespace WallDesign.WallBZNumShow
             {
                 // Stepping down from 0 wraps to the last instance, so with 3 instances the order
                 // is 0, 2, 1, 0.
-                if (currentIndex == 0)
+                if (currentIndex <= 0)
                 {
                     currentIndex = theData.LstElem.Count - 1;
                 }
