@@ -73,7 +73,8 @@ namespace WallDesign.WallBZNumShow
             }
             // The element is assumed to be point-placed; a non-point location makes the cast give
             // null.
-            return (LstElem[nTxtIndex].Location as LocationPoint).Point;
+            LocationPoint locPt = LstElem[nTxtIndex].Location as LocationPoint;
+            return locPt == null ? null : locPt.Point;
         }
 
         public ShowBZData()
