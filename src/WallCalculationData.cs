@@ -367,9 +367,8 @@ namespace WallDesign
                 errMessage = "" + PubStringMethod.getCommStr("WarmingText,MsgLBL05") + "!";
                 return false;
             }
-            // This test dereferences the static cache, so it relies on a successful earlier load
-            // for some view.
-            if (wallDatas.Count == 0)
+            // This test also covers a static cache that no successful earlier load has filled.
+            if (wallDatas == null || wallDatas.Count == 0)
             {
                 errMessage = "" + PubStringMethod.getCommStr("WarmingText,MsgLBL06") + "!";
                 return false;
@@ -432,7 +431,7 @@ namespace WallDesign
                 errMessage = "" + PubStringMethod.getCommStr("WarmingText,MsgLBL08") + "";
                 return false;
             }
-            if (columnDatas.Count == 0)
+            if (columnDatas == null || columnDatas.Count == 0)
             {
                 errMessage = "" + PubStringMethod.getCommStr("WarmingText,MsgLBL09") + "";
                 return false;
@@ -472,6 +471,7 @@ namespace WallDesign
             Asvj = new List<int>();
             Rcc = new List<double>();
             Rotation = new List<double>();
+            Uc = new List<double>();
             Fy = new List<double>();
             Fyv = new List<double>();
             Nfc = new List<double>();
