@@ -24,6 +24,8 @@ namespace WallDesign.WallCalculationText {
 
         private CommonMethod.FormUtils.FormUserSetting userFormSetting;//用户窗口的配置
 
+        private bool dataPreserved;
+
         #region 构造函数及初始化定义
         public WallCalTextSetForm() {
             this.InitializeComponent();
@@ -67,19 +69,24 @@ namespace WallDesign.WallCalculationText {
         /// 用户输入的参数保存
         /// </summary>
         private void PreserveData() {
+            this.dataPreserved = false;
             try {
 
                 #region 数据写入      
+                // A non-integer entry makes Convert.ToInt32 throw, and the message box is shown.
+                // No property is changed and nothing is written to the preferences, because every
+                // assignment and write comes after all three parses.
+                int digitAs = Convert.ToInt32(this.txtDigitAs.Text);
+                int digitAsh = Convert.ToInt32(this.txtDigitAsh.Text);
+                int limit = Convert.ToInt32(this.txtLimit.Text);
+
                 // The check boxes are two-state, so IsChecked always has a value here.
                 this.UserSetInfo.IsMerged = this.chkMerged.IsChecked.Value;
                 this.UserSetInfo.IsShowHeight = this.chkShowHeight.IsChecked.Value;
 
-                // A non-integer entry makes Convert.ToInt32 throw, and the message box is shown.
-                // Properties assigned before the failing field keep their new values, and nothing
-                // is written to the preferences, because every write comes after all three parses.
-                this.UserSetInfo.DigitAs = Convert.ToInt32(this.txtDigitAs.Text);
-                this.UserSetInfo.DigitAsh = Convert.ToInt32(this.txtDigitAsh.Text);
-                this.UserSetInfo.Limit = Convert.ToInt32(this.txtLimit.Text);
+                this.UserSetInfo.DigitAs = digitAs;
+                this.UserSetInfo.DigitAsh = digitAsh;
+                this.UserSetInfo.Limit = limit;
 
 
                 this.userFormSetting.WriteValue(nameof(UserSetInfo.IsMerged), this.UserSetInfo.IsMerged);
@@ -88,6 +95,7 @@ namespace WallDesign.WallCalculationText {
                 this.userFormSetting.WriteValue(nameof(UserSetInfo.DigitAs), this.UserSetInfo.DigitAs);
                 this.userFormSetting.WriteValue(nameof(UserSetInfo.DigitAsh), this.UserSetInfo.DigitAsh);
                 this.userFormSetting.WriteValue(nameof(UserSetInfo.Limit), this.UserSetInfo.Limit);
+                this.dataPreserved = true;
                 #endregion
             }
             catch (Exception) {
@@ -99,7 +107,9 @@ namespace WallDesign.WallCalculationText {
             // Saving runs before closing, so the caller can read UserSetInfo after the window is
             // shut.
             this.PreserveData();
-            this.Close();
+            if (this.dataPreserved) {
+                this.Close();
+            }
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e) {
