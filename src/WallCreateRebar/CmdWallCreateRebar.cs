@@ -99,7 +99,7 @@ namespace WallDesign.WallCreateRebar
             {
                 // On failure the transaction is committed rather than rolled back, so whatever was
                 // written before the exception stays in the model.
-                if (t != null && t.HasStarted())
+                if (t != null && t.HasStarted() && !t.HasEnded())
                 {
                     t.Commit();
                 }

@@ -34,6 +34,8 @@ namespace Autodesk.Revit.DB
 
         public TransactionStatus GetStatus() => status;
 
+        public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
+
         public TransactionStatus Start()
         {
             if (Name == null) throw new Exceptions.InvalidOperationException("The transaction has no name.");
