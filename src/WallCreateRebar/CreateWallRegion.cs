@@ -50,7 +50,7 @@ namespace WallDesign.WallCreateRebar
                 List<XYZ> lstPt = GetRegionPt(wall, fenQi);
                 // A wall is skipped when every computed point falls inside one boundary loop of an
                 // existing filled region.
-                if (!IsExistRegion(lstPt, lstFilledRegion))
+                if (lstPt != null && !IsExistRegion(lstPt, lstFilledRegion))
                 {
                     List<Element> createElement = CreateRegionLine(lstPt, wall, view);
                     if (createElement != null && createElement.Count != 0)
@@ -470,6 +470,7 @@ namespace WallDesign.WallCreateRebar
         /// </summary>
         private List<Element> CreateRegionLine(List<XYZ> lstPt, Wall wall, View view)
         {
+            List<Element> createLineRegion = new List<Element>();
             try
             {
                 if (lstPt == null) return null;
@@ -481,7 +482,6 @@ namespace WallDesign.WallCreateRebar
                 }
 
                 double width = wall.WallType.GetParameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
-                List<Element> createLineRegion = new List<Element>();
 
                 // Points are read in pairs; an odd trailing point is ignored.
                 for (int i = 0; i < lstPt.Count - 1; i += 2)
@@ -493,7 +493,7 @@ namespace WallDesign.WallCreateRebar
 
                     FamilyInstance fIns = view.Document.Create.NewFamilyInstance(Line.CreateBound(start, end), FSym_Tiao, view);
                     // Assumes both parameters exist on the strip family; First throws otherwise,
-                    // and the catch below then discards the strips already made for this wall.
+                    // and the catch below then returns the strips already made for this wall.
                     fIns.GetParameters("视图可见性状态").First().Set("局部加强范围");
                     fIns.GetParameters("文字说明").First().Set(width);
 
@@ -504,7 +504,7 @@ namespace WallDesign.WallCreateRebar
             }
             catch (System.Exception)
             {
-                return null;
+                return createLineRegion;
             }
         }
     }
