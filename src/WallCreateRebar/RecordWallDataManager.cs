@@ -46,9 +46,13 @@ namespace WallDesign.WallCreateRebar
                
            }
           
-           // An empty path comes back when the folder cannot be created, and saving to it then
-           // throws.
+           // An empty path comes back when the project is unsaved or the folder cannot be created;
+           // nothing is written then.
            string filePath = GenerateXmlPath(doc);
+           if (string.IsNullOrEmpty(filePath))
+           {
+               return false;
+           }
            xmlDoc.Save(filePath);
         
            return true;
@@ -68,6 +72,10 @@ namespace WallDesign.WallCreateRebar
            XmlDocument xmlDoc = new XmlDocument();
            // External DTDs and entities in the file are not resolved while loading.
            xmlDoc.XmlResolver = null;
+           if (!System.IO.File.Exists(filePath))
+           {
+               return false;
+           }
            xmlDoc.Load(filePath);
            var firstNode = xmlDoc.ChildNodes.Cast<XmlNode>().Where(b => b.Name.Equals(xmlRoot)).FirstOrNull();
            if (firstNode == null)
@@ -91,7 +99,7 @@ namespace WallDesign.WallCreateRebar
                            LstElem.Add(element);
                        }
                    }
-                   if (!dic_View_LstElem.ContainsKey(view))
+                   if (view != null && !dic_View_LstElem.ContainsKey(view))
                    {
                        dic_View_LstElem.Add(view, LstElem);
                    }
@@ -106,8 +114,12 @@ namespace WallDesign.WallCreateRebar
         /// <returns></returns>
        private static string GenerateXmlPath(Document baseDoc)
        {
-           // For a project never saved, PathName is empty and the directory lookup fails.
+           // For a project never saved, PathName is empty and no path can be built.
            string path = baseDoc.PathName;
+           if (string.IsNullOrEmpty(path))
+           {
+               return string.Empty;
+           }
            string folderPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), System.IO.Path.GetFileNameWithoutExtension(path) + "_Files");
            if (!System.IO.Directory.Exists(folderPath))
            {
