@@ -26,9 +26,8 @@ namespace WallDesign
         /// </summary>
         public double BoxWidth
         {
-            // The getter converts widthFeet, which is already in feet, with MMToFeet a second
-            // time, so it does not return the value that was set.
-            get => UnitUtility.MMToFeet(widthFeet);
+            // The getter converts widthFeet, which is in feet, back to millimetres.
+            get => widthFeet / UnitUtility.MMToFeet(1.0);
             set
             {
                 // The setter takes millimetres and stores feet in widthFeet. Values below 2000 are
@@ -43,8 +42,8 @@ namespace WallDesign
         }
         public double BoxHeight
         {
-            // heightFeet is converted with MMToFeet again here, as in BoxWidth.
-            get => UnitUtility.MMToFeet(heightFeet);
+            // heightFeet is converted back to millimetres here, as in BoxWidth.
+            get => heightFeet / UnitUtility.MMToFeet(1.0);
             set
             {
                 if (value < 2200)
