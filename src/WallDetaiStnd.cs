@@ -341,8 +341,8 @@ namespace WallDesign
                     index = 0;
                 }
                 double dCoe = 0.01;
-                // Row 0 is the only row read below, for both grades. In row 0, the last two cells
-                // hold 1.
+                // Row 0 is read for the first grade and row 1 for the second. In row 0, the last
+                // two cells hold 1.
                 double[,] arr = new double[3, 9]
                         {
                             {0.10, 0.11, 0.13, 0.15, 0.17, 0.20, 0.23, 1, 1},
@@ -361,7 +361,7 @@ namespace WallDesign
                 }
                 else if (wallSide.nfwValue[i] == 2) //构件抗震等级为二级
                 {
-                    dCoe = Math.Max(arr[0, index], 0.01);
+                    dCoe = Math.Max(arr[1, index], 0.01);
                     wallSide.ColStriRatio[i] = Math.Max(dCoe * wallSide.rccValue[i] / wallSide.GjStren[i], 0.6);
                 }
             }
@@ -404,7 +404,7 @@ namespace WallDesign
 
                 lisDSDIntensity.Add(wallSide.dSDIntensity);
 
-                if (wallSide.ColStriEncrySpacingMax != null)
+                if (wallSide.ColStriEncrySpacingMax != null && wallSide.ColStriEncrySpacingMax.Count > 0)
                 {
                     // This keeps the smallest densified spacing across sides. It relies on
                     // m_DhoopSpace starting from a larger value.
