@@ -545,6 +545,7 @@ namespace WallDesign
                 for (int j = 0; j < m_lisWallLins.Count; j++)
                 {
                     myPoint = new CMyPoint();
+                    line = null;
                     // A wall counts as touching an edge only when its base line crosses the edge
                     // at an inner point, not at an endpoint.
                     if (IntersectSegment(walls[i].baseWallCMyLine, m_lisWallLins[j].cMyLine, true, out myPoint))
@@ -697,8 +698,16 @@ namespace WallDesign
                     CurveLoopIterator curveLoopIterator = curveLoop.GetCurveLoopIterator();
                     while (curveLoopIterator.MoveNext())
                     {
-                        Curve curve = curveLoopIterator.Current as Autodesk.Revit.DB.Line;
-                        list.Add(curve as Autodesk.Revit.DB.Line);
+                        Curve curve = curveLoopIterator.Current;
+                        Autodesk.Revit.DB.Line boundLine = curve as Autodesk.Revit.DB.Line;
+                        if (boundLine == null && curve != null)
+                        {
+                            boundLine = Autodesk.Revit.DB.Line.CreateBound(curve.GetEndPoint(0), curve.GetEndPoint(1));
+                        }
+                        if (boundLine != null)
+                        {
+                            list.Add(boundLine);
+                        }
                     }
                 }
                 boundaryLines = new List<Autodesk.Revit.DB.Line>();
@@ -1138,8 +1147,8 @@ namespace WallDesign
                             }
                         }
                         // When no exact closing line exists, one near candidate is picked. Its
-                        // distance to the cross line is compared with the first candidate's
-                        // distance.
+                        // distance to the cross line is compared with the nearest distance so
+                        // far.
                         if (!flag && !list4.IsEmpty())
                         {
                             double num2 = 0.0;
@@ -1153,8 +1162,9 @@ namespace WallDesign
                                     num2 = num3;
                                     index = 0;
                                 }
-                                else if (num2 < num3)
+                                else if (num3 < num2)
                                 {
+                                    num2 = num3;
                                     index = i;
                                 }
                             }
@@ -1194,12 +1204,12 @@ namespace WallDesign
                                     {
                                         closeLine = new WallLine();
                                         closeLine.cMyLine = (firstLine.cMyLine.GetPoint(true).IfSamePoint(cMyPoint2) ? new CMyLine(cMyPoint, cMyPoint2) : new CMyLine(cMyPoint2, cMyPoint));
+                                        list3.Add(closeLine);
+                                        list3.Add(firstLine);
+                                        list3.Add(list5[j]);
+                                        list3.Add(list2[k]);
+                                        list.Add(list3);
                                     }
-                                    list3.Add(closeLine);
-                                    list3.Add(firstLine);
-                                    list3.Add(list5[j]);
-                                    list3.Add(list2[k]);
-                                    list.Add(list3);
                                 }
                                 else if (IntersectSegment(secondLine.cMyLine, list2[k].cMyLine, false, out cMyPoint2) && (cMyPoint2.IfSamePoint(list2[k].cMyLine.GetPoint(true)) || cMyPoint2.IfSamePoint(list2[k].cMyLine.GetPoint(false))))
                                 {
@@ -1208,12 +1218,12 @@ namespace WallDesign
                                     {
                                         closeLine = new WallLine();
                                         closeLine.cMyLine = (secondLine.cMyLine.GetPoint(true).IfSamePoint(cMyPoint2) ? new CMyLine(cMyPoint, cMyPoint2) : new CMyLine(cMyPoint2, cMyPoint));
+                                        list3.Add(closeLine);
+                                        list3.Add(secondLine);
+                                        list3.Add(list5[j]);
+                                        list3.Add(list2[k]);
+                                        list.Add(list3);
                                     }
-                                    list3.Add(closeLine);
-                                    list3.Add(secondLine);
-                                    list3.Add(list5[j]);
-                                    list3.Add(list2[k]);
-                                    list.Add(list3);
                                 }
                             }
                         }

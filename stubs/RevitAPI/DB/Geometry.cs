@@ -513,6 +513,8 @@ namespace Autodesk.Revit.DB
     public class CurveLoopIterator : ListIterator<Curve>
     {
         internal CurveLoopIterator(IList<Curve> curves) : base(curves) { }
+
+        public new Curve Current => (Curve)base.Current;
     }
 
     /// <summary>A list of curves.</summary>
