@@ -223,13 +223,14 @@ namespace WallDesign
                 }
             }
 
-            // The transaction is never started before the drawing call, so HasStarted in the
-            // handler stays false and a failure is swallowed while the method still returns true.
+            // A failure while drawing is rolled back in the handler while the method still
+            // returns true.
             using (Transaction ts = new Transaction(parameterDoc, "箍筋布置"))
             {
 
                 try
                 {
+                    ts.Start();
                     //绘制多段线
                     if (DraowDMPolyLine(xyzs, pathFilePath, view))
                     {
@@ -433,6 +434,8 @@ namespace WallDesign
                             ts.RollBack();
                         }
                     }
+                    famDoc.Close(false);
+                    return false;
                 }
             }
             //保存并关闭族
@@ -990,6 +993,7 @@ namespace WallDesign
             {
                 try
                 {
+                    transaction001.Start();
                     //获取尺寸族文件
                     SizeFamily = BarFamilyUnit.GetFamilySymbol(parameterDoc, dirPath, sizeFamilyName);
 
@@ -1038,9 +1042,9 @@ namespace WallDesign
             // Stops at Count - 1 because each step compares segment i with segment i + 1.
             for (int i = 0; i < par.Count - 1; i++)
             {
-                // Only segment i is null-checked; segment i + 1 is read on the next line without a
-                // check.
-                if (par[i].CSimLine == null)
+                // Both segment i and segment i + 1 are null-checked before their directions are
+                // read.
+                if (par[i].CSimLine == null || par[i + 1].CSimLine == null)
                 {
                     return false;
                 }
@@ -1050,10 +1054,9 @@ namespace WallDesign
                 // Stores the turn angle on the segment itself, so this check mutates the caller's
                 // wall lines as a side effect.
                 par[i].DAngle = angleThree * 180 / Math.PI;
-                // Exact equality on degrees derived from AngleOnPlaneTo, so a corner only counts
-                // when the computed angle is exactly 90 or 270; any rounding drift from real
-                // coordinates makes the outline fall through to the hooked family.
-                if ((par[i].DAngle == 90) || (par[i].DAngle == 270))
+                // Degrees derived from AngleOnPlaneTo are compared to 90 or 270 within a small
+                // tolerance so rounding drift from real coordinates still counts as a corner.
+                if ((Math.Abs(par[i].DAngle - 90) < 0.00001) || (Math.Abs(par[i].DAngle - 270) < 0.00001))
                 {
                     retangle++;
                 }
