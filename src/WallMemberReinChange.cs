@@ -97,7 +97,7 @@ namespace WallDesign
 					// X = 3.0 ft becomes 914.4 mm. All zone geometry below is in millimetres
 					// around this insertion point, with Z forced to 0.
 					CMyPoint LocalPoint = new CMyPoint(labPoint.Point.X * 304.8, labPoint.Point.Y * 304.8, 0.0);
-					_ = labPoint.Rotation;
+					mPoint = Transform.CreateRotationAtPoint(XYZ.BasisZ, -labPoint.Rotation, labPoint.Point).OfPoint(mPoint);
 					// A value of 0.0 means the parameter was not found. A family lacking one of
 					// these names leaves the value at 0, which collapses every zone built from it
 					// to zero width or height.
