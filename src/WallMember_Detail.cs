@@ -77,6 +77,11 @@ namespace WallDesign
             }
             #endregion
 
+            if (!GetInfo)
+            {
+                return Result.Succeeded;
+            }
+
             #region 获取种子文件中的平法规则配置信息
             //获取种子文件中的平法规则配置信息
             CommonPlaneAssembly.PLANE002001 PLANE002001_Instance = new CommonPlaneAssembly.PLANE002001();
@@ -85,7 +90,7 @@ namespace WallDesign
                 if (PLANE002001_Instance.LoadData())
                 {
                     // GetInfo is overwritten by each load in turn, so only the wall rule load
-                    // decides the check below; earlier failures are not kept.
+                    // decides the check below; a failure of this rule load is not kept.
                     GetInfo = true;
                 }
                 else
