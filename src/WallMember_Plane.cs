@@ -269,6 +269,9 @@ namespace WallDesign
                 }
                 #endregion
 
+                if (WALL001002_Instance.PlotFloorList == null || !IfSuccessModelRelate || PLANE001001_Instance.ModelRelate == null || PLANE001001_Instance.ModelRelate.Count == 0)
+                    return Result.Succeeded;
+
                 #region 生成平面视图并绘制墙构件平面图
                 // Each plot floor gives one view; the view name is the plot name, so duplicate
                 // plot names hit the existing-view prompt on later iterations.
@@ -352,10 +355,14 @@ namespace WallDesign
                                 {
                                     levelId = levelList[j].Id;
                                     // Setting j past the end stops the loop at the first match; if
-                                    // nothing matches, levelId stays null when passed to
-                                    // ViewPlan.Create.
+                                    // nothing matches, levelId stays null and the floor is skipped.
                                     j = levelList.Count + 2;
                                 }
+                            }
+                            if (levelId == null)
+                            {
+                                tran_WallMember.RollBack();
+                                continue;
                             }
                             createdViewPlan = ViewPlan.Create(doc, viewTypeC.Id, levelId);
                             createdViewPlan.Name = WALL001002_Instance.PlotFloorList[i].PlotName;
