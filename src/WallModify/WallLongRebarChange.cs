@@ -170,8 +170,8 @@ namespace WallDesign.WallModify
                 PosiType = 7;
                 StP = EdgeArr[0];
             }
-            // A 15 mm text offset in feet, assuming 25.4 units per foot: 15 / 25.4 is about 0.59.
-            PosDis = 15 / 25.4;
+            // A 15 mm text offset in feet, at 304.8 mm per foot: 15 / 304.8 is about 0.049.
+            PosDis = 15 / 304.8;
         }
         /// <summary>
         /// Places the label family at the top-left corner in the active view; the family must

@@ -138,7 +138,7 @@ namespace WallDesign.Tests
             Assert.Equal(100, made.LookupParameter("高度").AsDouble() * Mm, 6);
             Assert.Equal("4Φ25", made.LookupParameter("文本").AsString());
             Assert.Equal(3, made.LookupParameter("文本的摆放方式").AsInteger());
-            Assert.Equal(15 / 25.4, made.LookupParameter("文本的距离").AsDouble(), 9);
+            Assert.Equal(15, made.LookupParameter("文本的距离").AsDouble() * Mm, 6);
             // The four marked bars now read 4#25; the two unlabelled markers keep the recorded 2#20.
             Assert.Equal("2#20+4#25", saved.GetElement(new ElementId(70)).LookupParameter("标注内容").AsString());
         }
