@@ -87,8 +87,9 @@ namespace WallDesign.WallRebarInfoCheck
                 return false;
             }
 
-            // The alias is assumed to be a non-null string; a null value throws here.
-            if (!aliasParameter.AsString().Contains("题头"))
+            // An alias with no value is treated as not being a title view.
+            string alias = aliasParameter.AsString();
+            if (alias == null || !alias.Contains("题头"))
             {
                 return false;
             }
