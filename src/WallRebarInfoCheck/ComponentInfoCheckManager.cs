@@ -242,12 +242,12 @@ namespace WallDesign.WallRebarInfoCheck
                 FilteredElementCollector collector = new FilteredElementCollector(doc, doc.ActiveView.Id);
                 collector.OfClass(typeof(RevisionCloud)).WhereElementIsNotElementType();
 
-                foreach (Element eles in collector)
+                foreach (Element eles in collector.ToList())
                 {
                     var cs = eles.GetParameter(BuiltInParameter.COMMENTS_ELEM);
                     // Only clouds whose Comments text exactly equals the flag are deleted, so
                     // clouds the user drew are kept.
-                    if (cs != null && cs.AsString().Equals(s_strCloudFlag))
+                    if (cs != null && string.Equals(cs.AsString(), s_strCloudFlag))
                     {
                         doc.Delete(eles.Id);
                     }
