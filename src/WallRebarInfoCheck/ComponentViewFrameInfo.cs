@@ -102,8 +102,8 @@ namespace WallDesign.WallRebarInfoCheck
                     return false;
                 }
 
-                // Entries left over in the new list after all old entries are matched are not
-                // checked.
+                // Entries left over in the new list after all old entries are matched make the
+                // result false.
                 foreach (var dicPrimaryRebarItemOld in lstPrimaryRebarNumAndDiaOld)
                 {
                     var isEqual = false;
@@ -126,7 +126,7 @@ namespace WallDesign.WallRebarInfoCheck
                         return false;
                     }
                 }
-                return true;
+                return lstPrimaryRebarNumAndDiaNew.Count == 0;
             }
             catch (Exception ex)
             {
@@ -271,9 +271,10 @@ namespace WallDesign.WallRebarInfoCheck
                 }
             }
 
-            // Flushes the number that ends the text. Fewer than two numbers in total throws when
+            // Flushes the number that ends the text, if any. Fewer than two numbers in total throws when
             // indexing [1].
-            lstStirrupRebarDiaAndCount.Add(double.Parse(strCount));
+            if (!string.IsNullOrWhiteSpace(strCount))
+                lstStirrupRebarDiaAndCount.Add(double.Parse(strCount));
             return new Dictionary<double, double>() { { lstStirrupRebarDiaAndCount[0], lstStirrupRebarDiaAndCount[1] } };
         }
 
