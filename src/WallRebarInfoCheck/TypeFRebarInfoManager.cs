@@ -237,12 +237,12 @@ namespace WallDesign.WallRebarInfoCheck
 
             //上侧
             double tmpTopLen = dMiddleLen + 2 * (dLength + dTopW);
-            GetVolume(iCrossBarBoundaryType, tmpTopLen, 1);
+            double dHoopTop = GetVolume(iCrossBarBoundaryType, tmpTopLen, 1);
             int middleCount = GetMiddleLenRebarCnt(fiIns, dStirrupDis2Edge);
             double dHoopTopInner = GetVolume(iHoopCountM, dLength + dTopW, middleCount);
             int topCount = GetTopWidthRebarCnt(fiIns);
             double dHoopTopOuter = GetVolume(iHoopCountM, dMiddleLen, topCount);
-            double dTopTotal = dHoopTopInner + dHoopTopOuter;
+            double dTopTotal = dHoopTop + dHoopTopInner + dHoopTopOuter;
 
             //右侧
             double tmpRightLen = dHoopRightWidth + 2 * dTopW + dLength;
@@ -673,6 +673,7 @@ namespace WallDesign.WallRebarInfoCheck
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void JudgeEdgeType(Element elem)
         {
+            _isTypeT = false;
             FamilyInstance fi = elem as FamilyInstance;
             if (fi == null)
                 return;
@@ -680,8 +681,8 @@ namespace WallDesign.WallRebarInfoCheck
             if (string.IsNullOrWhiteSpace(typeName))
                 return;
 
-            // Only an exact family-name match sets the flag, and nothing in this class sets it
-            // back to false.
+            // Only an exact family-name match sets the flag, which is cleared at the start of
+            // each check.
             if (typeName.Equals(s_typeTName))
                 _isTypeT = true;
         }
