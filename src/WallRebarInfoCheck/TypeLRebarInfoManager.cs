@@ -277,7 +277,7 @@ namespace WallDesign.WallRebarInfoCheck
 
                 int iCntD = GetLTypeE_D_Cnt(fiIns);
                 double dFjVolume_D3 = GetVolume(iCntW1, dWidthB, iCntD);
-                dCng1Volume = dVolume_W1 + dFjVolume_W2 + dFjVolume_D3;
+                dCng2Volume = dVolume_W1 + dFjVolume_W2 + dFjVolume_D3;
             }
 
             // The straight wall bar spans A + B with no edge deduction and is always added to
