@@ -511,7 +511,7 @@ namespace WallDesign.WallRebarInfoCheck
                     else
                     {
                         inserLoc = ptInsert + lienVec.Negate() * HYCodeBase.Math.UnitUtility.MMToFeet(dH2 / 2);
-                        tmpAngle = dAngle + Math.PI;
+                        tmpAngle = dAngle;
                         e = TypeOneRebarInfoManager.CreateTypeOneElem(view, inserLoc, dB1, dH2 + dH3, tmpAngle);
                     }
                 }
@@ -608,10 +608,10 @@ namespace WallDesign.WallRebarInfoCheck
             double dRightLength = ptInsert.DistanceTo(ptRight) - dH2 / 2; ;
             // 下侧长度
             double dDownLength = ptInsert.DistanceTo(ptDown) - dB1 / 2;
-            // The rotation is the signed angle from the left-to-right direction to the view's
-            // right direction, measured about the view direction. ptLeft and ptRight must differ,
+            // The rotation is the signed angle from the view's right direction to the
+            // left-to-right direction, measured about the view direction. ptLeft and ptRight must differ,
             // or the normalised direction is undefined.
-            var rot = (ptRight - ptLeft).Normalize().AngleOnPlaneTo(view.RightDirection, view.ViewDirection);
+            var rot = view.RightDirection.AngleOnPlaneTo((ptRight - ptLeft).Normalize(), view.ViewDirection);
             return CreateTTypeElem(view, ptInsert, rot, dB1, dDownLength, dLeftLength, dH2, dRightLength);
         }
         #endregion
