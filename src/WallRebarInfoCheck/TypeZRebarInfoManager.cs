@@ -157,7 +157,7 @@ namespace WallDesign.WallRebarInfoCheck
             // diameter and length parameters.
             double dV_H2Long = Math.PI * CS_02Dia * CS_02Dia / 4.0 * dLen_H2;
             int nCnt_H2 = GetRebarCntH2(fiIns);
-            double dV_H2Side = Math.PI * CS_02Dia * CS_02Dia / 4.0 * dV4 * nCnt_H2;
+            double dV_H2Side = Math.PI * nConnectRabDia * nConnectRabDia / 4.0 * dV4 * nCnt_H2;
             int nCnt_V4 = GetRebarCntV4(fiIns, dStirrupDis2Edge);
             double dV_V4Connect = Math.PI * nConnectRabDia * nConnectRabDia / 4.0 * (dH2 + dH1) * nCnt_V4;
             double dV_Part1 = dV_H2Long + dV_V4Connect + dV_H2Side;
@@ -657,14 +657,15 @@ namespace WallDesign.WallRebarInfoCheck
         /// </summary>
         private void SetWallDirParam(Element element)
         {
+            m_bMirrored = false;
             FamilyInstance fi = element as FamilyInstance;
             if (fi == null)
             {
                 return;
             }
 
-            // m_bMirrored is only ever set to true here. It is never reset, so an instance reused
-            // on a plain wall after a mirrored one keeps true.
+            // m_bMirrored is cleared on entry and set to true here only for the mirrored family,
+            // so an instance reused on a plain wall after a mirrored one reads false.
             string sFamilyNmae = fi.Symbol.FamilyName;
             if (string.IsNullOrWhiteSpace(sFamilyNmae))
             {
