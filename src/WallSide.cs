@@ -1458,9 +1458,9 @@ namespace WallDesign
             {
                 valueIn = ascValue.First();
             }
-            // This computes √(A/π), the radius of a single bar of area A rather than its diameter,
-            // and that value is then snapped to the bar table.
-            double value = Math.Sqrt((double)valueIn / Math.PI);
+            // This computes √(4A/π), the diameter of a single bar of area A, and that value is
+            // then snapped to the bar table.
+            double value = Math.Sqrt(4.0 * valueIn / Math.PI);
             bool flag = false;
             double num = RebarSet.GetBarDTable(value, 0, out flag);
             if (flag)
@@ -1476,19 +1476,20 @@ namespace WallDesign
                         rebarPiont.barD = num;
                     }
                 }
-                // Only the first side to need raising is raised before returning false. The caller
+                // Each side that needs raising is raised before returning false. The caller
                 // then applies both values through UpdateBarDOfSides.
+                bool raised = false;
                 if (num2 > vD)
                 {
                     vD = num2;
-                    return false;
+                    raised = true;
                 }
                 if (num2 > hD)
                 {
                     hD = num2;
-                    return false;
+                    raised = true;
                 }
-                return true;
+                return !raised;
             }
             return true;
         }
@@ -1549,11 +1550,12 @@ namespace WallDesign
             {
                 for (int i = 0; i < list3.Count; i++)
                 {
-                    // Corners are removed without stepping the index back, so a corner that
-                    // immediately follows a removed corner is skipped.
+                    // Corners are removed and the index is stepped back, so a corner that
+                    // immediately follows a removed corner is also removed.
                     if (list3[i].IfCorner)
                     {
                         list3.RemoveAt(i);
+                        i--;
                     }
                 }
             }
@@ -1564,6 +1566,7 @@ namespace WallDesign
                     if (list4[j].IfCorner)
                     {
                         list4.RemoveAt(j);
+                        j--;
                     }
                 }
             }
@@ -2176,9 +2179,9 @@ namespace WallDesign
                                 pReb = lisLineOnBound[i].Spac[2, 1];
                             }
                             tReb2ed = Math.Min(tReb, lisLineOnBound[i].Spac[0, 1]);
-                            pbReb = Math.Min(pbReb, lisLineOnBound[i].Spac[3, 1]);
-                            plReb = Math.Min(plReb, lisLineOnBound[i].Spac[4, 1]);
-                            ptReb = Math.Min(ptReb, lisLineOnBound[i].Spac[5, 1]);
+                            pbReb = pbReb2ed = Math.Min(pbReb, lisLineOnBound[i].Spac[3, 1]);
+                            plReb = plReb2ed = Math.Min(plReb, lisLineOnBound[i].Spac[4, 1]);
+                            ptReb = ptReb2ed = Math.Min(ptReb, lisLineOnBound[i].Spac[5, 1]);
                             sReb2ed = Math.Min(sReb, lisLineOnBound[i].Spac[1, 1]);
                             pReb2ed = Math.Min(pReb, lisLineOnBound[i].Spac[2, 1]);
                         }
@@ -2188,9 +2191,9 @@ namespace WallDesign
                         if (lstCount[k].First() == item.GroupId)
                         {
                             reb1st = item.Spac[0, 1];
-                            pbReb = item.Spac[3, 1];
-                            plReb = item.Spac[4, 1];
-                            ptReb = item.Spac[5, 1];
+                            pbReb1st = item.Spac[3, 1];
+                            plReb1st = item.Spac[4, 1];
+                            ptReb1st = item.Spac[5, 1];
                             //修改构造间距
                             bReb1st = item.Spac[1, 1];
                             hReb1st = item.Spac[2, 1];
@@ -2203,7 +2206,7 @@ namespace WallDesign
                             item.GrpLOfIncrse[2] = pReb2ed == 0 || (hReb1st - pReb2ed) <= 0 ? false : true;
                             item.GrpLOfIncrse[3] = pbReb2ed == 0 || (pbReb1st - pbReb2ed) <= 0 ? false : true;
                             item.GrpLOfIncrse[4] = plReb2ed == 0 || (plReb1st - plReb2ed) <= 0 ? false : true;
-                            item.GrpLOfIncrse[4] = ptReb2ed == 0 || (ptReb1st - ptReb2ed) <= 0 ? false : true;
+                            item.GrpLOfIncrse[5] = ptReb2ed == 0 || (ptReb1st - ptReb2ed) <= 0 ? false : true;
                         }
                     }
                 }
