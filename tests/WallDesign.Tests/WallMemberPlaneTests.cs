@@ -177,7 +177,7 @@ namespace WallDesign.Tests
 
         /// <summary>WallMember_Detail behind its licence check, in the plan WallMember_Plane drew: checks that
         /// the row's 1:25 drafting view is made (it reads the members by hidden type names,
-        /// CSimWallProject.Part13.cs, which the members drawn under their family's names never bear).
+        /// CSimWallProject.WallMemberInfo.cs, which the members drawn under their family's names never bear).
         /// The walls, their type named with WallDesignLanguage_19, are read for the storey by their 模型编号.</summary>
         [Fact]
         public void WallMember_Detail_makes_the_rows_1_to_25_drafting_view()
