@@ -264,8 +264,8 @@ namespace WallDesign
                 return false;
             }
             CMyLine cmyLine = new CMyLine(
-                new CMyPoint(((baseWallLine as Line) as Curve).Tessellate()[0].X, ((baseWallLine as Line) as Curve).Tessellate()[0].Y, 0),
-                    new CMyPoint(((baseWallLine as Line) as Curve).Tessellate()[1].X, ((baseWallLine as Line) as Curve).Tessellate()[1].Y, 0));
+                new CMyPoint(baseWallLine.Tessellate()[0].X, baseWallLine.Tessellate()[0].Y, 0),
+                    new CMyPoint(baseWallLine.Tessellate()[1].X, baseWallLine.Tessellate()[1].Y, 0));
             baseWallCMyLine = cmyLine;
             direction = baseWallLine.Direction;
             // Lines is reset to an empty list first, so it is never null after a failed face
