@@ -24,8 +24,6 @@ namespace WallDesign.WallCalculationText {
 
         private CommonMethod.FormUtils.FormUserSetting userFormSetting;//用户窗口的配置
 
-        private bool dataPreserved;
-
         #region 构造函数及初始化定义
         public WallCalTextSetForm() {
             this.InitializeComponent();
@@ -68,8 +66,8 @@ namespace WallDesign.WallCalculationText {
         /// <summary>
         /// 用户输入的参数保存
         /// </summary>
-        private void PreserveData() {
-            this.dataPreserved = false;
+        /// <returns>false when an entry is not an integer and nothing was saved</returns>
+        private bool PreserveData() {
             try {
 
                 #region 数据写入      
@@ -95,19 +93,19 @@ namespace WallDesign.WallCalculationText {
                 this.userFormSetting.WriteValue(nameof(UserSetInfo.DigitAs), this.UserSetInfo.DigitAs);
                 this.userFormSetting.WriteValue(nameof(UserSetInfo.DigitAsh), this.UserSetInfo.DigitAsh);
                 this.userFormSetting.WriteValue(nameof(UserSetInfo.Limit), this.UserSetInfo.Limit);
-                this.dataPreserved = true;
+                return true;
                 #endregion
             }
             catch (Exception) {
                 HYMessageBox.Show("数据格式输入错误");
+                return false;
             }
         }
 
         private void btnOK_Click(object sender, RoutedEventArgs e) {
             // Saving runs before closing, so the caller can read UserSetInfo after the window is
             // shut.
-            this.PreserveData();
-            if (this.dataPreserved) {
+            if (this.PreserveData()) {
                 this.Close();
             }
         }
