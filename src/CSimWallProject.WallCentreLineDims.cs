@@ -459,17 +459,11 @@ namespace WallDesign
         }
         catch
         {
-            if (transaction != null && transaction.GetStatus() == TransactionStatus.Started)
-            {
-                transaction.RollBack();
-            }
         }
         finally
         {
-            if (transaction != null)
-            {
-                transaction.Dispose();
-            }
+            // Disposing a transaction that was started and not committed rolls it back.
+            transaction?.Dispose();
         }
     }
     #endregion

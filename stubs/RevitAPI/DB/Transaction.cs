@@ -32,8 +32,6 @@ namespace Autodesk.Revit.DB
 
         public bool HasStarted() => status != TransactionStatus.Uninitialized;
 
-        public TransactionStatus GetStatus() => status;
-
         public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
 
         public TransactionStatus Start()
