@@ -607,18 +607,13 @@ namespace WallDesign
                             }
                             else
                             {
-                                // change lists the walls flipped in this chain, in order. Toggling
-                                // each of them once puts them back on their starting side.
-                                for (int jj = 0; jj < change.Count; jj++)
-                                {
-                                    if (Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex == 1) Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex = 0;
-                                    else Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex = 1;
-                                }
-                                change.Clear();
+                                break;
                             }
                         }
                         if (!ifcontinue)
                         {
+                            // change lists the walls flipped in this chain, in order. Toggling
+                            // each of them once puts them back on their starting side.
                             for (int jj = 0; jj < change.Count; jj++)
                             {
                                 if (Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex == 1) Floor_Rev[FloorNum].Wall_Rev[change[jj]].DimLineIndex = 0;
