@@ -2285,21 +2285,22 @@ namespace WallDesign
         private static int ConvertMaxDiameter(CSimWallDetail cSimDetail)
         {
             int result = 3;
-            // Maps design strength to the grade codes used by GetGJString: 210/270 give 1, 300
-            // gives 2, 360 gives 3 and 435 gives 4. Any other value defaults to 3.
+            // Maps design strength to the grade codes used by GetGJString: 270 (HPB300) gives 2,
+            // 300 (HRB335) gives 3, 360 (HRB400) gives 1 and 435 (HRB500) gives 4. 210 gives 1, and
+            // any other value defaults to 3.
             switch (Convert.ToInt32(cSimDetail.wallDetail.HjStren))
             {
                 case 210:
                     result = 1;
                     break;
                 case 270:
-                    result = 1;
-                    break;
-                case 300:
                     result = 2;
                     break;
-                case 360:
+                case 300:
                     result = 3;
+                    break;
+                case 360:
+                    result = 1;
                     break;
                 case 435:
                     result = 4;

@@ -191,7 +191,7 @@ namespace WallDesign.Tests
             List<Element> inView = new FilteredElementCollector(saved).WhereElementIsNotElementType().Where(e => e.OwnerViewId == view.Id).ToList();
             FamilyInstance box = inView.OfType<FamilyInstance>().Single(i => i.Symbol.Name == "构件连接线" && !string.IsNullOrEmpty(i.LookupParameter("门窗编号").AsString()));
             return (inView.OfType<FamilyInstance>().GroupBy(i => i.Symbol.Name).ToDictionary(g => g.Key, g => g.Count()),
-                new[] { "门窗编号", "门窗里皮标高", "门窗下槛标注" }.Select(n => box.LookupParameter(n).AsString()).ToArray(),
+                new[] { "门窗编号", "门窗里皮标高", "门窗下槛标注", "STIRRUP_GJ_STRING" }.Select(n => box.LookupParameter(n).AsString()).ToArray(),
                 inView.OfType<DetailLine>().Count(l => l.LineStyle.Name == "造型线"), inView.OfType<Dimension>().Count());
         }
 
@@ -208,7 +208,8 @@ namespace WallDesign.Tests
             Assert.Equal(4, lines);
             Assert.Equal(2, dimensions);
             Assert.Equal(new Dictionary<string, int> { ["边缘构件编号_列表注写"] = 8, ["构件连接线"] = 3, ["标注注写引线框"] = 1, ["边缘构件-GBJ1"] = 4 }, drawn);
-            Assert.Equal(new[] { "B1", "0~3（m）", "6HRB335162HRB33512" }, box);
+            // The walls' 360 MPa bars give the box's stirrup its HRB400 mark (#).
+            Assert.Equal(new[] { "B1", "0~3（m）", "6HRB335162HRB33512", "#8@150" }, box);
             Assert.DoesNotContain(shown, m => m.StartsWith("WarmingText"));
             string log = File.ReadAllText(Path.ChangeExtension(model, ".log"));
             Assert.Contains("Revit钢筋构件提取开始", log);
@@ -246,7 +247,7 @@ namespace WallDesign.Tests
             var (drawn, box, lines, dimensions) = Detail(saved, "0~3（m）标高墙大样图平法编辑");
             Assert.Equal((4, 2), (lines, dimensions));
             Assert.Equal(new Dictionary<string, int> { ["边缘构件编号_列表注写"] = 8, ["构件连接线"] = 3, ["标注注写引线框"] = 1, ["边缘构件-GBJ1"] = 4 }, drawn);
-            Assert.Equal(new[] { "B1", "0~3（m）", "6HRB335162HRB33512" }, box);
+            Assert.Equal(new[] { "B1", "0~3（m）", "6HRB335162HRB33512", "#8@150" }, box);
             Assert.Contains("B1详图绘制完成", File.ReadAllText(Path.ChangeExtension(model, ".log")));
         }
     }
