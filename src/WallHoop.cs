@@ -103,7 +103,8 @@ namespace WallDesign
                 //点标记默认不出箍筋
                 CreateDentity.DotBarCount = 0;
                 //箍筋离边
-                int Dot2SideDis = RebarSet.rnfrCover;
+                // The size family's computed cover when that family is loaded, else the project's.
+                int Dot2SideDis = null != SizeFamily ? recoverDis : RebarSet.rnfrCover;
                 // The offset distance is stored in millimetres and is converted to feet only
                 // inside OfsetLine.
                 CreateDentity.Dot2SideDis = SetPlaceMentM(Dot2SideDis);
