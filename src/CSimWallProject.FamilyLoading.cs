@@ -447,7 +447,7 @@ namespace WallDesign
                             {
                                 if (Floor_Rev[j].WallMember_Rev[k].WallMemberType.IfMirror == true)
                                 {
-                                    str1 = "剪力墙构造边缘暗柱验算DB-07AM";
+                                    str1 = "剪力墙构造边缘暗柱验算DB-06AM";
                                     a = 6; boo = true;
                                 }
                                 else
@@ -460,7 +460,7 @@ namespace WallDesign
                             {
                                 if (Floor_Rev[j].WallMember_Rev[k].WallMemberType.IfMirror == true)
                                 {
-                                    str1 = "剪力墙构造边缘暗柱验算DB-05AM";
+                                    str1 = "剪力墙构造边缘暗柱验算DB-04AM";
                                     a = 4; boo = true;
                                 }
                                 else
@@ -473,7 +473,7 @@ namespace WallDesign
                             {
                                 if (Floor_Rev[j].WallMember_Rev[k].WallMemberType.IfMirror == true)
                                 {
-                                    str1 = "剪力墙构造边缘暗柱验算DB-06AM";
+                                    str1 = "剪力墙构造边缘暗柱验算DB-05AM";
                                     a = 5; boo = true;
                                 }
                                 else

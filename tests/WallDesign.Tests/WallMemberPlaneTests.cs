@@ -164,6 +164,22 @@ namespace WallDesign.Tests
                 .Count(d => d.OwnerViewId == plan.Id && d.DimensionType.Name == "STR_3886"));
         }
 
+        /// <summary>Mirrored members of types 9, 10 and 11 drawn without the P series (the example's rules): each
+        /// gets the mirrored DB symbol of its own series in its slot, as the P series does.</summary>
+        [Fact]
+        public void WallMember_Plane_loads_the_mirrored_DB_symbol_of_each_members_own_series()
+        {
+            var session = new Session(ExampleModel());
+            Assert.False(session.Rules.boo_Num3);
+            var project = new CSimWallProject(session.Data);
+            project.GetTheFloorInfo_Rev(new FilteredElementCollector(session.Doc).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().First(v => v.Name == "2F 平面"), "");
+            project.Floor_Rev[1].WallMember_Rev = new[] { 0, 9, 10, 11 }.Select(code => new CSimWallMember_Rev { WallMemberType = { TypeCode = code, IfMirror = true } }).ToArray();
+            project.Floor_Rev[1].WallMemberNum_Rev = 3;
+            project.FamilyLoaing_Member_Plane(session.Doc, session.Rules);
+            Assert.Equal(new[] { "剪力墙构造边缘暗柱验算DB-06AM", "剪力墙构造边缘暗柱验算DB-04AM", "剪力墙构造边缘暗柱验算DB-05AM" },
+                new[] { 6, 4, 5 }.Select(slot => session.Doc.GetElement(project.FamilySymId_P_Mi[slot]).Name));
+        }
+
         /// <summary>The calculation program answers 404: the user is asked for the design first and no
         /// results are mapped (the command itself goes on drawing from the walls, as its code does).</summary>
         [Fact]
