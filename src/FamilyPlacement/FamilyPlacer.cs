@@ -165,6 +165,9 @@ namespace FamilyPlacement
             }
             catch (Exception)
             {
+                // The caller learns of the failure and rolls back its transaction, so no label is
+                // left partly filled.
+                throw;
             }
         }
     }
