@@ -318,9 +318,11 @@ namespace WallDesign
                                         tran_Plan.Commit();
                                     }
                                 }
-                                // Only the delete choice leads on to a new view; keeping the old
-                                // view or closing the dialog marks the floor as existing and skips
-                                // it.
+                                // Only the delete choice leads on to a new view. The regenerate
+                                // choice marks the floor as existing and draws it again on the old
+                                // view; closing the dialog marks it as existing and skips it.
+                                if (TaskDialogResult.CommandLink2 == tResult)
+                                    createdViewPlan = vp;
                                 if (tResult != TaskDialogResult.CommandLink2 && tResult != TaskDialogResult.Cancel)
                                     break;
                                 else
@@ -334,10 +336,11 @@ namespace WallDesign
                     if (!IfViewExit)
                         IfCreatNewViewPlan = true;
                     #endregion
-                    if (IfCreatNewViewPlan)
+                    if (IfCreatNewViewPlan || createdViewPlan != null)
                     {
                         #region 创建平面视图，设置与视图名称相应的视图范围、视图比例等
                         string seedRep = null;
+                        if (IfCreatNewViewPlan)
                         using (Transaction tran_WallMember = new Transaction(doc, "创建楼层平面图"))
                         {
                             tran_WallMember.Start();
@@ -412,6 +415,8 @@ namespace WallDesign
                         #region 属性设置
                         // Parameters are set in a second transaction after the view has been
                         // committed; if it fails it is rolled back while the created view remains.
+                        // An old view drawn again keeps its range, scale and properties.
+                        if (IfCreatNewViewPlan)
                         using (Transaction tran_WallMember_ViewParm = new Transaction(doc, "生成视图属性"))
                         {
                             try
