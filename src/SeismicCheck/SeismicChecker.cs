@@ -502,11 +502,13 @@ namespace SeismicCheck
                         }
                     }
                     // Without a perimeter section, stirrup checks cannot run. The later calls to
-                    // First() on the perimeter list depend on this guard.
+                    // First() on the perimeter list depend on this guard, so the element is also
+                    // marked closed, which excludes it from the wall-region stirrup checks.
                     bool noPerimeter = this.openingInfos[l].GetPerimeterRooms().Count == 0;
                     if (noPerimeter)
                     {
                         this.openingInfos[l].GetSettings().AddMessage(GetString(15430));
+                        this.openingInfos[l].SetClosed(true);
                     }
                     else
                     {
@@ -860,13 +862,11 @@ namespace SeismicCheck
                                         foreach (Autodesk.Revit.DB.Line stirrupLine in stirrupLines)
                                         {
                                             bool hasBar = false;
-                                            // Each stirrup needs a bar within 0.1969 ft (60 mm) of
-                                            // the edge. The bar is projected onto the edge itself,
-                                            // not onto the stirrup line, so once any bar lies on
-                                            // the edge every stirrup passes this test.
+                                            // Each stirrup needs a bar of the edge within 0.1969 ft
+                                            // (60 mm) of the stirrup line.
                                             foreach (XYZ barPoint in barPoints)
                                             {
-                                                XYZ closestPoint = PointInCurves.GetCloestPointOnCurve(barPoint, line, true);
+                                                XYZ closestPoint = PointInCurves.GetCloestPointOnCurve(barPoint, stirrupLine, true);
                                                 bool onEdge = barPoint.DistanceTo(closestPoint) < 0.19685039370078738;
                                                 if (onEdge)
                                                 {
@@ -901,7 +901,7 @@ namespace SeismicCheck
                                                     // consecutive stirrups, with a 0.1 tolerance at each
                                                     // end. The message is added again for every extra
                                                     // bar after the first.
-                                                    bool between = !MathUtility.Lessthan_Or_Equal(start, barPoints[t].DotProduct(line.Direction), 0.1) && !MathUtility.Greaterthan_Or_Equal(end, barPoints[t].DotProduct(line.Direction), 0.1);
+                                                    bool between = !MathUtility.Lessthan_Or_Equal(barPoints[t].DotProduct(line.Direction), start, 0.1) && !MathUtility.Greaterthan_Or_Equal(barPoints[t].DotProduct(line.Direction), end, 0.1);
                                                     if (between)
                                                     {
                                                         barsBetween++;
@@ -1458,17 +1458,17 @@ namespace SeismicCheck
                                             this.issues.Add(new ErrorOrWarningInfo(GetString(11548), GetString(15976), section.InsertPoint, this.targetView, 0.6, ""));
                                         }
                                         // Sections no larger than 1.3123 ft (400 mm) on both sides
-                                        // reset the bar spacing limit to 300 mm. Because the value
-                                        // is assigned and never restored, it also applies to every
-                                        // later section in this region.
+                                        // take a bar spacing limit of 300 mm, larger ones the
+                                        // grade's.
                                         bool smallSection = !(Math.Max(section.B, section.H) > 1.3123359580052494);
+                                        double barSpacingLimit = maxBarSpacing;
                                         if (smallSection)
                                         {
-                                            maxBarSpacing = 0.9842519685039369;
+                                            barSpacingLimit = 0.9842519685039369;
                                         }
                                         double verticalSpacing = this.GetBarSpacing(verticalBars, section.GetVerticalEdgeLines()[0]);
                                         double horizontalSpacing = this.GetBarSpacing(horizontalBars, section.GetHorizontalEdgeLines()[0]);
-                                        bool spacingTooLarge = Math.Max(horizontalSpacing, verticalSpacing) > maxBarSpacing;
+                                        bool spacingTooLarge = Math.Max(horizontalSpacing, verticalSpacing) > barSpacingLimit;
                                         if (spacingTooLarge)
                                         {
                                             this.issues.Add(new ErrorOrWarningInfo(GetString(11548), GetString(16002), section.InsertPoint, this.targetView, 0.6, ""));
@@ -1571,12 +1571,11 @@ namespace SeismicCheck
                                         {
                                             this.issues.Add(new ErrorOrWarningInfo(GetString(11548), GetString(16134), section.InsertPoint, this.targetView, 0.6, ""));
                                         }
-                                        // The spacing limit is also narrowed permanently across
-                                        // sections. It compares feet with spacingFactor times a
-                                        // diameter given in mm.
-                                        maxStirrupSpacing = Math.Min(maxStirrupSpacing, (double)(spacingFactor * minDiameter));
+                                        // The spacing limit is narrowed for this section to
+                                        // spacingFactor times its smallest diameter (mm), in feet.
+                                        double stirrupSpacingLimit = Math.Min(maxStirrupSpacing, UnitUtility.MMToFeet((double)(spacingFactor * minDiameter)));
                                         double verticalSpacing = this.GetSectionSpacing(allSections, section.GetVerticalEdgeLines()[0]);
-                                        bool spacingTooLarge = this.GetSectionSpacing(allSections, section.GetHorizontalEdgeLines()[0]) > maxStirrupSpacing || verticalSpacing > maxStirrupSpacing;
+                                        bool spacingTooLarge = this.GetSectionSpacing(allSections, section.GetHorizontalEdgeLines()[0]) > stirrupSpacingLimit || verticalSpacing > stirrupSpacingLimit;
                                         if (spacingTooLarge)
                                         {
                                             this.issues.Add(new ErrorOrWarningInfo(GetString(11548), GetString(16156), section.InsertPoint, this.targetView, 0.6, ""));

@@ -24,8 +24,9 @@ namespace WallDesign.Tests
         private static string S(string n, string v) => $"<P n=\"{n}\" t=\"String\" v=\"{v}\"/>";
 
         /// <summary>The drafting view of the layout, its plan, one section annotation (GBZ1, 600 x 200 with
-        /// four bars) and two plan regions: GBZ1, drawn as the section, and GBZ2, with no section.</summary>
-        public static string Model(bool withMissing = true, double regionWidth = 600, string bars = "4#12")
+        /// four bars) and two plan regions: GBZ1, drawn as the section (its lower side at regionY), and GBZ2,
+        /// with no section; and the extra elements given.</summary>
+        public static string Model(bool withMissing = true, double regionWidth = 600, string bars = "4#12", double regionY = 1500, string extra = "")
         {
             var x = new System.Text.StringBuilder();
             x.Append("<ViewDrafting id=\"50\" name=\"1F装配式墙排版STR_14864\" scale=\"25\" viewType=\"DraftingView\"/>");
@@ -46,15 +47,47 @@ namespace WallDesign.Tests
                 x.Append($"<FamilyInstance id=\"{65 + i}\" symbol=\"56\" view=\"50\" point=\"{P(a[0] == 0 ? 50 : 550, a[1] == 0 ? 50 : 150)}\"/>");
             }
             // The plan: region GBZ1 as drawn in the section, region GBZ2 whose section is missing, each with its tag on a corner.
-            x.Append($"<FilledRegion id=\"70\" type=\"59\" view=\"51\" category=\"OST_DetailComponents\">{Rect(1500, 1500, regionWidth, 200)}</FilledRegion>");
+            x.Append($"<FilledRegion id=\"70\" type=\"59\" view=\"51\" category=\"OST_DetailComponents\">{Rect(1500, regionY, regionWidth, 200)}</FilledRegion>");
             if (withMissing)
                 x.Append($"<FilledRegion id=\"71\" type=\"59\" view=\"51\" category=\"OST_DetailComponents\">{Rect(3500, 1500, 600, 200)}</FilledRegion>");
-            x.Append($"<FamilyInstance id=\"72\" symbol=\"58\" view=\"51\" point=\"{P(1500, 1050)}\">" + S("类型", "GBZ1") + "<P n=\"STR_14946\" t=\"Integer\" v=\"1\"/></FamilyInstance>");
+            x.Append($"<FamilyInstance id=\"72\" symbol=\"58\" view=\"51\" point=\"{P(1500, regionY - 450)}\">" + S("类型", "GBZ1") + "<P n=\"STR_14946\" t=\"Integer\" v=\"1\"/></FamilyInstance>");
             x.Append($"<FamilyInstance id=\"73\" symbol=\"58\" view=\"51\" point=\"{P(3500, 1050)}\">" + S("类型", "GBZ2") + "<P n=\"STR_14946\" t=\"Integer\" v=\"1\"/></FamilyInstance>");
             // A tie-bar annotation under one of the literal names CmdWallCheckPart's filter takes.
             x.Append("<Family id=\"78\" name=\"拉筋剖面及做法\" category=\"OST_DetailComponents\"/><FamilySymbol id=\"79\" name=\"拉筋剖面及做法\" family=\"78\"/>");
             x.Append($"<FamilyInstance id=\"80\" symbol=\"79\" view=\"50\" point=\"{P(1000, 0)}\"/>");
-            return CommandRun.NewModel(x.ToString(), settings: true, results: true);
+            return CommandRun.NewModel(x.ToString() + extra, settings: true, results: true);
+        }
+
+        /// <summary>A structural column of the plan, b x h (mm) centred on (x, y), with a result text that
+        /// asks for no bar or stirrup area; its family and type take the ids after its own.</summary>
+        private static string Column(int id, double x, double y, double b, double h) =>
+            $"<Family id=\"{id + 1}\" name=\"COL{id}\" category=\"OST_StructuralColumns\"/><FamilySymbol id=\"{id + 2}\" name=\"COL{id}\" family=\"{id + 1}\">"
+            + $"<P n=\"IWR_B\" t=\"Double\" v=\"{(b / Mm).ToString("R")}\"/><P n=\"IWR_H\" t=\"Double\" v=\"{(h / Mm).ToString("R")}\"/></FamilySymbol>"
+            + $"<FamilyInstance id=\"{id}\" symbol=\"{id + 2}\" level=\"1\" point=\"{P(x, y)}\">" + S("RCD_Vals", "2#35#360#360#1#0.5#0#0.3#0.5#0#0#0#0#0") + "</FamilyInstance>";
+
+        /// <summary>Bar annotations (STR_14272) of the section at the given section points (mm).</summary>
+        private static string Bars(int id, params double[] xy) => string.Concat(Enumerable.Range(0, xy.Length / 2)
+            .Select(i => $"<FamilyInstance id=\"{id + i}\" symbol=\"56\" view=\"50\" point=\"{P(xy[2 * i], xy[2 * i + 1])}\"/>"));
+
+        /// <summary>The section's stirrups (STR_10076 annotations, each family one line drawn from the
+        /// instance's point): a hoop of legs at x = 20, 300 and 580 between ties at y = 20 and 180, and
+        /// apart from it the half-size copies the check pairs them with (a drawn line counts 0.1 ft, 30.48
+        /// mm, longer at each end, so a half copy of a 160 mm leg is drawn 49.52 mm long).</summary>
+        private static string Stirrups()
+        {
+            var x = new System.Text.StringBuilder();
+            int id = 100;
+            void Line(double x0, double y0, double dx, double dy)
+            {
+                x.Append($"<Family id=\"{id}\" name=\"STIRRUP{id}\" category=\"OST_DetailComponents\"><Line s=\"0,0,0\" e=\"{P(dx, dy)}\"/></Family>");
+                x.Append($"<FamilySymbol id=\"{id + 1}\" name=\"STR_10076\" family=\"{id}\"/><FamilyInstance id=\"{id + 2}\" symbol=\"{id + 1}\" view=\"50\" point=\"{P(x0, y0)}\"/>");
+                id += 3;
+            }
+            foreach (double legX in new[] { 20.0, 300, 580 }) Line(legX, 20, 0, 160);
+            foreach (double tieY in new[] { 20.0, 180 }) Line(20, tieY, 560, 0);
+            foreach (double legX in new[] { 100.0, 200, 400 }) Line(legX, 75.24, 0, 49.52);
+            foreach (double tieY in new[] { -50.0, -80 }) Line(150, tieY, 249.52, 0);
+            return x.ToString();
         }
 
         private const string Drafting = "1F装配式墙排版STR_14864";
@@ -161,6 +194,65 @@ namespace WallDesign.Tests
             Assert.Empty(Clouds(run));
             Assert.StartsWith("调整布筋: ", dialogs.Single());
             Assert.Contains("生成插入构件信息0个。", dialogs.Single());
+        }
+
+        /// <summary>A column inside a region whose section has no stirrups: the section reports that it has
+        /// none, the column's bars are checked and clouded (too little bar area along a side, bars 500 mm
+        /// apart), and the run goes on to the list window.</summary>
+        [Fact]
+        public void A_column_in_a_region_whose_section_has_no_stirrups_is_checked_for_its_bars()
+        {
+            var run = CommandRun.Start("CmdWallCheck", activeView: Drafting, model: Model(withMissing: false, extra: Column(90, 1800, 1600, 600, 200)));
+
+            Assert.Equal("STR_15430|", Notation(run, "与外侧纵筋相同区域垂直向外侧纵筋"));
+            Assert.Equal(new[] { "51:STR_11548 STR_15924@1800,1600", "51:STR_11548 STR_16002@1800,1600" }, Clouds(run));
+            Assert.Contains("PresentationFramework", run.Host.Message);
+        }
+
+        /// <summary>A section with stirrups whose legs stand 280 mm apart: along its long edges a leg with
+        /// no bar within 60 mm of it (the middle one, with the bars at x = 50, 100, 200 and 550), and more
+        /// than one bar between two legs (100 and 200 between 20 and 300), are reported in the section;
+        /// with a bar beside every leg and none between them neither is.</summary>
+        [Fact]
+        public void A_stirrup_leg_without_a_bar_and_bars_between_legs_are_reported_in_the_section()
+        {
+            var run = CommandRun.Start("CmdWallCheck", activeView: Drafting, model: Model(withMissing: false, bars: "8#12", extra: Stirrups() + Bars(90, 100, 50, 200, 50, 100, 150, 200, 150)));
+            string messages = Notation(run, "与外侧纵筋相同区域垂直向外侧纵筋");
+            Assert.Contains("STR_15504|", messages);
+            Assert.Contains("STR_15526|", messages);
+
+            run = CommandRun.Start("CmdWallCheck", activeView: Drafting, model: Model(withMissing: false, bars: "6#12", extra: Stirrups() + Bars(90, 300, 50, 300, 150)));
+            messages = Notation(run, "与外侧纵筋相同区域垂直向外侧纵筋");
+            Assert.DoesNotContain("STR_15504|", messages);
+            Assert.DoesNotContain("STR_15526|", messages);
+        }
+
+        /// <summary>The stirrup legs of a column stand 280 mm apart, more than 30 times its smallest bar
+        /// (8 mm, 240 mm) though less than 300 mm: clouded at the column.</summary>
+        [Fact]
+        public void Stirrups_farther_apart_than_the_bar_diameter_allows_are_clouded_at_the_column()
+        {
+            var run = CommandRun.Start("CmdWallCheck", activeView: Drafting, model: Model(withMissing: false, bars: "4#8", extra: Stirrups() + Column(90, 1800, 1600, 600, 200)));
+
+            Assert.Contains("51:STR_11548 STR_16156@1800,1600", Clouds(run));
+        }
+
+        /// <summary>In a region of grade II (it lies across the wall on y = 0, whose sides the section draws
+        /// as STR_9384 wall marks) a column larger than 400 mm takes the 200 mm bar spacing limit even
+        /// after a smaller column (300 mm limit) of the same region: its bars, 250 mm apart, are clouded,
+        /// the small column's are not.</summary>
+        [Fact]
+        public void A_large_column_after_a_small_one_keeps_the_grades_bar_spacing_limit()
+        {
+            string walls = "<Family id=\"110\" name=\"STR_9384\" category=\"OST_DetailComponents\"/><FamilySymbol id=\"111\" name=\"STR_9384\" family=\"110\"/>"
+                + $"<FamilyInstance id=\"112\" symbol=\"111\" view=\"50\" point=\"{P(0, 0)}\" rotation=\"{Math.PI.ToString("R")}\"><P n=\"STR_10950\" t=\"Double\" v=\"{(200 / Mm).ToString("R")}\"/></FamilyInstance>"
+                + $"<FamilyInstance id=\"113\" symbol=\"111\" view=\"50\" point=\"{P(600, 200)}\"><P n=\"STR_10950\" t=\"Double\" v=\"{(200 / Mm).ToString("R")}\"/></FamilyInstance>";
+            string columns = walls + Column(90, 1650, 5, 300, 200) + Column(93, 1800, -5, 600, 200);
+            var run = CommandRun.Start("CmdWallCheck", activeView: Drafting, model: Model(withMissing: false, bars: "6#12", regionY: -100, extra: columns + Bars(96, 300, 50, 300, 150)));
+
+            List<string> clouds = Clouds(run);
+            Assert.Contains("51:STR_11548 STR_16002@1800,-5", clouds);
+            Assert.DoesNotContain("51:STR_11548 STR_16002@1650,5", clouds);
         }
     }
 }
