@@ -247,9 +247,8 @@ namespace WallDesign.WallRebarInfoCheck
                 }
                 else if (paramRebarTyIndexNum.StorageType == StorageType.String && paramCopyRebarTyIndexNum.StorageType == StorageType.String)
                 {
-                    // String comparison is exact. A null string on the original side throws, which
-                    // the catch below turns into false.
-                    if (!paramRebarTyIndexNum.AsString().Equals(paramCopyRebarTyIndexNum.AsString()))
+                    // String comparison is exact; a text left unset on both sides (null) is equal.
+                    if (!string.Equals(paramRebarTyIndexNum.AsString(), paramCopyRebarTyIndexNum.AsString()))
                     {
                         return false;
                     }

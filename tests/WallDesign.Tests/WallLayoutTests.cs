@@ -30,16 +30,16 @@ namespace WallDesign.Tests
         /// annotation and one detail inside it. The type's force bars are 4 of the given diameter
         /// against a 200 x 400 mm core; the detail repeats the type's data unless told otherwise. The
         /// frame check parses the frame's block number as the details' sketch count and bars, so it
-        /// holds "2,8".
+        /// holds "2,8". Parameters given as "both" go on the type annotation and on the detail.
         /// </summary>
-        private static string Sheet(int forceBarDia = 16, string detailMark = "GBZ1") =>
+        private static string Sheet(int forceBarDia = 16, string detailMark = "GBZ1", string both = "") =>
             "<ViewDrafting id=\"20\" name=\"墙柱布置\" scale=\"50\" viewType=\"DraftingView\">" + P("alias", "题头-墙柱") + "</ViewDrafting>"
             + Family(30, "DYX_墙构件布局14-01-10A") + Family(32, "DYX_墙构件类型 STR_13718") + Family(34, "DYX_墙详图 STR_13718")
             + Instance(40, 31, 20, "0,10,0", P("DYX_墙块编号", "2,8"), P("DYX_墙块视图长度", 20.0), P("DYX_墙块视图高度", 10.0))
             + Instance(41, 33, 20, "5,5,0", P("墙身根数计算宽度B", Ft(200)), P("墙身根数计算高度H", Ft(400)), P("墙身竖向分布筋根数", 2),
-                P("暗柱宽度受力钢筋直径(mm)", forceBarDia), P("构件编号", "GBZ1"), P("水平筋数据", "C10@200"))
+                P("暗柱宽度受力钢筋直径(mm)", forceBarDia), P("构件编号", "GBZ1"), P("水平筋数据", "C10@200"), both)
             + Instance(42, 35, 20, "15,5,0", P("构件编号", detailMark), P("水平筋数据", "C10@200"), P("拉筋排数", 2),
-                P("DYX_墙详图草图数量", 2), P("DYX_草图布置根数", 8));
+                P("DYX_墙详图草图数量", 2), P("DYX_草图布置根数", 8), both);
 
         /// <summary>CmdWallInfoCheck after its licence check, as its Execute goes on; the findings window
         /// is WPF, so the clouds it draws before opening it are drawn here the same way.</summary>
@@ -78,6 +78,12 @@ namespace WallDesign.Tests
             var cloud = Assert.Single(run.All<RevisionCloud>());
             Assert.Equal("构件布局图-墙模型-布置信息有变化", CloudTexts(run).Single());
             Assert.Equal(("CheckErrorMark", 20), (cloud.get_Parameter(BuiltInParameter.COMMENTS_ELEM).AsString(), cloud.OwnerViewId.IntegerValue));
+        }
+
+        [Fact]
+        public void CmdWallInfoCheck_takes_a_text_left_unset_on_type_and_detail_alike_as_equal()
+        {
+            Assert.Empty(CheckSheet(Sheet(both: "<P n=\"构件位置\" t=\"String\" />")).All<RevisionCloud>());
         }
 
         [Fact]
