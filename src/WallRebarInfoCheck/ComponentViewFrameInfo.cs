@@ -40,16 +40,15 @@ namespace WallDesign.WallRebarInfoCheck
         {
             try
             {
-                // For a frame-type entry, longitudinal bars are compared. The cast below yields
-                // null for any object that is not a ComponentViewLayoutInfo, and the exception
-                // that follows is caught as false.
+                // For a frame-type entry, longitudinal bars are compared: the other frame's
+                // force-bar text is read the same way as this frame's.
                 if (componentInfoCheckBaseData.EViewInfoType == EnumViewInfoType.EViewFrameInfo)
                 {
-                    var objLayoutInfoOld = componentInfoCheckBaseData as ComponentViewLayoutInfo; //布筋图主筋属性
+                    var objFrameInfoOld = componentInfoCheckBaseData as ComponentViewFrameInfo; //轮廓框主筋属性
                     var lstPrimaryRebarNumAndDia = ForceRebarNumAndDia(); //主筋-数量与直径
                     // Old entries with the same diameter and count are merged first. New entries
                     // are matched one by one against these merged entries.
-                    var lstPrimaryRebarNumAndDiaOld = ExchangeLstRebarDiaCntData(objLayoutInfoOld.Lst_RebarDia_Cnt);
+                    var lstPrimaryRebarNumAndDiaOld = ExchangeLstRebarDiaCntData(objFrameInfoOld.ForceRebarNumAndDia());
                     return EqualRebarOfNumAndDia(lstPrimaryRebarNumAndDiaOld, lstPrimaryRebarNumAndDia);
                 }
                 else if (componentInfoCheckBaseData.EViewInfoType == EnumViewInfoType.EViewLayoutInfo) //布筋图

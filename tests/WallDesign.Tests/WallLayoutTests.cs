@@ -87,6 +87,14 @@ namespace WallDesign.Tests
         }
 
         [Fact]
+        public void CmdWallInfoCheck_compares_a_frame_s_force_bars_with_another_frame_s()
+        {
+            ComponentViewFrameInfo frame(string bars) => new ComponentViewFrameInfo { EViewInfoType = EnumViewInfoType.EViewFrameInfo, ForceRebarDimData = bars };
+            Assert.True(frame("4,20|2,16").Proofreading(null, frame("4,20|2,16")));
+            Assert.False(frame("4,20|2,16").Proofreading(null, frame("4,20|2,18")));
+        }
+
+        [Fact]
         public void CmdWallInfoCheck_clouds_force_bars_under_1_percent_of_the_core()
         {
             Assert.Equal(new[] { "力筋面积不满足要求！" }, CloudTexts(CheckSheet(Sheet(forceBarDia: 14))));
