@@ -369,9 +369,8 @@ namespace WallDesign.WallRebarInfoCheck
             m_dV3 += dHoopXHook;
 
             int dShgInner_ = GetBotWidthRebarCnt(fiIns) + 1;
-            // On the right side the leg count drops when the flag is 1, which is the opposite
-            // sense to the top side.
-            if (groupOfIMIIType2)
+            // As on the top side, the leg count drops when the flag is not 1.
+            if (!groupOfIMIIType2)
                 dShgInner_--;
 
             double dHoopSXHookInner = GetVolume(iHoopCountM,

@@ -150,6 +150,21 @@ namespace WallDesign.Tests
             Assert.Single(run.All<TextNote>());
         }
 
+        /// <summary>A 转角 (STR_13998) member 200 mm long with a 300 mm right width, 8 mm hoops, every
+        /// spacing 100 mm, and the given right-side joint flag.</summary>
+        private static string Corner(int rightJoint) => Family(30, "墙柱-STR_13998") + Instance(40, 31, 3, "0,0,0", P("PublicHoopLength", Ft(200)),
+            P("PublicHoopRightWidth", Ft(300)), P("PublicHoopDiaCountName1", 8), P("PublicHoopFHidM", rightJoint), string.Concat(new[] { "PublicBoundaryHorizontalSingleSpace",
+                "PublicHoopHoopSpacing", "PublicBoundaryVerticalSpacing", "PublicBoundaryVerticalFJX", "PublicBoundaryVerticalFJX0", "PublicBoundaryVerticalFJXDis" }.Select(n => P(n, Ft(100)))));
+
+        [Fact]
+        public void CmdCalStirrupVolumn_drops_a_right_side_leg_of_a_corner_member_whose_joint_flag_is_not_1()
+        {
+            double topZone(int rightJoint) => double.Parse(Assert.Single(CommandRun.Start("CmdCalStirrupVolumn", new[] { new XYZ(3000, 3000, 0) },
+                model: CommandRun.NewModel(Corner(rightJoint)), picks: new[] { 40, 40 }).All<TextNote>()).Text.Split('\n')[2].Substring("顶层区: ".Length));
+            // As on the top side: one leg of d8 across the right width less both 20 mm edges, 260 mm.
+            Assert.Equal(Math.PI * 8 * 8 / 4 * 260, topZone(1) - topZone(0), 3);
+        }
+
         [Fact]
         public void CmdWallShapeChange_replaces_an_L_member_with_a_zero_leg_by_a_straight_one_and_clouds_it()
         {
