@@ -561,8 +561,9 @@ namespace WallDesign.WallRebarInfoCheck
                 XYZ ptM;
                 XYZ ptR;
                 GetZ2BWallPort(out ptTpL, out ptM, out ptR);
-                string sV_Dir = m_bMirrored ? m_sV4Name : m_sH1Name;
-                string sV_Name = m_bMirrored ? m_sH1Name : m_sV4Name;
+                // V4 is zero here, so the flange thickness is V2, as in the branch above.
+                string sV_Dir = m_bMirrored ? m_sV2Name : m_sH1Name;
+                string sV_Name = m_bMirrored ? m_sH1Name : m_sV2Name;
 
                 double dV1 = TypeLRebarInfoManager.GetParam(m_element, sV_Dir);
                 double dH2 = TypeLRebarInfoManager.GetParam(m_element, sV_Name);

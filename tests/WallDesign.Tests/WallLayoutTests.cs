@@ -180,5 +180,18 @@ namespace WallDesign.Tests
             Assert.Equal(("题头", "题头 调整墙", straight.Id.ToString()), (cloud.get_Parameter(BuiltInParameter.REVISION_CLOUD_REVISION_DESCRIPTION).AsString(),
                 cloud.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).AsString(), cloud.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).AsString()));
         }
+
+        [Fact]
+        public void CmdWallShapeChange_gives_the_L_left_by_a_Z_member_with_no_fourth_segment_the_flange_thickness()
+        {
+            string lFamily = "<Family id=\"50\" name=\"STR_2286\" category=\"OST_DetailComponents\">"
+                + string.Concat(new[] { "STR_5464", "STR_5426", "STR_5456", "STR_5418" }.Select(n => $"<Param n=\"{n}\" t=\"Double\" />")) + "</Family><FamilySymbol id=\"51\" name=\"STR_2286\" family=\"50\" />";
+            var run = CommandRun.Start("CmdWallShapeChange", model: CommandRun.NewModel(lFamily + Family(30, "Wall-STR_14050") + Instance(40, 31, 3, "10,10,0",
+                P("水平段1长度", 0.6), P("水平段2长度", 1.0), P("垂直段1长度", 1.2), P("垂直段2长度", 0.5), P("垂直段3长度", 2.0), P("垂直段4长度", 0.0))));
+            Assert.Null(run.Saved.GetElement(new ElementId(40)));
+            var l = run.All<FamilyInstance>().Single(i => i.Symbol.FamilyName == "STR_2286");
+            // PA (STR_5456) the web's H1, PB (STR_5418) the flange's V2 rather than the zero V4.
+            Assert.Equal((0.6, 0.5), (l.LookupParameter("STR_5456").AsDouble(), l.LookupParameter("STR_5418").AsDouble()));
+        }
     }
 }
