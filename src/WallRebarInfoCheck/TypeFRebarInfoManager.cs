@@ -575,9 +575,9 @@ namespace WallDesign.WallRebarInfoCheck
                 return true;
 
             // These steps must run before any point calculation, because they set _locPoint,
-            // _locDir and _isTypeT. A failed location lookup leaves the values from the
-            // constructor or from an earlier call.
-            GetLocationAndDirection(_elem);
+            // _locDir and _isTypeT. A member whose location is not a point is kept unchanged.
+            if (!GetLocationAndDirection(_elem))
+                return true;
             JudgeEdgeType(_elem);
 
             Element newElem = null;

@@ -403,8 +403,11 @@ namespace WallDesign.WallRebarInfoCheck
 
 
             // The placement point and facing direction must be set before GetStartEndPoint, which
-            // reads them.
-            CalWallLocInfo(mElemWall);
+            // reads them. A member whose location is not a point is kept.
+            if (!CalWallLocInfo(mElemWall))
+            {
+                return true;
+            }
 
             XYZ ptStart = XYZ.Zero;
             XYZ ptEnd = XYZ.Zero;

@@ -494,9 +494,12 @@ namespace WallDesign.WallRebarInfoCheck
                 return true;
             }
             // This must run before the new wall is built, because it sets m_ptWallStart and
-            // m_dirWall. If the location is not a LocationPoint, the values from the last call, or
-            // the origin and X axis on first use, are used instead.
-            CheckWallellipseCenter(m_wallElem);
+            // m_dirWall. A wall whose location is not a LocationPoint is left in place, and the
+            // method still reports success.
+            if (!CheckWallellipseCenter(m_wallElem))
+            {
+                return true;
+            }
 
             // 墙类型名
             CheckWallTypeName(m_wallElem);

@@ -527,8 +527,12 @@ namespace WallDesign.WallRebarInfoCheck
             }
 
             // The location and the mirror flag must be set before the port methods run, because
-            // those methods read m_ptWallLocation, m_vectorWallY and m_bMirrored.
-            SetWallLocationPara(m_element);
+            // those methods read m_ptWallLocation, m_vectorWallY and m_bMirrored. A wall whose
+            // location is not a point is kept.
+            if (!SetWallLocationPara(m_element))
+            {
+                return true;
+            }
             //获取是否为镜像族
             SetWallDirParam(m_element);
 

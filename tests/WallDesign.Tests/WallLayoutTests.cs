@@ -193,5 +193,18 @@ namespace WallDesign.Tests
             // PA (STR_5456) the web's H1, PB (STR_5418) the flange's V2 rather than the zero V4.
             Assert.Equal((0.6, 0.5), (l.LookupParameter("STR_5456").AsDouble(), l.LookupParameter("STR_5418").AsDouble()));
         }
+
+        [Theory]
+        [InlineData("Wall-STR_14008")]
+        [InlineData("Wall-STR_14050")]
+        [InlineData("Wall-STR_13998")]
+        [InlineData("Wall-STR_14020")]
+        public void CmdWallShapeChange_keeps_a_member_placed_by_a_line(string family)
+        {
+            // Unset legs and spacing read as zero, so a member of these types placed by a point would be rebuilt.
+            var run = CommandRun.Start("CmdWallShapeChange", model: CommandRun.NewModel(Family(30, family)
+                + "<FamilyInstance id=\"40\" symbol=\"31\" view=\"3\"><Line s=\"10,10,0\" e=\"12,10,0\" /></FamilyInstance>"));
+            Assert.Equal(40, Assert.Single(run.All<FamilyInstance>()).Id.IntegerValue);
+        }
     }
 }
