@@ -566,6 +566,7 @@ namespace WallDesign.WallRebarInfoCheck
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void CheckWallTypeName(Autodesk.Revit.DB.Element elem)
         {
+            m_bIsT = false;
             var equipment = elem as FamilyInstance;
             if (equipment == null)
             {
